@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class BuildersTent : MonoBehaviour
+{
+
+	void Start ()
+
+    {
+		
+	}
+	
+	void Update ()
+
+    {
+		
+	}
+}

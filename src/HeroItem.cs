@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class HeroItem : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}
