@@ -47,7 +47,7 @@ public class MenuManager : MonoBehaviour {
 
 			case "PseudoActive":
 				pseudoTick = g.GetComponent<Image>();
-				pseudoTick.enabled = true;
+				pseudoTick.enabled = TempPlayerManager.tPM.pseudoRandom;
 				break;
 
 			case "D1":

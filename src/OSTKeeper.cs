@@ -12,9 +12,17 @@ public class OSTKeeper : MonoBehaviour {
 		
 	}
 
+    static OSTKeeper keeper;
+
     void Awake()
     {
-        // Keeps this object through scene loads; Unity only honours this on root objects.
+        // The first OST is kept through scene loads (Unity only honours this on root objects); the
+        // copy that each return to the menu brings destroys itself.
+        if (keeper != null && keeper != this) {
+            Destroy(this.gameObject);
+            return;
+        }
+        keeper = this;
         DontDestroyOnLoad(this.gameObject);
     }
 

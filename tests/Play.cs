@@ -1,0 +1,33 @@
+using System.IO;
+using GameHost;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game as the host does and plays device commands; the stand-in is one per process.</summary>
+public class Play
+{
+	public readonly Device Device;
+	public readonly StringWriter Output = new StringWriter();
+
+	public Play(string scene) { Device = Game.Start(scene); }
+
+	public Play Do(params string[] commands)
+	{
+		foreach (string c in commands) Device.Run(c, Output);
+		return this;
+	}
+
+	public static T Find<T>(string name) { return Device.Find(name).GetComponent<T>(); }
+
+	public string Screen()
+	{
+		StringWriter w = new StringWriter();
+		Device.Screen(w);
+		return w.ToString();
+	}
+
+	/// <summary>No script threw in a lifecycle call or a pointer event.</summary>
+	public void NoErrors() { Assert.Empty(UnityEngine.Host.Errors); }
+}
