@@ -106,6 +106,7 @@ namespace GameHost
 				Text text = go.GetComponent<Text>();
 				if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) output.WriteLine(PathOf(go) + ": " + text.text.Replace("\n", " / "));
 			}
+			foreach (string label in UnityEngine.Host.Labels) output.WriteLine("label: " + label);
 			output.WriteLine("hidden images: " + string.Join(", ", UnityEngine.Host.Objects().Where(o => o.GetComponent<Image>() != null && !o.GetComponent<Image>().enabled).Select(o => o.name)));
 		}
 	}

@@ -77,9 +77,11 @@ public class Region : MonoBehaviour {
     // stops before the region is registered.
     regionID = int.Parse(gameObject.name);
 
-    // A region already in the player's table comes from an earlier load, so only its colour and
-    // authority are reapplied and its production and rebellion values are kept.
+    // A region already in the player's table was kept from an earlier load: this copy, brought by
+    // the reloaded map, hands the kept region to the new map manager and destroys itself.
     if (PlayerManager.playerControl.regions.ContainsKey(regionID)) {
+      GameObject.Find("Manager").GetComponent<TacticalMapManager>().regions.Add(regionID, PlayerManager.playerControl.regions[regionID]);
+      Destroy(gameObject);
 
       foreach (Transform child in gameObject.GetComponentsInChildren<Transform>()) {
         if (child.gameObject.tag == "regionColor") {

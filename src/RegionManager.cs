@@ -48,9 +48,9 @@ public class RegionManager : MonoBehaviour {
     if (rg.laboratoryLvl < 3) {
       if (PlayerManager.playerControl.PayIfCheckCost("Laboratory", rg.laboratoryLvl)) {
         rg.laboratoryLvl++;
-        // forgeLvl / 10 is integer division and gives 0 for levels 0 to 3, so research is 5 per
-        // laboratory level. At laboratory level 0 it is set to 0.
-        rg.researchPointsProduction = (int)(rg.laboratoryLvl * 5 * (1 + (rg.forgeLvl / 10)));
+        // Research is 5 per laboratory level, plus 10% per forge level, rounded down. At
+        // laboratory level 0 it is set to 0.
+        rg.researchPointsProduction = (int)(rg.laboratoryLvl * 5 * (1 + (rg.forgeLvl / 10f)));
         rg.goldProduction += 2;
       }
       else
@@ -64,7 +64,7 @@ public class RegionManager : MonoBehaviour {
     if (rg.forgeLvl < 3) {
       if (PlayerManager.playerControl.PayIfCheckCost("Forge", rg.forgeLvl)) {
         rg.forgeLvl++;
-        rg.researchPointsProduction = (int)(rg.laboratoryLvl * 5 * (1 + (rg.forgeLvl / 10)));
+        rg.researchPointsProduction = (int)(rg.laboratoryLvl * 5 * (1 + (rg.forgeLvl / 10f)));
         rg.goldProduction += 3;
       }
       else

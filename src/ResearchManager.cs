@@ -165,9 +165,9 @@ public class ResearchManager : MonoBehaviour
                     if (researchTopics[id].category == 0) {         // BOW
                         // For attackers, the topic's category picks the weapon. 0 is bow and 1 is
                         // crossbow. Any other category changes nothing.
-                        techCtrl.bowTotalRateMod += tuple.Value / 100;
+                        techCtrl.bowTotalRateMod += tuple.Value / 100f;
                     } else if (researchTopics[id].category == 1) {  // CROSSBOW
-                        techCtrl.crossbowTotalRateMod += tuple.Value / 100;
+                        techCtrl.crossbowTotalRateMod += tuple.Value / 100f;
                     }
                     // Others
                     break;
@@ -175,50 +175,49 @@ public class ResearchManager : MonoBehaviour
                 case "damage":
                     // Distance Attackers
                     if (researchTopics[id].category == 0) {         // BOW
-                        techCtrl.bowTotalDamageMod += tuple.Value / 100;
+                        techCtrl.bowTotalDamageMod += tuple.Value / 100f;
                     } else if (researchTopics[id].category == 1) {  // CROSSBOW
-                        techCtrl.crossbowTotalDamageMod += tuple.Value / 100;
+                        techCtrl.crossbowTotalDamageMod += tuple.Value / 100f;
                     }
                     // Others
                     break;
                 // INCREASE RANGE
                 case "range":
                     if (researchTopics[id].category == 0) {         // BOW
-                        techCtrl.bowTotalRangeMod += tuple.Value / 100;
+                        techCtrl.bowTotalRangeMod += tuple.Value / 100f;
                     } else if (researchTopics[id].category == 1) {  // CROSSBOW
-                        techCtrl.crossbowTotalRangeMod += tuple.Value / 100;
+                        techCtrl.crossbowTotalRangeMod += tuple.Value / 100f;
                     }
                     break;
                 // INCREASE BLEEDING
                 case "bleeding":
                     if (researchTopics[id].category == 0) {         // BOW
-                        techCtrl.bowBleedingVal += tuple.Value / 100;
+                        techCtrl.bowBleedingVal += tuple.Value / 100f;
                     } else if (researchTopics[id].category == 1) {  // CROSSBOW
-                        techCtrl.crossbowBleedingVal += tuple.Value / 100;
+                        techCtrl.crossbowBleedingVal += tuple.Value / 100f;
                     }
                     break;
                 // INCREASE ARMOR PENETRATION
                 case "penetration":
                     if (researchTopics[id].category == 0) {         // BOW
-                        techCtrl.bowPenetrationVal += tuple.Value / 100;
+                        techCtrl.bowPenetrationVal += tuple.Value / 100f;
                     } else if (researchTopics[id].category == 1) {  // CROSSBOW
-                        techCtrl.crossbowPenetrationVal += tuple.Value / 100;
+                        techCtrl.crossbowPenetrationVal += tuple.Value / 100f;
                     }
                     break;
                 #endregion
                 #region CITY / BUILDINGS ATTRIBUTES
                 // REDUCE BUILDING TIME
                 case "building time":
-                    techCtrl.buildingTime += tuple.Value / 100;
+                    techCtrl.buildingTime += tuple.Value / 100f;
                     break;
                 // REDUCE BUILDING COSTS
                 case "building costs":
-                    techCtrl.buildingCost += tuple.Value / 100;
+                    techCtrl.buildingCost += tuple.Value / 100f;
                     break;
                 // REDUCE BUILDING GOLD COSTS
                 case "building gold":
-                    // This case adds to the same buildingCost field as "building costs".
-                    techCtrl.buildingCost += tuple.Value / 100;
+                    techCtrl.buildingGold += tuple.Value / 100f;
                     break;
                 // ADD CARPENTERS
                 case "carpenters":
@@ -227,37 +226,37 @@ public class ResearchManager : MonoBehaviour
                     break;
                 // ADD HEALTH TO CARPENTERS
                 case "carpenters health":
-                    techCtrl.carpentersHealth += tuple.Value / 100;
+                    techCtrl.carpentersHealth += tuple.Value / 100f;
                     break;
                 // ADD ARMOR TO CARPENTERS
                 case "carpenters armor":
-                    techCtrl.carpentersArmor += tuple.Value / 100;
+                    techCtrl.carpentersArmor += tuple.Value / 100f;
                     break;
                 // ADD SPEED TO CARPENTERS
                 case "carpenters speed":
-                    techCtrl.carpentersSpeed += tuple.Value / 100;
+                    techCtrl.carpentersSpeed += tuple.Value / 100f;
                     break;
                 case "carpenters respawn":
-                    techCtrl.carpentersRespawn += tuple.Value / 100;
+                    techCtrl.carpentersRespawn += tuple.Value / 100f;
                     break;
                 // STONE
                 case "stone timer":
-                    techCtrl.stoneTimerMod += tuple.Value / 100;
+                    techCtrl.stoneTimerMod += tuple.Value / 100f;
                     break;
                 case "wood timer":
-                    techCtrl.woodTimerMod += tuple.Value / 100;
+                    techCtrl.woodTimerMod += tuple.Value / 100f;
                     break;
                 case "iron timer":
-                    techCtrl.ironTimerMod += tuple.Value / 100;
+                    techCtrl.ironTimerMod += tuple.Value / 100f;
                     break;
                 case "stone amount":
-                    techCtrl.stoneAmountMod += tuple.Value / 100;
+                    techCtrl.stoneAmountMod += tuple.Value / 100f;
                     break;
                 case "wood amount":
-                    techCtrl.woodAmountMod += tuple.Value / 100;
+                    techCtrl.woodAmountMod += tuple.Value / 100f;
                     break;
                 case "iron amount":
-                    techCtrl.ironAmountMod += tuple.Value / 100;
+                    techCtrl.ironAmountMod += tuple.Value / 100f;
                     break;
                 #endregion
             }

@@ -110,6 +110,7 @@ public class TacticalMouseManager : MonoBehaviour
 				{	
 					tacticalMapController.selectedRegion = hit.transform.parent.gameObject.GetComponent<Region>();
 					if(tacticalMapController.selectedRegion.regionOwner == (int) Regions.Player){
+						tacticalMapController.EnterRegion(tacticalMapController.selectedRegion.regionID);
 						Application.LoadLevel (2);
 					}else{
 						Application.LoadLevel (0);

@@ -122,7 +122,7 @@ namespace UnityEngine
 	}
 	public class AudioClip : Object { }
 	public class Material : Object { public Color color { get; set; } = Color.white; }
-	public class Font : Object { public Material material { get; set; } }
+	public class Font : Object { public Material material { get; set; } = new Material(); }
 
 	public static class Resources
 	{
@@ -274,8 +274,8 @@ namespace UnityEngine
 	public class GUI
 	{
 		public static Color contentColor { get; set; } = Color.white;
-		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
+		public static void Label(Rect position, string text) { Host.Labels.Add(text); }
+		public static void Label(Rect position, string text, GUIStyle style) { Host.Labels.Add(text); }
 		public static void DrawTexture(Rect position, Texture image) { }
 	}
 	public sealed class Gizmos
