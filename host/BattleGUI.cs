@@ -1,0 +1,7 @@
+namespace GameHost
+{
+	public static partial class Scenes
+	{
+		public static void MapGUI() { }
+	}
+}
