@@ -44,10 +44,16 @@ namespace GameHost
 				Make.UI("Total", icon.transform, typeof(Text));
 				return icon;
 			});
-			RegisterBattlePrefabs();
+			RegisterTowerPrefabs();
+			RegisterAbilityPrefabs();
+			RegisterBuildingPrefabs();
 		}
 
-		static partial void RegisterBattlePrefabs();
+		static partial void RegisterTowerPrefabs();
+		static partial void RegisterAbilityPrefabs();
+		static partial void RegisterBuildingPrefabs();
+		/// <summary>The tavern and its GUI, where the map holds one.</summary>
+		static partial void Tavern();
 
 		/// <summary>A unit: the root tagged by kind, a child named like the unit with BaseEnemy, a Target and a collider child.</summary>
 		static GameObject Unit(string name)
@@ -95,6 +101,7 @@ namespace GameHost
 			pathfinder.AddComponent<AStarManager>();
 			Make.Obj("Controls", null, typeof(MouseManager), typeof(KeyboardManager));
 			MapGUI();
+			Tavern();
 		}
 
 		/// <summary>The paths of the wave files: 0 base, 1 blow, 2 tunnel, 3 water, 4 amphibian, 5 air.</summary>

@@ -318,7 +318,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Trigger overlaps: each collider is a unit shape (a circle, a square for 2D boxes) scaled by its object.</summary>
+	/// <summary>Trigger overlaps: each 3D collider is a sphere of diameter 1 scaled by its object's x and y; 2D boxes are unit squares.</summary>
 	public static class Physics
 	{
 		static HashSet<long> overlaps = new HashSet<long>();
@@ -370,8 +370,8 @@ namespace UnityEngine
 				for (int j = i + 1; j < live.Count; j++)
 				{
 					if (live[i].go == live[j].go) continue;
-					float dx = pos[i].x - pos[j].x, dy = pos[i].y - pos[j].y, r = radius[i] + radius[j];
-					if (dx * dx + dy * dy >= r * r) continue;
+					float dx = pos[i].x - pos[j].x, dy = pos[i].y - pos[j].y, dz = pos[i].z - pos[j].z, r = radius[i] + radius[j];
+					if (dx * dx + dy * dy + dz * dz >= r * r) continue;
 					int a = live[i].GetInstanceID(), b = live[j].GetInstanceID();
 					long key = a < b ? ((long)a << 32) | (uint)b : ((long)b << 32) | (uint)a;
 					now.Add(key);
