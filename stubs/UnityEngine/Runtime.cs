@@ -122,7 +122,7 @@ namespace UnityEngine
 	}
 	public class AudioClip : Object { }
 	public class Material : Object { public Color color { get; set; } = Color.white; }
-	public class Font : Object { public Material material { get; set; } }
+	public class Font : Object { public Material material { get; set; } = new Material(); }
 
 	public static class Resources
 	{
@@ -274,8 +274,8 @@ namespace UnityEngine
 	public class GUI
 	{
 		public static Color contentColor { get; set; } = Color.white;
-		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
+		public static void Label(Rect position, string text) { Host.Labels.Add(text); }
+		public static void Label(Rect position, string text, GUIStyle style) { Host.Labels.Add(text); }
 		public static void DrawTexture(Rect position, Texture image) { }
 	}
 	public sealed class Gizmos
@@ -318,7 +318,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Trigger overlaps: each collider is a unit shape (a circle, a square for 2D boxes) scaled by its object.</summary>
+	/// <summary>Trigger overlaps: each 3D collider is a sphere of diameter 1 scaled by its object's x and y; 2D boxes are unit squares.</summary>
 	public static class Physics
 	{
 		static HashSet<long> overlaps = new HashSet<long>();
@@ -370,8 +370,8 @@ namespace UnityEngine
 				for (int j = i + 1; j < live.Count; j++)
 				{
 					if (live[i].go == live[j].go) continue;
-					float dx = pos[i].x - pos[j].x, dy = pos[i].y - pos[j].y, r = radius[i] + radius[j];
-					if (dx * dx + dy * dy >= r * r) continue;
+					float dx = pos[i].x - pos[j].x, dy = pos[i].y - pos[j].y, dz = pos[i].z - pos[j].z, r = radius[i] + radius[j];
+					if (dx * dx + dy * dy + dz * dz >= r * r) continue;
 					int a = live[i].GetInstanceID(), b = live[j].GetInstanceID();
 					long key = a < b ? ((long)a << 32) | (uint)b : ((long)b << 32) | (uint)a;
 					now.Add(key);
