@@ -80,7 +80,7 @@ namespace GameHost
 		{
 			Camera main = Make.Obj("Main Camera", null, typeof(Camera)).Tagged("MainCamera").At(0, 0, -500).GetComponent<Camera>();
 			main.orthographicSize = 256;
-			Make.Obj("GUICamera", null, typeof(Camera)).At(0, 0, -1000);
+			Make.Obj("GUICamera", null, typeof(Camera)).At(0, 0, -1000).GetComponent<Camera>().orthographicSize = 360;
 			Make.Obj("EventSystem", null, typeof(EventSystem), typeof(StandaloneInputModule));
 			Make.UI("MarkersSpace", null, typeof(Canvas)).GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
 			Make.Obj("OST", null, typeof(AudioSource));
