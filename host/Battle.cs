@@ -89,7 +89,6 @@ namespace GameHost
 			Make.Obj("SelectionManager", null, typeof(SelectionManager));
 			Make.Obj("EnemiesManager", null, typeof(EnemiesManager));
 			Paths();
-			Make.Obj("Rocks", null, typeof(SpriteRenderer)).At(-312, -124);
 			foreach (float y in new[] { 142f, 102f })
 				foreach (float x in new[] { -448f, -400f, -352f })
 					Make.Obj("SmallTree", null, typeof(SpriteRenderer), typeof(MapProp)).Tagged("SmallTree").At(x, y);
@@ -109,7 +108,7 @@ namespace GameHost
 		{
 			Path("0_base", -504, 76, -120, 76, -120, 12, 408, 12);
 			PathDescriptor blow = Path("1_blow", -504, -124, -344, -124, -152, -124, -152, -100, 408, -100, 408, 12);
-			blow.obstacles = new List<GameObject>();
+			blow.obstacles.Add(Make.Obj("Rocks", null, typeof(SpriteRenderer)).At(-312, -124));
 			blow.blowPoints = new List<int> { 2 };
 			PathDescriptor tunnel = Path("2_tunnel", 136, -252, 136, -228, 136, -172, 136, -140, 408, -140, 408, 12);
 			tunnel.tunnelsEntrances = new List<int> { 2 };

@@ -73,7 +73,7 @@ public class CastleManager : MonoBehaviour
         {
 
             // Expects the collider to have a parent; the enemy's root object is that parent.
-            if (collider.transform.parent.tag == "Enemy" || collider.transform.parent.tag == "FlyingEnemy")
+            if (collider.transform.parent.tag == "Enemy" || collider.transform.parent.tag == "FlyingEnemy" || collider.transform.parent.tag == "WaterEnemy" || collider.transform.parent.tag == "UnderwaterEnemy")
 
             {
 

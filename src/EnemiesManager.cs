@@ -414,7 +414,7 @@ public class EnemiesManager : MonoBehaviour {
                 goldEarned = (int) ((timeBetweenWaves - (timeBetweenWaves-waveTimer)) * bonusToSkipWaves);
             }
 
-            if (mainMapController.mapStarted && !spawning && waveTimer <= 0 && mainMapController.enemiesController.pathShower.allFinished && !mainMapController.mapEnded) {
+            if (mainMapController.mapStarted && !spawning && waveTimer <= 0 && mainMapController.enemiesController.pathShower.allFinished && !mainMapController.mapEnded && currWave < numberOfWaves - 1) {
                 PrepareNextWave();
                 GUIManager.GUIMain.NewWaveDown();
                 spawning=true;

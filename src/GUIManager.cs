@@ -215,15 +215,16 @@ public class GUIManager : MonoBehaviour
 
 	/// <summary>
 	/// newWaveClicked blocks repeat clicks until NewWaveUp clears it; the game is paused through
-	/// the speed panel before the next wave is prepared and spawning resumes.
+	/// the speed panel, the skip bonus is paid for the time left, then the next wave is prepared and
+	/// spawning resumes.
 	/// </summary>
 	public void NewWave()
 	{
 		if (!newWaveClicked) {
 			newWaveClicked = true;
 			GUIMain.speedPanel.PauseGame ();
-			mainMapController.enemiesController.PrepareNextWave();			
 			mainMapController.enemiesController.SkipWaitingTime ();
+			mainMapController.enemiesController.PrepareNextWave();			
 			mainMapController.enemiesController.spawning = true;
 			mainMapController.enemiesController.resetWavesTimer ();
 			StartCoroutine (NewWaveSounds ());
