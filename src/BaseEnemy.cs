@@ -238,7 +238,7 @@ public class BaseEnemy : MonoBehaviour
 
         positionTargetItem(targetItemDistance, enemiesController.paths[path].directions[0]);
 		
-		this.showHealthBar = this.enemiesController.showHealthBars;
+		this.showHealthBar = this.mainMapController.showHealthBars;
         CreateHealthBar();
 
         // Green, the same colour dealDamage uses above two thirds health.
@@ -426,12 +426,8 @@ public class BaseEnemy : MonoBehaviour
             }
             unitAnimator.speed = animationSpeed;
 
-            // GetKeyDown inside FixedUpdate can miss presses or fire more than once, depending on
-            // the frame and physics step timing.
-            if (Input.GetKey(KeyCode.LeftShift) && Input.GetKeyDown(KeyCode.H))
-            {
-                showHealthBar = !showHealthBar;
-            }
+            // The bar follows the map's switch, which LeftShift + H flips in KeyboardManager.
+            showHealthBar = mainMapController.showHealthBars;
 
             // Sprite depth follows world y, so lower units draw in front. These unit types use a
             // 100-unit-nearer base than the others, and zBufferMod shifts spawn-specific units.

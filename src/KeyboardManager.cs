@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Linq;
 
 public class KeyboardManager : MonoBehaviour {
 	
@@ -185,8 +186,8 @@ public class KeyboardManager : MonoBehaviour {
 		
 		if(mainMapController.selectedTower!=null && Input.GetKey(KeyCode.LeftControl)&&Input.GetKeyDown(KeyCode.RightControl)){
 			Debug.Log ("Loading in tower");
-			// This always loads the first hired hero in the list.
-			mainMapController.selectedTower.LoadHeroInTower(mainMapController.hiredMapHeroes[0]);
+			// This always loads the first hero hired (hiredMapHeroes keeps the hiring order).
+			mainMapController.selectedTower.LoadHeroInTower(mainMapController.hiredMapHeroes.Values.First());
 		}
 		
 		if(mainMapController.selectedTower!=null && Input.GetKey(KeyCode.LeftControl)&&Input.GetKeyDown(KeyCode.RightShift)){
@@ -207,8 +208,8 @@ public class KeyboardManager : MonoBehaviour {
 			}
 			
 			// A is also the pan-left key. Left Shift + A with a Barracks selected therefore moves
-			// the camera and hires an archer in the same frame.
-			if(mainMapController.selectedResourcesBuilding.buildingName == "Barracks" && 
+			// the camera and hires an archer in the same frame. A sale clears the selection, hence the else.
+			else if(mainMapController.selectedResourcesBuilding.buildingName == "Barracks" && 
 			   Input.GetKey(KeyCode.LeftShift)&&Input.GetKeyDown(KeyCode.A)){
 				mainMapController.selectedResourcesBuilding.barracks.HireSoldier("Archer");
 			}
