@@ -51,6 +51,8 @@ namespace GameHost
 			GuiButtons(buildings, anim, "Buildings", "Buildings", "Lumberjack", "Lumberjack", "IronMine", "Iron Mine", "Quarry", "Quarry",
 				"BuildersTent", "Builders Tent");
 			GuiButtons(buildings, btn, "InfoB1", "Info", "InfoB2", "Info", "InfoB3", "Info", "InfoB4", "Info");
+			// The Barracks button, which BuildingMenuPanel does not scan: its OnClick set as in the inspector.
+			Label(Make.UI("Barracks", buildings, anim), "Barracks").GetComponent<Button>().onClick.AddListener(() => menu.GetComponent<BuildingMenuPanel>().BuildBuilding("Barracks"));
 
 			// TowerStatsPanel, found by name; GUIManager.Start inits it.
 			Transform stats = Make.UI("TowerStatsPanel", root, typeof(Image), typeof(Animator), typeof(TowerStatsPanel)).transform;

@@ -66,12 +66,12 @@ public class BarracksManager : MonoBehaviour {
 	public void DeploySoldier(string name, float x, float y, int[] occupiedCell)
 	{
 		GameObject soldierObject = (GameObject)Resources.Load("Buildings/Soldiers/Soldier_" + name + "");
-		GameObject temp = (GameObject)Instantiate(soldierObject, (Vector2)new Vector2(x, y), Quaternion.identity);
 		
-		// Costs are checked again at deploy time and deducted only if every resource still covers
-		// them.
+		// Costs are checked again at deploy time; the soldier is placed and paid only if every
+		// resource still covers them.
 		if(CheckHireCosts(name))
 		{
+			GameObject temp = (GameObject)Instantiate(soldierObject, (Vector2)new Vector2(x, y), Quaternion.identity);
 			mainMapController.gold -= mainMapController.soldierStats[name].goldCost;
 			mainMapController.wood -= mainMapController.soldierStats[name].woodCost;
 			mainMapController.stone -= mainMapController.soldierStats[name].stoneCost;

@@ -174,12 +174,12 @@ public class BuildingsCostTooltip : MonoBehaviour
                         this.production.sprite = Resources.Load<Sprite>("GUI/Graphics/WoodBubble");
                         this.timer.sprite = Resources.Load<Sprite>("GUI/Graphics/WoodTimerBubble");
                         selected = GUIManager.GUIMain.mainMapController.selectedResourcesBuilding;
-                        // Row 0 holds the new-building cost, so the upgrade from level L reads row
-                        // L + 1. With the cap above, rows 1 through 4 can be read.
-                        gold.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level + 1][0].ToString();
-                        wood.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level + 1][1].ToString();
-                        stone.text  = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level + 1][2].ToString();
-                        iron.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level + 1][3].ToString();
+                        // The upgrade from level L is charged row L (UpgradeResBuildingLevel), so
+                        // that row is shown. With the cap above, rows 0 through 3 can be read.
+                        gold.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level][0].ToString();
+                        wood.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level][1].ToString();
+                        stone.text  = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level][2].ToString();
+                        iron.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level][3].ToString();
                         GUIManager.GUIMain.lowerGUI.UpdateTempCosts(int.Parse(gold.text), int.Parse(wood.text), int.Parse(stone.text), int.Parse(iron.text));
                         break;
                     case "Quarry": //Shows the cost and info for Quarry upgrades.
@@ -190,10 +190,10 @@ public class BuildingsCostTooltip : MonoBehaviour
                         this.production.sprite = Resources.Load<Sprite>("GUI/Graphics/StoneBubble");
                         this.timer.sprite = Resources.Load<Sprite>("GUI/Graphics/StoneTimerBubble");
                         selected = GUIManager.GUIMain.mainMapController.selectedResourcesBuilding;
-                        gold.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level + 1][0].ToString();
-                        wood.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level + 1][1].ToString();
-                        stone.text  = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level + 1][2].ToString();
-                        iron.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level + 1][3].ToString();
+                        gold.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level][0].ToString();
+                        wood.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level][1].ToString();
+                        stone.text  = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level][2].ToString();
+                        iron.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level][3].ToString();
                         GUIManager.GUIMain.lowerGUI.UpdateTempCosts(int.Parse(gold.text), int.Parse(wood.text), int.Parse(stone.text), int.Parse(iron.text));
                         break;
                     case "Iron Mine": //Shows the cost and info for Iron Mine upgrades.
@@ -204,10 +204,10 @@ public class BuildingsCostTooltip : MonoBehaviour
                         this.production.sprite = Resources.Load<Sprite>("GUI/Graphics/IronBubble");
                         this.timer.sprite = Resources.Load<Sprite>("GUI/Graphics/IronTimerBubble");
                         selected = GUIManager.GUIMain.mainMapController.selectedResourcesBuilding;
-                        gold.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level + 1][0].ToString();
-                        wood.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level + 1][1].ToString();
-                        stone.text  = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level + 1][2].ToString();
-                        iron.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level + 1][3].ToString();
+                        gold.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level][0].ToString();
+                        wood.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level][1].ToString();
+                        stone.text  = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level][2].ToString();
+                        iron.text   = GUIManager.GUIMain.mainMapController.resourcesBuildingsCosts[upgrade][selected.level][3].ToString();
                         GUIManager.GUIMain.lowerGUI.UpdateTempCosts(int.Parse(gold.text), int.Parse(wood.text), int.Parse(stone.text), int.Parse(iron.text));
                         break;
                 }

@@ -1862,45 +1862,29 @@ public class MapManager : MonoBehaviour {
 			string firstChar = data[0];
 			string name;
 			// "L", "I" and "Q" lines carry four resources plus health. "B" lines carry gold, wood
-			// and stone. "T" lines carry gold only. Each kind also stores four sizes in
-			// resourcesBuildingsSizes.
+			// and stone. "T" lines carry gold only; a resource a line does not carry costs 0. Each
+			// kind stores one list per level (gold, wood, stone, iron[, health]), as every reader
+			// takes costs[level][resource], and a size per level in resourcesBuildingsSizes.
 			if(firstChar == "L" || firstChar == "I" || firstChar == "Q") // resource building with levels
 			{
 				List<List<int>> allLevelsCost = new List<List<int>>();
 				List<int> sizes = new List<int>();
-				// Order to read : [L] | name | gold1-gold2-gold3-gold4 | wood1-wood2-wood3-wood4 | stone1-stone2-stone3-stone4 
-				// | iron1-iron2-iron3-iron4 | health1-health2-health3-health4 | size1-size2-size3-size4
+				// Order to read : [L] | name | gold1-gold2-gold3-gold4-gold5 | wood1-...-wood5 | stone1-...-stone5 
+				// | iron1-...-iron5 | health1-...-health5 | size1-...-size5 (as many levels as gold has)
 				name = data[1];
 				string[] goldL = data [2].Split ('-');
 				string[] woodL = data [3].Split ('-');
 				string[] stoneL = data [4].Split ('-');
 				string[] ironL = data [5].Split ('-');
-				// On level lines the sizes are field 7 and health is field 6, even though health
-				// is listed first in the outer list.
+				// On level lines the sizes are field 7 and health is field 6.
 				string[] sizesL = data[7].Split('-');
 				string[] healthL = data[6].Split('-');
-				List<int> goldCost = new List<int> ();
-				List<int> woodCost = new List<int> ();
-				List<int> stoneCost = new List<int> ();
-				List<int> ironCost = new List<int> ();
 				List<int> sizeCost = new List<int>();
-				List<int> healthCost = new List<int>();
 
-				for (int i = 0; i < 4; ++i) {
-					goldCost.Add (int.Parse (goldL [i]));
-					woodCost.Add (int.Parse (woodL [i]));
-					stoneCost.Add (int.Parse (stoneL [i]));
-					ironCost.Add (int.Parse (ironL [i]));
-					healthCost.Add(int.Parse(healthL[i]));
+				for (int i = 0; i < goldL.Length; ++i) {
+					allLevelsCost.Add (new List<int> { int.Parse (goldL [i]), int.Parse (woodL [i]), int.Parse (stoneL [i]), int.Parse (ironL [i]), int.Parse (healthL [i]) });
 					sizeCost.Add(int.Parse(sizesL[i]));
 				}
-				allLevelsCost.Add (goldCost);
-				allLevelsCost.Add (woodCost);
-				allLevelsCost.Add (stoneCost);
-				allLevelsCost.Add (ironCost);
-				// The outer list is indexed by resource (gold, wood, stone, iron, health), and
-				// each inner list by level.
-				allLevelsCost.Add(healthCost);
 				resourcesBuildingsCosts.Add (name, allLevelsCost);
 				resourcesBuildingsSizes.Add(name, sizeCost);
 			}
@@ -1908,27 +1892,19 @@ public class MapManager : MonoBehaviour {
 			{
 				List<List<int>> allLevelsCost = new List<List<int>>();
 				List<int> sizes = new List<int>();
-				// Order to read : [B] | name | gold1-gold2-gold3-gold4 | wood1-wood2-wood3-wood4 | stone1-stone2-stone3-stone4 
-				// | size1-size2-size3-size4
+				// Order to read : [B] | name | gold1-...-gold5 | wood1-...-wood5 | stone1-...-stone5 
+				// | size1-...-size5 (as many levels as gold has)
 				name = data[1];
 				string[] goldL = data [2].Split ('-');
 				string[] woodL = data [3].Split ('-');
 				string[] stoneL = data [4].Split ('-');
 				string[] sizesL = data[5].Split('-');
-				List<int> goldCost = new List<int> ();
-				List<int> woodCost = new List<int> ();
-				List<int> stoneCost = new List<int> ();
 				List<int> sizeCost = new List<int>();
 
-				for (int i = 0; i < 4; ++i) {
-					goldCost.Add (int.Parse (goldL [i]));
-					woodCost.Add (int.Parse (woodL [i]));
-					stoneCost.Add (int.Parse (stoneL [i]));
+				for (int i = 0; i < goldL.Length; ++i) {
+					allLevelsCost.Add (new List<int> { int.Parse (goldL [i]), int.Parse (woodL [i]), int.Parse (stoneL [i]), 0 });
 					sizeCost.Add(int.Parse(sizesL[i]));
 				}
-				allLevelsCost.Add (goldCost);
-				allLevelsCost.Add (woodCost);
-				allLevelsCost.Add (stoneCost);
 				resourcesBuildingsCosts.Add (name, allLevelsCost);
 				resourcesBuildingsSizes.Add(name, sizeCost);
 
@@ -1937,18 +1913,16 @@ public class MapManager : MonoBehaviour {
 			{
 				List<List<int>> allLevelsCost = new List<List<int>>();
 				List<int> sizes = new List<int>();
-				// Order to read : [T] | name | gold1-gold2-gold3-gold4 | size1-size2-size3-size4
+				// Order to read : [T] | name | gold1 | size1 (as many levels as gold has)
 				name = data[1];
 				string[] goldL = data [2].Split ('-');
 				string[] sizesL = data[3].Split('-');
-				List<int> goldCost = new List<int> ();
 				List<int> sizeCost = new List<int>();
 
-				for (int i = 0; i < 4; ++i) {
-					goldCost.Add (int.Parse (goldL [i]));
+				for (int i = 0; i < goldL.Length; ++i) {
+					allLevelsCost.Add (new List<int> { int.Parse (goldL [i]), 0, 0, 0 });
 					sizeCost.Add(int.Parse(sizesL[i]));
 				}
-				allLevelsCost.Add (goldCost);
 				resourcesBuildingsCosts.Add (name, allLevelsCost);
 				resourcesBuildingsSizes.Add(name, sizeCost);
 			}

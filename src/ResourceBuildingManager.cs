@@ -374,13 +374,13 @@ public class ResourceBuildingManager : MonoBehaviour
                 mainMapController.quarryBuilt = false;
                 mainMapController.quarryLevel = 0;
                 mainMapController.quarryMapBonusMod = 0;
-                mainMapController.quarryBonusMod = 0;
+                mainMapController.stoneMapBonus = 0;
                 break;
             case "Iron Mine":
                 mainMapController.ironmineBuilt = false;
                 mainMapController.ironmineLevel = 0;
                 mainMapController.mineMapBonusMod = 0;
-                mainMapController.mineBonusMod = 0;
+                mainMapController.ironMapBonus = 0;
                 break;
             case "Builders Tent":
                 mainMapController.hasBuildersTent = false;

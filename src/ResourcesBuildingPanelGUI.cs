@@ -260,11 +260,11 @@ public class ResourcesBuildingPanelGUI : MonoBehaviour {
 			resPanel.gameObject.SetActive(false);
 			workersVar.text = string.Empty + mainMapController.freeBuilders + "/" 
 				+ mainMapController.allBuilders;
-			// Cost row is looked up by lumberjackLevel, not by any builders level.
-			goldVar.text = mainMapController.resourcesBuildingsCosts[name][mainMapController.lumberjackLevel][0].ToString();
-			woodVar.text = mainMapController.resourcesBuildingsCosts[name][mainMapController.lumberjackLevel][1].ToString();
-			stoneVar.text = mainMapController.resourcesBuildingsCosts[name][mainMapController.lumberjackLevel][2].ToString();
-			ironVar.text = mainMapController.resourcesBuildingsCosts[name][mainMapController.lumberjackLevel][3].ToString();
+			// The tent has a single cost row.
+			goldVar.text = mainMapController.resourcesBuildingsCosts[name][0][0].ToString();
+			woodVar.text = mainMapController.resourcesBuildingsCosts[name][0][1].ToString();
+			stoneVar.text = mainMapController.resourcesBuildingsCosts[name][0][2].ToString();
+			ironVar.text = mainMapController.resourcesBuildingsCosts[name][0][3].ToString();
 			description.text = GUIManager.GUIMain.resourcesDescriptions[name];
 			break;
 		default:
