@@ -203,16 +203,15 @@ public class KeyboardManager : MonoBehaviour {
 				}
 			}
 				
+			if (Input.GetKey(KeyCode.RightControl) && Input.GetKeyDown(KeyCode.K)) {
+				mainMapController.selectedResourcesBuilding.SellBuilding();
+			}
+			
 			// A is also the pan-left key. Left Shift + A with a Barracks selected therefore moves
 			// the camera and hires an archer in the same frame. A sale clears the selection, hence the else.
 			else if(mainMapController.selectedResourcesBuilding.buildingName == "Barracks" && 
 			   Input.GetKey(KeyCode.LeftShift)&&Input.GetKeyDown(KeyCode.A)){
 				mainMapController.selectedResourcesBuilding.barracks.HireSoldier("Archer");
-			}
-			
-			// Last: selling clears selectedResourcesBuilding.
-			if (Input.GetKey(KeyCode.RightControl) && Input.GetKeyDown(KeyCode.K)) {
-				mainMapController.selectedResourcesBuilding.SellBuilding();
 			}
 		}
 	}
