@@ -30,4 +30,14 @@ public class MenuTests
 		Assert.Contains("hidden images: SFXX, MusicX\n", play.Screen().Replace("\r", ""));
 		play.NoErrors();
 	}
+
+	[Fact]
+	public void BackInTheMenuTheMarksFollowTheSettingsAndOneMusicPlays()
+	{
+		Play play = new Play("IntroMenu").Do("click PseudoButton", "click D1", "wait 3", "click Settings", "click Leave", "click ConfirmLeave", "wait 3");
+		Assert.Equal("IntroMenu", Application.loadedLevelName);
+		Assert.Contains("hidden images: PseudoActive, SFXX, MusicX", play.Screen());
+		Assert.Single(UnityEngine.Host.Objects(), o => o.name == "OST");
+		play.NoErrors();
+	}
 }
