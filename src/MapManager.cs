@@ -681,22 +681,20 @@ public class MapManager : MonoBehaviour {
 			List<int> stoneCost = new List<int> ();
 			List<int> ironCost = new List<int> ();
 			List<int> expCost = new List<int> ();
-			// Every cost field must hold at least four '-' separated integers, one per level.
-			// Fewer throws, and extra values are ignored.
-			for (int i = 0; i < 4; ++i) {
+			// Every cost field must hold at least five '-' separated integers, one per upgrade
+			// level (a tower has up to five). Fewer throws, and extra values are ignored.
+			for (int i = 0; i < 5; ++i) {
 				goldCost.Add (int.Parse (goldR [i]));
 				woodCost.Add (int.Parse (woodR [i]));
 				stoneCost.Add (int.Parse (stoneR [i]));
 				ironCost.Add (int.Parse (ironR [i]));
 				expCost.Add (int.Parse (expActual [i]));
 			}
-			// The stored lists are ordered by resource: gold, wood, stone, iron, then experience.
-			// Each one holds the four level values.
-			allUpgradesCost.Add (goldCost);
-			allUpgradesCost.Add (woodCost);
-			allUpgradesCost.Add (stoneCost);
-			allUpgradesCost.Add (ironCost);
-			allUpgradesCost.Add (expCost);
+			// The stored lists are ordered by level, as the readers take costs[level][resource]:
+			// each one holds that level's gold, wood, stone, iron, then experience.
+			for (int i = 0; i < 5; ++i) {
+				allUpgradesCost.Add (new List<int> { goldCost [i], woodCost [i], stoneCost [i], ironCost [i], expCost [i] });
+			}
 
 			// Add costs for a specific upgrade to dict with costs of all upgrades of the tower with that name
 			if (upgradesCosts.ContainsKey (name)) { // if tower already exists
@@ -1200,8 +1198,8 @@ public class MapManager : MonoBehaviour {
 			// Cells are marked only after InitSite succeeds. A failed site is destroyed without
 			// touching the grid.
 			site.GetComponent<ConstructionSiteManager>().PlaceOnGrid(occupiedCells);
-			// When a tower is selected it is only deselected, and the new site is not selected.
-			// Otherwise the new site takes over the selection.
+			// When a tower is selected it is only deselected (let go, its panel closed), and the new
+			// site is not selected. Otherwise the new site takes over the selection.
 			if(selectedTower != null)
 			{
 				if(showOnlySelectedArea)
@@ -1209,6 +1207,8 @@ public class MapManager : MonoBehaviour {
 					selectedTower.hideAreaVisualization();
 				}
 				selectedTower.towerSelected = false;
+				selectedTower = null;
+				GUIManager.GUIMain.newTowerGUI.ClosePanel();
 			}
 			else
 			{

@@ -1469,7 +1469,8 @@ public class TowerManager : MonoBehaviour {
 		}
 
 		//Remove funds from tower typoes upgrade variable
-		mainMapController.towersTypesInMapMod[towerName] -= 0.20f;
+		// The mods hold only the three base names; an evolved (Archery) tower was built as a Guards Tower.
+		mainMapController.towersTypesInMapMod[category == "Archery" ? "Guards Tower" : towerName] -= 0.20f;
 
 		// The refund is the total spent value times valueMod times 0.5. Example: goldValue 200
 		// with valueMod 1 returns 100, and the int cast truncates any fraction.

@@ -8,8 +8,8 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int nextId = 1;
-		readonly int instanceId = nextId++;
+		internal static int nextId = 1;
+		internal int instanceId = nextId++;
 		string objectName = "";
 		internal bool destroyed;
 
@@ -172,6 +172,7 @@ namespace UnityEngine
 		{
 			Component c = (Component)MemberwiseClone();
 			c.go = owner;
+			c.instanceId = nextId++; // a copy is a new object, with its own id (trigger pairs and hashes use it)
 			return c;
 		}
 		/// <summary>After a copy: point references into the copied tree.</summary>
