@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GameHost;
 using UnityEngine;
 using Xunit;
 
@@ -23,13 +22,6 @@ public class BuildingTests
 		return play;
 	}
 
-	/// <summary>Until the towers' prefabs land: a blank one where the path has none.</summary>
-	static void Blank(string path)
-	{
-		if (Resources.Load<GameObject>(path) == null)
-			UnityEngine.Host.RegisterPrefab(path, () => Make.Obj("Blank", null, typeof(SpriteRenderer)));
-	}
-
 	[Fact]
 	public void J9_BuildingsChargeRaiseProductionUpgradeToFiveSellForHalfAndTheTentAddsABuildersStart()
 	{
@@ -37,7 +29,6 @@ public class BuildingTests
 		Assert.Equal(new[] { 300 - 60 - 60 - 70 - 50, 180 - 10 - 30 - 30, 180 - 10 - 0 - 20, 180 }, new[] { Map.gold, Map.wood, Map.stone, Map.iron });
 		Assert.Equal(new[] { 0.2f, 0.2f, 0.2f }, new[] { Map.woodMapBonus, Map.stoneMapBonus, Map.ironMapBonus });
 		Assert.Equal(new[] { 37, 47 }, new[] { Map.tentStartingPoint.Y, Map.tentStartingPoint.X });
-		foreach (string path in new[] { "Buildings/TowerSprites/Guards Tower_Sprite", "Buildings/AreaEffect", "Buildings/TestBasement" }) Blank(path);
 		play.Do("click Towers", "click GuardsTower", "mouse 831 309", "wait 12");
 		Assert.Equal(1, Play.Find<AStarManager>("Pathfinder").bestPath);
 		CellGrid next = Play.Find<MouseManager>("Controls").pathToTarget.Last();
@@ -70,7 +61,6 @@ public class BuildingTests
 	public void J10_WithABarracksShiftAHiresAnArcherAClickOnAFreeCellDeploysAndPaysRightClickCancels()
 	{
 		Play play = Battle("Barracks");
-		Blank("Buildings/AreaEffect");
 		Assert.Equal(new[] { 300 - 80, 180 - 40, 180 - 30, 180 }, new[] { Map.gold, Map.wood, Map.stone, Map.iron });
 		play.Do("click Barracks(Clone)", "wait 1", "key LeftShift A", "mouse 674 321", "wait 1");
 		Assert.True(Map.hiringSoldier);
@@ -140,7 +130,6 @@ public class BuildingTests
 	public void AnArcherGoesOnlyOnAFreeDeployCellAndOnlyIfItCanStillBePaidAndEscapeCancels()
 	{
 		Play play = Battle("Barracks");
-		Blank("Buildings/AreaEffect");
 		play.Do("click Barracks(Clone)", "key LeftShift A", "mouse 616 321", "wait 1", "press left", "wait 1");
 		Assert.Equal(new Color(1, 0, 0, 0.6f), Map.selectedResourcesBuilding.barracks.tempSoldierPlaceholder.GetComponent<SpriteRenderer>().color);
 		play.Do("mouse 674 321", "wait 1");
