@@ -94,6 +94,8 @@ namespace UnityEngine
 				tr = rt;
 				return rt;
 			}
+			// A UI Graphic requires a RectTransform, which takes the Transform's place.
+			if (type.IsSubclassOf(typeof(UI.Graphic))) AddComponent(typeof(RectTransform));
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			Engine.Added(c);
