@@ -142,13 +142,7 @@ public class HeroPanelGUI : MonoBehaviour {
                 loadButton.GetComponent<Image>().color = Color.red;
                 loadButton.GetComponent<Button>().enabled = false;
             } else {
-                // Adds a listener on every call without removing earlier ones, and
-                // InitDisplayPanel already added one, so one click can run LoadOnTower several
-                // times.
-                loadButton.GetComponent<Button>().onClick.AddListener(
-                    () => {
-                        LoadOnTower();
-                    });
+                // InitDisplayPanel's listener loads the hero.
                 loadButton.GetComponent<Image>().color = new Color(1, 1, 1, 1);
                 loadButton.GetComponent<Button>().enabled = true;
             }

@@ -1922,8 +1922,8 @@ public class TowerManager : MonoBehaviour {
 				if(towerHero == null)
 				{
 					towerHero = hero;
-					// The first load stamps the wave number from enemiesController, while a swap
-					// below uses gameRound. RemoveHeroFromTower measures time against currWave.
+					// Loading stamps the current wave, as a swap below does; RemoveHeroFromTower
+					// measures time against it.
 					towerHero.roundOfLoading = mainMapController.enemiesController.currWave;
 					towerHero.ownerTower = this;
 					UpdateHeroBonus(hero);
@@ -1942,7 +1942,7 @@ public class TowerManager : MonoBehaviour {
 						towerHero.ownerTower = this;
 						UpdateHeroBonus(hero);
 
-						towerHero.roundOfLoading = mainMapController.gameRound;
+						towerHero.roundOfLoading = mainMapController.enemiesController.currWave;
 						hero.loadedInTower = true;
 						heroIcon = Instantiate(heroIconLoad, Vector3.zero, Quaternion.identity) as GameObject;
 						heroIcon.transform.parent = this.gameObject.transform;
@@ -1995,7 +1995,7 @@ public class TowerManager : MonoBehaviour {
 		heroGoldReduction = hero.goldReduction;
 		heroWoodReduction = hero.woodReduction;
 		heroStoneReduction = hero.stoneReduction;
-		heroIronReduction = heroIronReduction;
+		heroIronReduction = hero.ironReduction;
 
 		// The range sprite and collider are rescaled because a hero range bonus changes the
 		// effective range.
