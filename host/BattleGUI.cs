@@ -139,11 +139,9 @@ namespace GameHost
 			Make.UI("soundX", Label(Make.UI("SoundButton", sound, press), "Sound effects").transform, img);
 			Make.UI("musicX", Label(Make.UI("MusicButton", sound, press), "Music").transform, img);
 
-			// TipsPanel scans for its tip Text by the name "Text", so its buttons' captions are named otherwise.
 			Transform tips = Make.UI("TipsPanel", root, typeof(Image), typeof(TipsPanel)).transform;
 			Make.UI("Text", tips, txt);
-			GuiText(Make.UI("NextButton", tips, press).transform, "Caption", "Next tip");
-			GuiText(Make.UI("CloseButton", tips, press).transform, "Caption", "Close");
+			GuiButtons(tips, press, "NextButton", "Next tip", "CloseButton", "Close");
 
 			GuiText(Make.UI("IntroPanel", root, typeof(Image), typeof(IntroPanel)).transform, "IntroText",
 				"The scouts bring word of an army on the march. Raise towers along the roads, gather wood, stone and iron, "

@@ -90,8 +90,9 @@ public class CostsTooltip : MonoBehaviour {
 		}
 
 		// Registers this instance with the GUI manager. This happens in Awake, so other scripts
-		// can reach the tooltip before its first use.
+		// can reach the tooltip before its first use; it stays hidden until then.
 		GUIManager.GUIMain.Cttp = this;
+		this.gameObject.SetActive (false);
 	}
 
 	public void UpdateTooltip(string upgrade)

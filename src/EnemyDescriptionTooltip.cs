@@ -49,6 +49,7 @@ public class EnemyDescriptionTooltip : MonoBehaviour {
             xShift = 210;
             yShift = 30;
             GUIManager.GUIMain.edTtp = this;
+            this.gameObject.SetActive(false);
 		}
 
         public void SetTooltip(string enemyName, string desc){

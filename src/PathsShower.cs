@@ -334,18 +334,15 @@ public class PathsShower : MonoBehaviour {
     }
 
     /// <summary>
-    /// Groups paths by type for the report. Undetected paths with a type not already counted go
-    /// under -1, and types 1, 2 and 3 share bucket 1 when detected.
+    /// Groups paths by type for the report. Undetected paths go under -1, and types 1, 2 and 3
+    /// share bucket 1 when detected.
     /// </summary>
     public void BuildReport() {
         typesAmounts = new Dictionary<int, int>();
         pathIndicesPerType = new Dictionary<int, List<int>>();
         foreach (int path in detectedPaths.Keys) {
             if (!detectedPaths[path]) {
-                if (typesAmounts.ContainsKey(pathTypes[path])) {
-                    typesAmounts[pathTypes[path]] += 1;
-                    pathIndicesPerType[pathTypes[path]].Add(path);
-                } else if (typesAmounts.ContainsKey(-1)) {
+                if (typesAmounts.ContainsKey(-1)) {
                     typesAmounts[-1] += 1;
                     pathIndicesPerType[-1].Add(path);
                 } else {

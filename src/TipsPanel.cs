@@ -36,6 +36,8 @@ public class TipsPanel : MonoBehaviour {
                         nextTip.onClick.AddListener(() => { NextTip(); });
                         break;
 					case "Text":
+						// The buttons' labels are named "Text" too; the tip is the panel's own child.
+						if (obj.parent != transform) break;
 						tipsText = obj.GetComponent<Text>();
 						tipsText.text = GenerateTip();
 						break;

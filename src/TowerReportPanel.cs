@@ -238,10 +238,9 @@ public class TowerReportPanel : MonoBehaviour {
             }            
         }
 
-        // Width is 65 per scout tower, so 3 towers give 195. Both panels take their width from
-        // numScoutTowers.
+        // Width is 65 per icon, so 3 scout towers give 195; the enemy panel counts enemy types.
         stPanel.sizeDelta = new Vector2(numScoutTowers * 65, stPanel.sizeDelta[1]);
-        eiPanel.sizeDelta = new Vector2(numScoutTowers * 65, eiPanel.sizeDelta[1]);        
+        eiPanel.sizeDelta = new Vector2(numEnemyTypes * 65, eiPanel.sizeDelta[1]);        
 
         int towerIconIndex = 0;
 
