@@ -163,6 +163,7 @@ public class EnemiesPanel : MonoBehaviour {
     /// </summary>
     public void OpenPanel(BaseEnemy enemy){
         panelOpen = true;
+        statsOnly = false;
         enemyUnit = enemy;
         this.gameObject.SetActive(true);
         portrait.sprite = Resources.Load<Sprite>("GUI/Graphics/EnemyPortraits/"+enemyUnit.enemyName+"Portrait");

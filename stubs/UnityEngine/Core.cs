@@ -94,6 +94,7 @@ namespace UnityEngine
 				tr = rt;
 				return rt;
 			}
+			if (type.IsSubclassOf(typeof(UI.Graphic))) AddComponent(typeof(RectTransform)); // Graphic requires a RectTransform, as in Unity
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			Engine.Added(c);
