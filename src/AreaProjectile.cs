@@ -174,7 +174,7 @@ public class AreaProjectile : MonoBehaviour
 		// && binds tighter than ||, so "Enemy"-tagged colliders are added regardless of
 		// addingTargets. The same enemy may be added more than once if several of its colliders
 		// enter.
-		if(collider.gameObject.tag == "Enemy" || collider.gameObject.tag == "UndewaterEnemy" && addingTargets) {
+		if(collider.gameObject.tag == "Enemy" || collider.gameObject.tag == "UnderwaterEnemy" && addingTargets) {
 			enemiesInArea.Add(collider.gameObject.transform.parent.gameObject.GetComponentInChildren<BaseEnemy>());
 		}
 	}

@@ -1577,9 +1577,9 @@ public class TowerManager : MonoBehaviour {
 			}
 			else
 			{
-				// Towers that cannot hit flying enemies accept "UndewaterEnemy" instead of
+				// Towers that cannot hit flying enemies accept "UnderwaterEnemy" instead of
 				// "FlyingEnemy". The tag string must match exactly as spelled.
-				if (targetTag == "Enemy" || targetTag == "UndewaterEnemy" || targetTag == "WaterEnemy")
+				if (targetTag == "Enemy" || targetTag == "UnderwaterEnemy" || targetTag == "WaterEnemy")
 				{
 					var enemyGO = collider.gameObject.transform.parent.gameObject;
 					enemiesInRange.Remove(enemyGO);
@@ -1638,7 +1638,7 @@ public class TowerManager : MonoBehaviour {
 				}
 				else
 				{
-					if (targetTag == "Enemy" || targetTag == "UndewaterEnemy" || targetTag == "WaterEnemy")
+					if (targetTag == "Enemy" || targetTag == "UnderwaterEnemy" || targetTag == "WaterEnemy")
 					{
 						var enemyGO = collider.gameObject.transform.parent.gameObject;
 						enemiesInRange.Add(enemyGO);

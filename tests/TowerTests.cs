@@ -189,4 +189,18 @@ public class TowerTests
 		Assert.True(Tower("Guards Tower").towerSelected);
 		play.NoErrors();
 	}
+
+	[Fact]
+	public void ATowerThatCannotHitFlyingUnitsTargetsAnAmphibianUnderWater()
+	{
+		Battle("D2").Do(Build("Catapult", CatapultSpot)).Do("wait 1000");
+		TowerManager catapult = Tower("Catapult");
+		Map.Pause();
+		GameObject frogman = Object.Instantiate(Resources.Load<GameObject>("TotalUnits/Frogman"), Vector3.zero, Quaternion.identity);
+		frogman.GetComponentInChildren<BaseEnemy>().InitEnemy(4, Map.enemiesController.unitStats["Frogman"]);
+		Assert.Equal("UnderwaterEnemy", frogman.tag);
+		frogman.transform.position = catapult.transform.position;
+		UnityEngine.Host.Frame();
+		Assert.Contains(frogman, catapult.enemiesInRange);
+	}
 }
