@@ -109,7 +109,7 @@ public class AStarManager : MonoBehaviour
 
 	/// <summary>
 	/// Runs SeekPath from each start and returns the shorter result; bestPath is 0 when A is
-	/// returned and 1 when B is. If both searches fail, null is returned with bestPath 0.
+	/// returned and 1 when B is. If both searches fail, null is returned with bestPath 1.
 	/// </summary>
 	public List<CellGrid> GetShortestPath(int[] startA, int[] startB, int[] arrival)
 	{
@@ -135,11 +135,11 @@ public class AStarManager : MonoBehaviour
 		pathB = SeekPath(depB, arr, 350);
 
 		if(pathA == null) {
-			bestPath = 0;
+			bestPath = 1;
 			return pathB;
 		}
 		if(pathB == null) {
-			bestPath = 1;
+			bestPath = 0;
 			return pathA;
 		}
 

@@ -203,4 +203,18 @@ public class TowerTests
 		UnityEngine.Host.Frame();
 		Assert.Contains(frogman, catapult.enemiesInRange);
 	}
+
+	[Fact]
+	public void WhenOneBuildersStartCannotReachTheSiteThePathfinderNamesTheStartWhosePathItGives()
+	{
+		Battle("D2");
+		AStarManager pathfinder = Play.Find<AStarManager>("Pathfinder");
+		int[] castle = { 32, 53 }, river = { 11, 20 }, site = { 26, 34 };
+		List<CellGrid> path = pathfinder.GetShortestPath(castle, river, site);
+		Assert.Equal(0, pathfinder.bestPath);
+		Assert.NotNull(path);
+		path = pathfinder.GetShortestPath(river, castle, site);
+		Assert.Equal(1, pathfinder.bestPath);
+		Assert.NotNull(path);
+	}
 }
