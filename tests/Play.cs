@@ -28,6 +28,15 @@ public class Play
 		return w.ToString();
 	}
 
+	/// <summary>A tower of that name where a built one would stand (world 79, 68), without site or builder.</summary>
+	public static TowerManager NewTower(string name)
+	{
+		GameObject go = (GameObject)Object.Instantiate(Resources.Load("Buildings/Tower"), new Vector3(79, 68, 0), Quaternion.identity);
+		TowerManager tower = go.GetComponent<TowerManager>();
+		tower.initTower(name, Find<MapManager>("MapManager").towerStats[name], go.transform.position);
+		return tower;
+	}
+
 	/// <summary>No script threw in a lifecycle call or a pointer event.</summary>
 	public void NoErrors() { Assert.Empty(UnityEngine.Host.Errors); }
 }

@@ -61,20 +61,12 @@ public class TavernTests
 		play.NoErrors();
 	}
 
-	static TowerManager NewTower(string name)
-	{
-		GameObject go = (GameObject)Object.Instantiate(Resources.Load("Buildings/Tower"), new Vector3(79, 68, 0), Quaternion.identity);
-		TowerManager tower = go.GetComponent<TowerManager>();
-		tower.initTower(name, Map.towerStats[name], go.transform.position);
-		return tower;
-	}
-
 	[Fact]
 	public void AHeroLoadsOnlyIntoACompatibleTowerAndStaysItsWavesUnlessTheTowerIsSold()
 	{
 		Battle();
 		Hero aldric = Map.availableMapHeroes[0], dagny = Map.availableMapHeroes[3], edda = Map.availableMapHeroes[4], falk = Map.availableMapHeroes[5];
-		TowerManager guards = NewTower("Guards Tower"), catapult = NewTower("Catapult");
+		TowerManager guards = Play.NewTower("Guards Tower"), catapult = Play.NewTower("Catapult");
 		Assert.Equal(new[] { 0, 2, 2 }, new[] { catapult.LoadHeroInTower(aldric), catapult.LoadHeroInTower(dagny), guards.LoadHeroInTower(edda) });
 		falk.towerMinLevel = 1;
 		Assert.Equal(4, guards.LoadHeroInTower(falk));
@@ -107,7 +99,7 @@ public class TavernTests
 		Play play = Battle();
 		Hero aldric = Map.availableMapHeroes[0];
 		Map.hiredMapHeroes.Add(0, aldric);
-		NewTower("Guards Tower");
+		Play.NewTower("Guards Tower");
 		Map.enemiesController.currWave = 1;
 		play.Do(LoadFromTowerPanel).Do("click HHPanel/Aldric", "click LoadInTowerButton", "wait 1");
 		Assert.True(aldric.loadedInTower);

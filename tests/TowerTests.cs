@@ -138,14 +138,6 @@ public class TowerTests
 		play.NoErrors();
 	}
 
-	static TowerManager NewTower(string name)
-	{
-		GameObject go = (GameObject)Object.Instantiate(Resources.Load("Buildings/Tower"), new Vector3(79, 68, 0), Quaternion.identity);
-		TowerManager tower = go.GetComponent<TowerManager>();
-		tower.initTower(name, Map.towerStats[name], go.transform.position);
-		return tower;
-	}
-
 	static int[] Upgrades(System.Func<int> upgrade, int times)
 	{
 		return Enumerable.Range(0, times).Select(i => upgrade()).ToArray();
@@ -157,10 +149,10 @@ public class TowerTests
 		Battle("D2");
 		Assert.Equal(new List<int> { 45, 15, 5, 5, 0 }, Map.upgradesCosts["Archery"]['D'][1]);
 		Map.gold = Map.wood = Map.stone = Map.iron = 1000;
-		TowerManager guards = NewTower("Guards Tower");
+		TowerManager guards = Play.NewTower("Guards Tower");
 		Assert.Equal(new[] { 1, 1, 2 }, Upgrades(guards.upgradeDamage, 3));
 		Assert.Equal(new[] { 1000 - 30 - 45, 1000 - 10 - 15, 995, 995 }, Stock());
-		TowerManager scouts = NewTower("Scouts");
+		TowerManager scouts = Play.NewTower("Scouts");
 		Assert.Equal(new[] { 2, 2 }, new[] { scouts.upgradeDamage(), scouts.upgradeFireRate() });
 		Assert.Equal(new[] { 1, 1, 1, 1, 1, 2 }, Upgrades(scouts.upgradeRange, 6));
 
