@@ -337,6 +337,10 @@ public class BaseEnemy : MonoBehaviour
                 bloodInst = ((GameObject)UnityEngine.Object.Instantiate(bloodSplash, new Vector3(spriteTransform.position.x, spriteTransform.position.y, spriteTransform.position.z - 1), Quaternion.identity));
                 Destroy(bloodInst, 1.5f);
             }
+            else if (type == 'G' && damage - poisonResistance > 0)
+            {
+                this.currentHealth -= damage - poisonResistance;
+            }
 
             if (this.currentHealth <= 0)
             {

@@ -124,9 +124,9 @@ public class Poison : MonoBehaviour
             //Check if the enemy is alive ("not killed")
             if (targetScript != null) {
                 if (!targetScript.dead) {
-                    //Check duration, decrement it, color processese, damage to be made
-                    PoisonDurationUpdate();
+                    //Color processes, then the duration (its end restores the colour), then the damage
                     FlickeringColor();
+                    PoisonDurationUpdate();
                     PoisonDamage();
                 }
 

@@ -617,7 +617,7 @@ public class SpecialAbility : MonoBehaviour {
 							if (enemiesTimers[i].upTimer(1f)) { //will damage each creep once per second
 								if (!enemy.GetComponentInChildren<BaseEnemy>().dealDamage((float)damageCaltrops,'P',0)) {			
 									ownerTower.kills++;
-                                    ownerTower.experience += enemy.GetComponentInChildren<BaseEnemy>().exp;
+                                    ownerTower.GetExperience(enemy.GetComponentInChildren<BaseEnemy>().exp);
 								    enemiesInSpecialArea.Remove(enemy.transform.root.gameObject);
 									enemiesTimers.RemoveAt(i);
 									enemiesTimers.TrimExcess();
@@ -656,7 +656,7 @@ public class SpecialAbility : MonoBehaviour {
 							if (enemiesTimers[i].upTimer(1f)) { //will damage each creep once per second
 								if (!enemy.GetComponentInChildren<BaseEnemy>().dealDamage((float)smokeDamage,'P',0)) {			
 									ownerTower.kills++;
-                                    ownerTower.experience += enemy.GetComponentInChildren<BaseEnemy>().exp;
+                                    ownerTower.GetExperience(enemy.GetComponentInChildren<BaseEnemy>().exp);
 								    enemiesInSpecialArea.Remove(enemy.transform.root.gameObject);
 									enemiesTimers.RemoveAt(i);
 									enemiesTimers.TrimExcess();
@@ -696,7 +696,7 @@ public class SpecialAbility : MonoBehaviour {
 							{
 								if(!enemy.GetComponentInChildren<BaseEnemy>().dealDamage((float)oilDamage,'P',0)) {			
 								    ownerTower.kills++;
-                                    ownerTower.experience += enemy.GetComponentInChildren<BaseEnemy>().exp;
+                                    ownerTower.GetExperience(enemy.GetComponentInChildren<BaseEnemy>().exp);
 								    enemiesInSpecialArea.Remove(enemy.transform.root.gameObject);
 								    enemiesInSpecialArea.TrimExcess();
 								}
@@ -785,6 +785,8 @@ public class SpecialAbility : MonoBehaviour {
 						loadingTargets = true;
 
 					} else if(!shootingPhase) {
+						// Counted again at each step: enemies leave the range between steps.
+						targets = ownerTower.enemiesInRange.Count;
 						if(targets > 0) {
 							// With at least as many enemies as shots, each of the first
 							// barrageShots enemies gets exactly one arrow.
@@ -858,6 +860,7 @@ public class SpecialAbility : MonoBehaviour {
 						if(tempShots == 0) {
 							this.shootingPhase = false;
 							this.reloading = true;
+							enemyTargets.Clear();
 						}
 					}else {
 						

@@ -1830,7 +1830,7 @@ public class TowerManager : MonoBehaviour {
 				indexCritical = towerAbilities.IndexOf(newAbility);
 			}
 
-			if(newAbility.name == "Poison")
+			if(newAbility.name == "Poison Arrows")
 			{
 				poisonArrows = true;
 				indexPoison = towerAbilities.IndexOf(newAbility);

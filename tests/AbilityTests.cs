@@ -1,0 +1,199 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class AbilityTests
+{
+	static MapManager Map { get { return Play.Find<MapManager>("MapManager"); } }
+
+	static T[] All<T>() where T : Component { return UnityEngine.Host.Objects().Select(o => o.GetComponent<T>()).Where(c => c != null).ToArray(); }
+
+	static bool Exists(string name) { return UnityEngine.Host.Objects().Any(o => o.name == name); }
+
+	static Play Battle(string difficulty) { return new Play("IntroMenu").Do("click " + difficulty, "wait 3"); }
+
+	static Play Fight(Play play) { return play.Do("click StartBattleButton", "wait 600", "click TowerReportPanel/CloseButton", "wait 20"); }
+
+	/// <summary>A tower standing at (x, y) off the grid, with the abilities of the letters bought.</summary>
+	static TowerManager NewTower(string name, float x, float y, string letters)
+	{
+		GameObject go = (GameObject)Object.Instantiate(Resources.Load("Buildings/Tower"), new Vector3(x, y, 0), Quaternion.identity);
+		TowerManager tower = go.GetComponent<TowerManager>();
+		tower.initTower(name, Map.towerStats[name], go.transform.position);
+		foreach (char letter in letters) tower.AddSpecialAbility(letter, 0);
+		return tower;
+	}
+
+	/// <summary>Runs frames, showing each live unit to look, and gives the health losses seen for each kind of unit.</summary>
+	static Dictionary<string, HashSet<float>> Watch(Play play, int frames, System.Action<BaseEnemy> look)
+	{
+		Dictionary<string, HashSet<float>> losses = new Dictionary<string, HashSet<float>>();
+		Dictionary<BaseEnemy, float> health = new Dictionary<BaseEnemy, float>();
+		for (int i = 0; i < frames; i++)
+		{
+			play.Do("wait 1");
+			foreach (BaseEnemy unit in All<BaseEnemy>())
+			{
+				float before;
+				if (health.TryGetValue(unit, out before) && before != unit.currentHealth)
+				{
+					if (!losses.ContainsKey(unit.name)) losses[unit.name] = new HashSet<float>();
+					losses[unit.name].Add(Mathf.Round((before - unit.currentHealth) * 100) / 100);
+				}
+				health[unit] = unit.currentHealth;
+				look(unit);
+			}
+		}
+		return losses;
+	}
+
+	[Fact]
+	public void J8_TheAbilitiesPanelBuysCriticalCaltropsAndNetsThatActOnTheWave()
+	{
+		Play play = Battle("D1").Do("click Build", "click Towers", "click GuardsTower", "mouse 696 422", "wait 12", "press left", "wait 1000");
+		play.Do("click Tower(Clone)/Body", "click ModernTowerPanel/Abilities", "enter s2");
+		string screen = play.Screen();
+		Assert.Contains("SkillsTooltip/SkillName: Caltrops", screen);
+		Assert.Contains("SkillsTooltip/GoldImg/Gold: 50", screen);
+		Assert.Contains("SkillsTooltip/St1/St1_val: 5", screen);
+		play.Do("click s2", "exit s2", "enter s1", "click s1", "exit s1", "enter s3", "click s3", "exit s3");
+		TowerManager tower = Map.towersInMap.Single();
+		Assert.Equal(new[] { 'B', 'A', 'C' }, tower.towerAbilities.Select(a => a.spAbId));
+		Assert.Equal(228 - 50 - 40 - 50, Map.gold);
+		Assert.Equal(new Color(0.8f, 1f, 0.8f), Play.Find<Image>("Ab2").color);
+		Assert.False(Play.Find<Button>("s2").enabled);
+
+		// Footmen at D1: arrows take 10 - 1, critical arrows 15 - 1, caltrops 5 - 1; nets slow by 0.3.
+		bool critical = false, netted = false;
+		Dictionary<string, HashSet<float>> losses = Watch(Fight(play), 1500, unit =>
+		{
+			critical |= Exists("Critical(Clone)");
+			netted |= unit.modSpeed == -0.3f && All<Net>().Length > 0;
+		});
+		Assert.True(critical && netted);
+		Assert.Superset(new HashSet<float> { 9, 14, 4 }, losses["Footman"]);
+		play.NoErrors();
+	}
+
+	[Fact]
+	public void AnAbilityIsBoughtOnlyWithItsGoldForALetterOfTheTowerAndOnlyOnce()
+	{
+		Play play = Battle("D2");
+		TowerManager guards = NewTower("Guards Tower", 79, 68, "");
+		Map.gold = 100;
+		foreach (char letter in "FAABC") guards.AddSpecialAbility(letter, 0);
+		Assert.Equal(new[] { 'A', 'B' }, guards.towerAbilities.Select(a => a.spAbId));
+		Assert.Equal(100 - 40 - 50, Map.gold);
+		// In the panel an owned slot is closed, and a slot the gold cannot pay is red and buys nothing.
+		play.Do("click Tower(Clone)/Body", "click ModernTowerPanel/Abilities", "enter s3", "click s3", "exit s3", "wait 1");
+		Assert.False(Play.Find<Button>("s1").enabled);
+		Assert.Equal(Color.red, Play.Find<Image>("s3").color);
+		Assert.Equal(2, guards.towerAbilities.Count);
+		Assert.Equal(10, Map.gold);
+		// Hunters, poison and flaming arrows change the tower's own arrows; harpoons, dogs and discipline are only bought.
+		Map.gold = 1000;
+		TowerManager sniper = NewTower("Sniper", -400, -250, "DEIJ");
+		NewTower("Scouts", -400, 250, "KL");
+		Assert.True(sniper.isHunter && sniper.poisonArrows && sniper.flamingArrows);
+		Assert.Equal(1000 - 60 - 70 - 60 - 70 - 60 - 60, Map.gold);
+		play.NoErrors();
+	}
+
+	static T Throw<T>(string prefab, BaseEnemy unit) where T : Component
+	{
+		return ((GameObject)Object.Instantiate(Resources.Load("Buildings/SpecialAbilities/" + prefab), unit.transform.position, Quaternion.identity)).GetComponent<T>();
+	}
+
+	/// <summary>Runs frames until the effect is gone; the game time it lasted.</summary>
+	static float Lasts(Play play, Component effect)
+	{
+		float start = Time.time;
+		while (effect != null) play.Do("wait 1");
+		return Time.time - start;
+	}
+
+	[Fact]
+	public void PoisonAndFireHurtAtTheirRateForTheirTimeOneOfEachAtATimeAndKillForTheirTower()
+	{
+		Play play = Fight(Battle("D2"));
+		TowerManager tower = NewTower("Guards Tower", -400, -250, "");
+		BaseEnemy footman = All<BaseEnemy>().First(e => e.name == "Footman");
+		// Poison 2 a second for 4 seconds, at game speed x3: three hits, then the unit is white again.
+		play.Do("click Sp3");
+		Poison poison = Throw<Poison>("Poison", footman), second = Throw<Poison>("Poison", footman);
+		poison.InitializePoison(2, 4, 1, footman, footman.sprite, tower);
+		second.InitializePoison(2, 4, 1, footman, footman.sprite, tower);
+		Assert.InRange(Lasts(play, poison), 4f, 4.1f);
+		Assert.True(second == null);
+		Assert.Equal(40 - 6, footman.currentHealth);
+		Assert.Equal(Color.white, footman.sprite.color);
+		Assert.False(footman.poisoned);
+		// Fire 3 a second for 3 seconds.
+		play.Do("click Sp2");
+		Fire fire = Throw<Fire>("Fire", footman);
+		fire.InitializeFlame(3, 3, 1, footman, footman.sprite, tower, 0.5f);
+		Assert.InRange(Lasts(play, fire), 3f, 3.1f);
+		Assert.Equal(34 - 6, footman.currentHealth);
+		Assert.False(footman.burning);
+		// A poison that kills counts for its tower.
+		Throw<Poison>("Poison", footman).InitializePoison(50, 4, 1, footman, footman.sprite, tower);
+		play.Do("wait 60");
+		Assert.True(footman == null);
+		Assert.Equal(1, tower.kills);
+		Assert.Equal(10, tower.experience);
+		play.NoErrors();
+	}
+
+	[Fact]
+	public void SmokeOilCaltropsBarrageAndPoisonArrowsActOnTheUnitsTheyReachAndAreaKillsPayTheHero()
+	{
+		Play play = Battle("D2");
+		Map.gold = 1000;
+		// A catapult that throws harmless boulders where the base road, the water and the air paths come near,
+		// and a bow out of the base road's reach, by the amphibian and blow paths.
+		TowerManager catapult = NewTower("Catapult", 259, 54, "BGH");
+		catapult.damage = 0;
+		catapult.towerHero = new Hero { heroLevel = 1, ownerTower = catapult };
+		NewTower("Composite Bow", 39, -100, "FI");
+		// The first Footman, weakened, dies in the catapult's area.
+		Fight(play);
+		All<BaseEnemy>().First(e => e.name == "Footman").currentHealth = 10;
+		int arrows = 0;
+		bool smoked = false, poisoned = false;
+		Dictionary<string, HashSet<float>> losses = Watch(play, 1500, unit =>
+		{
+			arrows = System.Math.Max(arrows, All<Arrow>().Length);
+			smoked |= unit.name == "Harpy" && unit.modSpeed == -0.3f;
+			poisoned |= unit.poisoned;
+		});
+		// At D2: smoke 2 a second on the flying Harpy (no armour), oil 15 - 2 and caltrops 5 - 2 on Footmen.
+		Assert.True(smoked);
+		Assert.Equal(new HashSet<float> { 2 }, losses["Harpy"]);
+		Assert.Superset(new HashSet<float> { 13, 3 }, losses["Footman"]);
+		// The bow alone has one arrow in the air at a time (0.4 s flights, 0.9 s apart); its barrage looses 4 arrows 0.15 s apart.
+		Assert.True(arrows >= 3 && poisoned);
+		Assert.Equal(1, catapult.kills);
+		Assert.Equal(10, catapult.towerHero.heroExperience);
+		play.NoErrors();
+	}
+
+	[Fact]
+	public void ABarrageCountsItsTargetsAgainWhenOneLeavesTheRangeBetweenItsSteps()
+	{
+		Play play = Fight(Battle("D2"));
+		TowerManager bow = NewTower("Composite Bow", -400, -250, "F");
+		bow.damage = 0;
+		BaseEnemy footman = All<BaseEnemy>().First(e => e.name == "Footman");
+		GameObject other = All<BaseEnemy>().First(e => e != footman).transform.root.gameObject;
+		footman.currentHealth = 1000;
+		bow.enemiesInRange.AddRange(new[] { footman.transform.root.gameObject, other });
+		play.Do("wait 1");
+		bow.enemiesInRange.Remove(other);
+		play.Do("wait 100");
+		// All four arrows (14 - 2) go to the unit still in range.
+		Assert.Equal(1000 - 4 * 12, footman.currentHealth);
+		play.NoErrors();
+	}
+}
