@@ -93,11 +93,9 @@ namespace GameHost
 				foreach (float x in new[] { -448f, -400f, -352f })
 					Make.Obj("SmallTree", null, typeof(SpriteRenderer), typeof(MapProp)).Tagged("SmallTree").At(x, y);
 			Make.Obj("MapManager", null, typeof(PathsShower), typeof(MapManager));
-			GameObject castle = Make.Obj("Castle", null, typeof(SpriteRenderer), typeof(MeshCollider), typeof(CastleManager)).At(408, 12).Scaled(96, 56);
-			GameObject pathfinder = Make.Obj("Pathfinder", castle.transform).At(-64, -16);
-			pathfinder.transform.localScale = new Vector3(1 / 96f, 1 / 56f, 1);
-			pathfinder.transform.localPosition = new Vector3(-64 / 96f, -16 / 56f, 0);
-			pathfinder.AddComponent<AStarManager>();
+			GameObject castle = Make.Obj("Castle", null, typeof(SpriteRenderer), typeof(Rigidbody), typeof(CastleManager)).At(408, 12);
+			Make.Obj("Walls", castle.transform, typeof(MeshCollider)).Scaled(96, 56);
+			Make.Obj("Pathfinder", castle.transform, typeof(AStarManager)).At(-64, -16);
 			Make.Obj("Controls", null, typeof(MouseManager), typeof(KeyboardManager));
 			MapGUI();
 			Tavern();
