@@ -76,7 +76,7 @@ namespace GameHost
 		{
 			GameObject go = Find(name);
 			if (go == null) { output.WriteLine("no active object " + name); return; }
-			PointerEventData data = new PointerEventData(null) { button = PointerEventData.InputButton.Left, selectedObject = go, pointerPress = go };
+			PointerEventData data = new PointerEventData(null) { button = PointerEventData.InputButton.Left, selectedObject = go };
 			for (Transform t = go.transform; t != null; t = t.parent)
 			{
 				IEventSystemHandler[] handlers = t.gameObject.GetComponents<IEventSystemHandler>();

@@ -70,7 +70,6 @@ namespace UnityEngine
 			get { return active && !destroyed && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); }
 		}
 		public string tag { get { return objectTag; } set { objectTag = value; } }
-		public bool CompareTag(string t) { return objectTag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -201,7 +200,6 @@ namespace UnityEngine
 	{
 		internal bool awoken, started;
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 		internal override Component CloneFor(GameObject owner)
 		{
 			MonoBehaviour c = (MonoBehaviour)Activator.CreateInstance(GetType(), true);
@@ -251,8 +249,6 @@ namespace UnityEngine
 		}
 		public Transform parent { get { return parentTr; } set { SetParent(value, true); } }
 		public Transform root { get { return parentTr == null ? this : parentTr.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{

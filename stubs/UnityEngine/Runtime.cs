@@ -251,7 +251,6 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
-		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
 		internal override void Remap(Func<object, object> map) { parameters = new Dictionary<string, object>(parameters); }
 	}
 
@@ -261,7 +260,6 @@ namespace UnityEngine
 	{
 		public bool interactable { get; set; } = true;
 		public bool blocksRaycasts { get; set; } = true;
-		public float alpha { get; set; } = 1f;
 	}
 
 	public class GUIElement : Behaviour { }
@@ -288,7 +286,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; } = true;
 	}
 	public class MeshCollider : Collider { }
 	/// <summary>Marks the object that receives its child colliders' trigger messages.</summary>

@@ -17,7 +17,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public override void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
 		internal void CopyListeners() { listeners = new List<UnityAction>(listeners); }
@@ -26,7 +25,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public override void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
 		internal void CopyListeners() { listeners = new List<UnityAction<T0>>(listeners); }
@@ -46,7 +44,6 @@ namespace UnityEngine.EventSystems
 		public enum InputButton { Left, Right, Middle }
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public InputButton button { get; set; }
-		public GameObject pointerPress { get; set; }
 	}
 
 	public interface IEventSystemHandler { }
@@ -78,7 +75,6 @@ namespace UnityEngine.EventSystems
 		}
 		List<Entry> entries;
 		public List<Entry> delegates { get { return entries ?? (entries = new List<Entry>()); } set { entries = value; } }
-		public List<Entry> triggers { get { return delegates; } set { delegates = value; } }
 
 		void Fire(EventTriggerType type, BaseEventData data)
 		{
