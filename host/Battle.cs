@@ -55,13 +55,14 @@ namespace GameHost
 		/// <summary>The tavern and its GUI, where the map holds one.</summary>
 		static partial void Tavern();
 
-		/// <summary>A unit: the root tagged by kind, a child named like the unit with BaseEnemy, a Target and a collider child.</summary>
+		/// <summary>A unit: the root tagged by kind, a child named like the unit with BaseEnemy (a click hits the 2D box below it), a Target and a collider child.</summary>
 		static GameObject Unit(string name)
 		{
 			string tag = name == "Harpy" ? "FlyingEnemy" : name == "Boat" ? "WaterEnemy" : "Enemy";
 			GameObject root = Make.Obj(name, null).Tagged(tag);
 			if (name == "Sapper") for (int i = 0; i < 3; i++) root.AddComponent<AudioSource>();
-			Make.Obj(name, root.transform, typeof(SpriteRenderer), typeof(Animator), typeof(BaseEnemy), typeof(EnemyInteractionHandler));
+			GameObject unit = Make.Obj(name, root.transform, typeof(SpriteRenderer), typeof(Animator), typeof(BaseEnemy), typeof(EnemyInteractionHandler));
+			Make.Obj("ClickBox", unit.transform, typeof(BoxCollider2D)).Scaled(16, 16);
 			Make.Obj("Target", root.transform);
 			Make.Obj("Collider", root.transform, typeof(MeshCollider)).Tagged(tag).Scaled(16, 16);
 			return root;

@@ -31,7 +31,7 @@ namespace GameHost
 				case "enter": Pointer(rest, output, (h, d) => (h as IPointerEnterHandler)?.OnPointerEnter(d)); break;
 				case "exit": Pointer(rest, output, (h, d) => (h as IPointerExitHandler)?.OnPointerExit(d)); break;
 				case "mouse": Input.HostSetMouse(float.Parse(words[1]), float.Parse(words[2])); break;
-				case "press": Press(words[1]); Frames(1, output); break;
+				case "press": Press(words[1], output); Frames(1, output); break;
 				case "key":
 					foreach (string k in words.Skip(1)) Input.HostPressKey((KeyCode)Enum.Parse(typeof(KeyCode), k, true));
 					Frames(1, output);
@@ -57,13 +57,14 @@ namespace GameHost
 			}
 		}
 
-		void Press(string button)
+		/// <summary>A left press also clicks the 2D collider under the mouse, as the camera's Physics2DRaycaster does.</summary>
+		static void Press(string button, TextWriter output)
 		{
 			int b = button == "left" ? 0 : button == "right" ? 1 : 2;
 			Input.HostPressButton(b);
 			if (b != 0 || Camera.main == null) return;
-			Collider hit = Physics.At(Camera.main.ScreenToWorldPoint(Input.mousePosition));
-			if (hit != null) UnityEngine.Host.Send(hit.gameObject, "OnMouseDown");
+			Collider2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, 0f).collider;
+			if (hit != null) Send(hit.gameObject, output, (h, d) => (h as IPointerClickHandler)?.OnPointerClick(d));
 		}
 
 		/// <summary>The active object with that name or path end; the first one made when several are.</summary>
@@ -72,10 +73,18 @@ namespace GameHost
 			return UnityEngine.Host.Objects().FirstOrDefault(o => o.name == name && !name.Contains("/") || PathOf(o).EndsWith("/" + name) || PathOf(o) == name);
 		}
 
+		/// <summary>The pointer reaches an active object, unless its own Graphic is off (Unity's raycast skips it).</summary>
 		static void Pointer(string name, TextWriter output, Action<IEventSystemHandler, PointerEventData> send)
 		{
 			GameObject go = Find(name);
-			if (go == null) { output.WriteLine("no active object " + name); return; }
+			Graphic graphic = go == null ? null : go.GetComponent<Graphic>();
+			if (go == null || graphic != null && !graphic.enabled) { output.WriteLine("no active object " + name); return; }
+			Send(go, output, send);
+		}
+
+		/// <summary>The event goes to the first handlers found from the object up through its parents.</summary>
+		static void Send(GameObject go, TextWriter output, Action<IEventSystemHandler, PointerEventData> send)
+		{
 			PointerEventData data = new PointerEventData(null) { button = PointerEventData.InputButton.Left, selectedObject = go };
 			for (Transform t = go.transform; t != null; t = t.parent)
 			{

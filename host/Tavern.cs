@@ -16,7 +16,7 @@ namespace GameHost
 		/// </summary>
 		static partial void Tavern()
 		{
-			GameObject tavern = Make.Obj("Tavern", null, typeof(SpriteRenderer), typeof(AudioSource), typeof(MeshCollider), typeof(Tavern), typeof(TavernInteractionManager))
+			GameObject tavern = Make.Obj("Tavern", null, typeof(SpriteRenderer), typeof(AudioSource), typeof(BoxCollider2D), typeof(Tavern), typeof(TavernInteractionManager))
 				.At(-376, -20).Scaled(64, 40);
 
 			GameObject gui = GuiSize(Make.UI("TavernGUI", null, typeof(Canvas), typeof(TavernGUI)), 1280, 720);

@@ -107,8 +107,6 @@ public class ConstructionSiteManager : MonoBehaviour
 
     {
 
-        // Affordability is checked against the base cost, but the amount charged below uses the
-        // raised multiplier, so the charge can exceed what was checked.
         if (goldCost <= mainMapController.gold && woodCost <= mainMapController.wood && stoneCost <= mainMapController.stone && ironCost <= mainMapController.iron)
 
         {
@@ -139,12 +137,13 @@ public class ConstructionSiteManager : MonoBehaviour
             mod = mainMapController.towersTypesInMapMod[mainMapController.tempTowerName];
             mainMapController.towersTypesInMapMod[mainMapController.tempTowerName] += 0.2f;
 
-            // The multiplier grows by 0.2 with each site of this tower type. Example: a 100-gold
-            // tower at multiplier 1.2 charges 120, and the casts truncate.
-            mainMapController.gold -= (int)(goldCost * mainMapController.towersTypesInMapMod[mainMapController.tempTowerName]);
-            mainMapController.wood -= (int)(woodCost * mainMapController.towersTypesInMapMod[mainMapController.tempTowerName]);
-            mainMapController.stone -= (int)(stoneCost * mainMapController.towersTypesInMapMod[mainMapController.tempTowerName]);
-            mainMapController.iron -= (int)(ironCost * mainMapController.towersTypesInMapMod[mainMapController.tempTowerName]);
+            // The multiplier grows by 0.2 with each site of this tower type; this site is charged at
+            // the one from before this increase. Example: a 100-gold tower at mod 1.2 charges 120,
+            // and the casts truncate.
+            mainMapController.gold -= (int)(goldCost * mod);
+            mainMapController.wood -= (int)(woodCost * mod);
+            mainMapController.stone -= (int)(stoneCost * mod);
+            mainMapController.iron -= (int)(ironCost * mod);
 
             towerToBuildName = mainMapController.tempTowerName;
 

@@ -246,8 +246,8 @@ public class SkillsTooltip : MonoBehaviour
 	public void UpdateTooltip(char ability)
 	{
         this.ability = ability;
-        // Several abilities read damage stats from the selected tower, so those branches assume a
-        // tower is selected.
+        // Several abilities read damage stats from the selected tower. With none selected (the
+        // encyclopedia opened from the build menu) those rows stay empty.
         TowerManager tempTower = GUIManager.GUIMain.mainMapController.selectedTower;
 
         bubble.sprite = Resources.Load <Sprite> ("Buildings/SpecialAbilities/Bubbles/" + mainMapController.abilitiesNames[ability]+"Bubble");
@@ -328,7 +328,10 @@ public class SkillsTooltip : MonoBehaviour
 
                 values[0].text = mainMapController.specialAbilitiesDesc[ability][abilityLevel].criticalChance.ToString()+"%";
                 values[1].text = "x"+mainMapController.specialAbilitiesDesc[ability][abilityLevel].criticalDamageModifier.ToString();
-                values[2].text = (mainMapController.specialAbilitiesDesc[ability][abilityLevel].criticalDamageModifier * mainMapController.selectedTower.damage * (1 + mainMapController.selectedTower.upgradeDamageMod + mainMapController.selectedTower.damageTempMod + mainMapController.selectedTower.damageMod + mainMapController.selectedTower.heroDamageMod) + mainMapController.selectedTower.heroDamageBonus).ToString("#.#");
+                if (mainMapController.selectedTower != null)
+                    values[2].text = (mainMapController.specialAbilitiesDesc[ability][abilityLevel].criticalDamageModifier * mainMapController.selectedTower.damage * (1 + mainMapController.selectedTower.upgradeDamageMod + mainMapController.selectedTower.damageTempMod + mainMapController.selectedTower.damageMod + mainMapController.selectedTower.heroDamageMod) + mainMapController.selectedTower.heroDamageBonus).ToString("#.#");
+                else
+                    values[2].text = "";
 
                 blocks[3].gameObject.SetActive(false);
                 blocks[4].gameObject.SetActive(false);
@@ -463,7 +466,10 @@ public class SkillsTooltip : MonoBehaviour
                 definitions[2].text = _abilityD.descriptors[2];
 
                 values[0].text = mainMapController.specialAbilitiesDesc[ability][abilityLevel].barrageShots.ToString();
-                values[1].text = (mainMapController.selectedTower.damage * (1 + mainMapController.selectedTower.upgradeDamageMod + mainMapController.selectedTower.damageTempMod + mainMapController.selectedTower.damageMod + mainMapController.selectedTower.heroDamageMod) + mainMapController.selectedTower.heroDamageBonus).ToString("#.#");
+                if (mainMapController.selectedTower != null)
+                    values[1].text = (mainMapController.selectedTower.damage * (1 + mainMapController.selectedTower.upgradeDamageMod + mainMapController.selectedTower.damageTempMod + mainMapController.selectedTower.damageMod + mainMapController.selectedTower.heroDamageMod) + mainMapController.selectedTower.heroDamageBonus).ToString("#.#");
+                else
+                    values[1].text = "";
                 values[2].text = mainMapController.specialAbilitiesDesc[ability][abilityLevel].barrageReloadTimer.ToString() + "s";
 
                 blocks[3].gameObject.SetActive(false);

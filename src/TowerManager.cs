@@ -1578,7 +1578,7 @@ public class TowerManager : MonoBehaviour {
 			else
 			{
 				// Towers that cannot hit flying enemies accept "UnderwaterEnemy" instead of
-				// "FlyingEnemy". The tag string must match exactly as spelled.
+				// "FlyingEnemy".
 				if (targetTag == "Enemy" || targetTag == "UnderwaterEnemy" || targetTag == "WaterEnemy")
 				{
 					var enemyGO = collider.gameObject.transform.parent.gameObject;

@@ -61,7 +61,7 @@ public class AbilityTests
 		play.Do("click s2", "exit s2", "enter s1", "click s1", "exit s1", "enter s3", "click s3", "exit s3");
 		TowerManager tower = Map.towersInMap.Single();
 		Assert.Equal(new[] { 'B', 'A', 'C' }, tower.towerAbilities.Select(a => a.spAbId));
-		Assert.Equal(228 - 50 - 40 - 50, Map.gold);
+		Assert.Equal(240 - 50 - 40 - 50, Map.gold);
 		Assert.Equal(new Color(0.8f, 1f, 0.8f), Play.Find<Image>("Ab2").color);
 		Assert.False(Play.Find<Button>("s2").enabled);
 

@@ -78,6 +78,22 @@ public class PanelTests
 		play.NoErrors();
 	}
 	[Fact]
+	public void APressOnAUnitSelectsItEvenInTheFrameItSpawned()
+	{
+		Play play = new Play("IntroMenu").Do("click D2", "wait 3", "click StartBattleButton", "wait 600", "click TowerReportPanel/CloseButton");
+		BaseEnemy unit = null;
+		while (unit == null)
+		{
+			play.Do("wait 1");
+			unit = UnityEngine.Host.Objects().Select(o => o.GetComponent<BaseEnemy>()).FirstOrDefault(b => b != null);
+		}
+		Vector3 at = Camera.main.WorldToScreenPoint(unit.transform.position);
+		play.Do("mouse " + at.x + " " + at.y, "press left");
+		Assert.Same(unit, Map.selectedEnemy);
+		play.NoErrors();
+	}
+
+	[Fact]
 	public void J15_HoverTooltipsTowerStatsEncyclopediasTipsIntroTheClickedUnitsPanelAndSettings()
 	{
 		Play play = new Play("IntroMenu").Do("click D2", "wait 3");
@@ -89,9 +105,12 @@ public class PanelTests
 		Assert.Equal("Guards Tower", Text("TowerTooltip/TowerName"));
 		play.Do("exit GuardsTower", "enter Lumberjack");
 		Assert.Equal("Build Lumberjack", Text("BuildingsCostTooltip/UpgradeName"));
-		play.Do("exit Lumberjack", "click InfoT3");
-		Assert.Equal("Scouts", Text("TowersEncyclopedia/Name"));
-		play.Do("click TowersEncyclopedia/CloseButton", "click InfoB4");
+		play.Do("exit Lumberjack", "click InfoT1", "enter TowersEncyclopedia/0");
+		Assert.Equal("Guards Tower", Text("TowersEncyclopedia/Name"));
+		// No tower is selected: the critical damage row, which reads one, stays empty.
+		Assert.Equal("Critical", Text("SkillsTooltip/SkillName"));
+		Assert.Equal("", Text("SkillsTooltip/St3/St3_val"));
+		play.Do("exit TowersEncyclopedia/0", "click TowersEncyclopedia/CloseButton", "click InfoB4");
 		Assert.Equal("Builders Tent", Text("ResourcesBuildingPanel/Name"));
 		play.Do("click ResourcesBuildingPanel/CloseButton");
 

@@ -20,7 +20,7 @@ public class TavernTests
 		Assert.True(Map.isPaused);
 		play.Do("click Hero2", "click HireButton", "click LeaveButton", "wait 1");
 		Assert.False(Map.isPaused);
-		Assert.Equal(128 - 120, Map.gold);
+		Assert.Equal(140 - 120, Map.gold);
 		play.Do(LoadFromTowerPanel).Do("click HHPanel/Falk", "click LoadInTowerButton", "wait 1");
 		string screen = play.Screen();
 		Assert.Contains("TowerStatsPanel/DamageVar: 13", screen);
@@ -52,6 +52,8 @@ public class TavernTests
 		Assert.Equal(110, Map.gold);
 		Assert.Equal("Edda", Map.hiredMapHeroes[4].heroName);
 		Assert.Contains("hidden images: soundX, musicX, Hero5", play.Screen());
+		play.Do("click Hero5");
+		Assert.EndsWith("no active object Hero5" + System.Environment.NewLine, play.Output.ToString());
 		play.Do("click Hero1", "click HireButton", "wait 1");
 		Assert.Equal(110, Map.gold);
 		Assert.True(Map.availableMapHeroes.ContainsKey(5));

@@ -34,7 +34,7 @@ public class TowerTests
 		play.Do(GuardsSpot, "wait 12");
 		Assert.Equal(Green, Placeholder);
 		play.Do("press left");
-		Assert.Equal(new[] { 200 - 72, 120 - 24, 120, 120 }, Stock());
+		Assert.Equal(new[] { 200 - 60, 120 - 20, 120, 120 }, Stock());
 		Transform builder = All<Builder>().Single().transform.parent;
 		Assert.Equal(new Vector2(344, 4), (Vector2)builder.position);
 		Assert.Equal(1, Map.freeBuilders);
@@ -83,7 +83,7 @@ public class TowerTests
 		Assert.Contains("CostsTooltip/GoldImg/Gold: 30", screen);
 		Assert.Contains("CostsTooltip/WoodImg/Wood: 10", screen);
 		play.Do("click ModernTowerPanel/Damage", "click ModernTowerPanel/Damage", "click ModernTowerPanel/Damage", "exit ModernTowerPanel/Damage");
-		Assert.Equal(new[] { 228 - 30 - 45, 156 - 10 - 15, 175, 175 }, Stock());
+		Assert.Equal(new[] { 240 - 30 - 45, 160 - 10 - 15, 175, 175 }, Stock());
 		Assert.Contains("TowerStatsPanel/DamageVar: 12", play.Screen());
 		play.Do("click ModernTowerPanel/Range", "click ModernTowerPanel/Firerate", "enter ModernTowerPanel/LTower/LowerTowerIcon");
 		screen = play.Screen();
@@ -92,11 +92,11 @@ public class TowerTests
 		play.Do("click ModernTowerPanel/LTower/LowerTowerIcon", "wait 1");
 		TowerManager tower = Tower("Composite Bow");
 		Assert.Equal(new[] { 2, 4, 1, 1 }, new[] { tower.damageUpgradeLevel, tower.maxDamageUpgradeLevel, tower.rangeUpgradeLevel, tower.firerateUpgradeLevel });
-		Assert.Equal(new[] { 153 - 25 - 30 - 80, 131 - 10 - 10 - 20, 175, 165 }, Stock());
+		Assert.Equal(new[] { 165 - 25 - 30 - 80, 135 - 10 - 10 - 20, 175, 165 }, Stock());
 		play.Do("enter ModernTowerPanel/Sell", "click ModernTowerPanel/Sell");
 		Assert.Contains("CostsTooltip/GoldImg/Gold: 135", play.Screen());
 		play.Do("click ModernTowerPanel/ConfirmSell", "wait 1");
-		Assert.Equal(18 + 135, Map.gold);
+		Assert.Equal(30 + 135, Map.gold);
 		Assert.Empty(Map.towersInMap);
 		Assert.Equal(1f, Map.towersTypesInMapMod["Guards Tower"], 3);
 		Assert.Equal(1, Map.grid[26, 34]);
@@ -111,7 +111,7 @@ public class TowerTests
 		play.Do(WestSpot, "wait 12");
 		Assert.Equal(Green, Placeholder);
 		play.Do("press left");
-		Assert.Equal(new[] { 128 - 84, 96 - 28, 120, 120 }, Stock());
+		Assert.Equal(new[] { 140 - 72, 100 - 24, 120, 120 }, Stock());
 		Assert.Equal(1.4f, Map.towersTypesInMapMod["Guards Tower"], 3);
 		play.Do(Place("Scouts", ScoutsSpot));
 		Assert.Equal(Green, Placeholder);
@@ -126,7 +126,7 @@ public class TowerTests
 	public void WithNoFreeBuilderTheThirdSiteWaitsInTheQueueForABuilderComingHome()
 	{
 		Play play = Battle("D1").Do(Build("GuardsTower", GuardsSpot)).Do(Build("Catapult", CatapultSpot)).Do(Build("Scouts", ScoutsSpot));
-		Assert.Equal(new[] { 300 - 72 - 108 - 48, 180 - 24 - 36 - 24, 180 - 24, 180 }, Stock());
+		Assert.Equal(new[] { 300 - 60 - 90 - 40, 180 - 20 - 30 - 20, 180 - 20, 180 }, Stock());
 		Assert.Equal(0, Map.freeBuilders);
 		Assert.Single(Map.sitesQueues);
 		Assert.Equal(2, All<Builder>().Length);
@@ -179,6 +179,18 @@ public class TowerTests
 		Assert.Null(GameHost.Device.Find("ModernTowerPanel"));
 		play.Do("click Tower(Clone)/Body");
 		Assert.True(Tower("Guards Tower").towerSelected);
+		play.NoErrors();
+	}
+
+	[Fact]
+	public void APressClicksTheTowerUnderTheMouseNotOnlyTheFirstOneBuilt()
+	{
+		// The towers' bodies stand at world (39, 93) and (135, 21).
+		Play play = Battle("D2").Do(Build("GuardsTower", GuardsSpot)).Do(Build("Catapult", CatapultSpot)).Do("wait 1000");
+		play.Do("mouse 830 390", "press left");
+		Assert.Same(Tower("Catapult"), Map.selectedTower);
+		play.Do("mouse 695 491", "press left");
+		Assert.Same(Tower("Guards Tower"), Map.selectedTower);
 		play.NoErrors();
 	}
 

@@ -328,15 +328,6 @@ namespace UnityEngine
 			return Math.Abs(point.x - p.x) <= Math.Abs(s.x) / 2 && Math.Abs(point.y - p.y) <= Math.Abs(s.y) / 2;
 		}
 
-		/// <summary>The 3D collider under a world point, nearest the camera first; null when none.</summary>
-		public static Collider At(Vector2 point)
-		{
-			Collider best = null;
-			foreach (Collider c in Live())
-				if (Contains(c.transform, true, point) && (best == null || c.transform.position.z <= best.transform.position.z)) best = c;
-			return best;
-		}
-
 		static List<Collider> Live()
 		{
 			List<Collider> list = new List<Collider>();
@@ -391,9 +382,9 @@ namespace UnityEngine
 		static void Deliver(Collider self, Collider other, string message)
 		{
 			if (self.destroyed || other.destroyed) return;
-			Host.Send(self.go, message, other);
+			Engine.Send(self.go, message, other);
 			for (Transform t = self.transform.parentTr; t != null; t = t.parentTr)
-				if (t.go.GetComponent<Rigidbody>() != null) { Host.Send(t.go, message, other); break; }
+				if (t.go.GetComponent<Rigidbody>() != null) { Engine.Send(t.go, message, other); break; }
 		}
 	}
 }
