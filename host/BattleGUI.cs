@@ -207,10 +207,18 @@ namespace GameHost
 			Make.UI("Portrait", card, img);
 			GuiButtons(card, press, "DismissButton", "Dismiss", "ExitButton", "Close", "LoadInTowerButton", "Load in tower");
 			GuiButtons(card, hover, "InventoryButton", "Inventory");
+			HeroCardTexts(card, heroes);
+		}
+
+		/// <summary>A hero card's texts and RequiredBox, tagged HeroPanelVar, then the ToolTip with its Text under tipParent.</summary>
+		static GameObject HeroCardTexts(Transform card, Transform tipParent)
+		{
 			foreach (string name in "HeroName Profession Description Exp Level ExpToNext Damage Range FireRate DamageBonus Gold MinStay".Split(' '))
-				Make.UI(name, card, txt).Tagged("HeroPanelVar");
-			Make.UI("Required", Make.UI("RequiredBox", card, img).transform, txt).Tagged("HeroPanelVar");
-			Make.UI("Text", Make.UI("ToolTip", heroes, typeof(Image), typeof(ToolTip)).transform, txt);
+				Make.UI(name, card, typeof(Text)).Tagged("HeroPanelVar");
+			Make.UI("Required", Make.UI("RequiredBox", card, typeof(Image)).transform, typeof(Text)).Tagged("HeroPanelVar");
+			GameObject tip = Make.UI("ToolTip", tipParent, typeof(Image), typeof(ToolTip));
+			Make.UI("Text", tip.transform, typeof(Text));
+			return tip;
 		}
 
 		/// <summary>Buttons under parent from name, caption pairs, each with the components and a Text caption.</summary>

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -35,10 +34,7 @@ namespace GameHost
 			Make.UI("Portrait", card, typeof(Image));
 			GuiButtons(card, new[] { typeof(Image), typeof(Button) }, "ExitButton", "Close");
 			GuiButtons(card, new[] { typeof(Image), typeof(EventTrigger) }, "HireButton", "Hire");
-			foreach (string name in "HeroName Profession Description Exp Level ExpToNext Damage Range FireRate DamageBonus Gold MinStay".Split(' '))
-				Make.UI(name, card, typeof(Text)).Tagged("HeroPanelVar");
-			Make.UI("Required", Make.UI("RequiredBox", card, typeof(Image)).transform, typeof(Text)).Tagged("HeroPanelVar");
-			Make.UI("Text", Make.UI("ToolTip", gui.transform, typeof(Image), typeof(ToolTip)).Tagged("tooltip").transform, typeof(Text));
+			HeroCardTexts(card, gui.transform).Tagged("tooltip");
 		}
 	}
 }

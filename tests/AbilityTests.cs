@@ -8,23 +8,11 @@ public class AbilityTests
 {
 	static MapManager Map { get { return Play.Find<MapManager>("MapManager"); } }
 
-	static T[] All<T>() where T : Component { return UnityEngine.Host.Objects().Select(o => o.GetComponent<T>()).Where(c => c != null).ToArray(); }
-
 	static bool Exists(string name) { return UnityEngine.Host.Objects().Any(o => o.name == name); }
 
 	static Play Battle(string difficulty) { return new Play("IntroMenu").Do("click " + difficulty, "wait 3"); }
 
 	static Play Fight(Play play) { return play.Do("click StartBattleButton", "wait 600", "click TowerReportPanel/CloseButton", "wait 20"); }
-
-	/// <summary>A tower standing at (x, y) off the grid, with the abilities of the letters bought.</summary>
-	static TowerManager NewTower(string name, float x, float y, string letters)
-	{
-		GameObject go = (GameObject)Object.Instantiate(Resources.Load("Buildings/Tower"), new Vector3(x, y, 0), Quaternion.identity);
-		TowerManager tower = go.GetComponent<TowerManager>();
-		tower.initTower(name, Map.towerStats[name], go.transform.position);
-		foreach (char letter in letters) tower.AddSpecialAbility(letter, 0);
-		return tower;
-	}
 
 	/// <summary>Runs frames, showing each live unit to look, and gives the health losses seen for each kind of unit.</summary>
 	static Dictionary<string, HashSet<float>> Watch(Play play, int frames, System.Action<BaseEnemy> look)
@@ -34,7 +22,7 @@ public class AbilityTests
 		for (int i = 0; i < frames; i++)
 		{
 			play.Do("wait 1");
-			foreach (BaseEnemy unit in All<BaseEnemy>())
+			foreach (BaseEnemy unit in Play.All<BaseEnemy>())
 			{
 				float before;
 				if (health.TryGetValue(unit, out before) && before != unit.currentHealth)
@@ -70,10 +58,10 @@ public class AbilityTests
 		Dictionary<string, HashSet<float>> losses = Watch(Fight(play), 1500, unit =>
 		{
 			critical |= Exists("Critical(Clone)");
-			netted |= unit.modSpeed == -0.3f && All<Net>().Length > 0;
+			netted |= unit.modSpeed == -0.3f && Play.All<Net>().Length > 0;
 		});
 		Assert.True(critical && netted);
-		Assert.Superset(new HashSet<float> { 9, 14, 4 }, losses["Footman"]);
+		Assert.Equal(new HashSet<float> { 9, 14, 4 }, losses["Footman"]);
 		play.NoErrors();
 	}
 
@@ -81,7 +69,7 @@ public class AbilityTests
 	public void AnAbilityIsBoughtOnlyWithItsGoldForALetterOfTheTowerAndOnlyOnce()
 	{
 		Play play = Battle("D2");
-		TowerManager guards = NewTower("Guards Tower", 79, 68, "");
+		TowerManager guards = Play.NewTower("Guards Tower");
 		Map.gold = 100;
 		foreach (char letter in "FAABC") guards.AddSpecialAbility(letter, 0);
 		Assert.Equal(new[] { 'A', 'B' }, guards.towerAbilities.Select(a => a.spAbId));
@@ -94,8 +82,8 @@ public class AbilityTests
 		Assert.Equal(10, Map.gold);
 		// Hunters, poison and flaming arrows change the tower's own arrows; harpoons, dogs and discipline are only bought.
 		Map.gold = 1000;
-		TowerManager sniper = NewTower("Sniper", -400, -250, "DEIJ");
-		NewTower("Scouts", -400, 250, "KL");
+		TowerManager sniper = Play.NewTower("Sniper", -400, -250, "DEIJ");
+		Play.NewTower("Scouts", -400, 250, "KL");
 		Assert.True(sniper.isHunter && sniper.poisonArrows && sniper.flamingArrows);
 		Assert.Equal(1000 - 60 - 70 - 60 - 70 - 60 - 60, Map.gold);
 		play.NoErrors();
@@ -118,8 +106,8 @@ public class AbilityTests
 	public void PoisonAndFireHurtAtTheirRateForTheirTimeOneOfEachAtATimeAndKillForTheirTower()
 	{
 		Play play = Fight(Battle("D2"));
-		TowerManager tower = NewTower("Guards Tower", -400, -250, "");
-		BaseEnemy footman = All<BaseEnemy>().First(e => e.name == "Footman");
+		TowerManager tower = Play.NewTower("Guards Tower", -400, -250);
+		BaseEnemy footman = Play.All<BaseEnemy>().First(e => e.name == "Footman");
 		// Poison 2 a second for 4 seconds, at game speed x3: three hits, then the unit is white again.
 		play.Do("click Sp3");
 		Poison poison = Throw<Poison>("Poison", footman), second = Throw<Poison>("Poison", footman);
@@ -153,25 +141,25 @@ public class AbilityTests
 		Map.gold = 1000;
 		// A catapult that throws harmless boulders where the base road, the water and the air paths come near,
 		// and a bow out of the base road's reach, by the amphibian and blow paths.
-		TowerManager catapult = NewTower("Catapult", 259, 54, "BGH");
+		TowerManager catapult = Play.NewTower("Catapult", 259, 54, "BGH");
 		catapult.damage = 0;
 		catapult.towerHero = new Hero { heroLevel = 1, ownerTower = catapult };
-		NewTower("Composite Bow", 39, -100, "FI");
+		Play.NewTower("Composite Bow", 39, -100, "FI");
 		// The first Footman, weakened, dies in the catapult's area.
 		Fight(play);
-		All<BaseEnemy>().First(e => e.name == "Footman").currentHealth = 10;
+		Play.All<BaseEnemy>().First(e => e.name == "Footman").currentHealth = 10;
 		int arrows = 0;
 		bool smoked = false, poisoned = false;
 		Dictionary<string, HashSet<float>> losses = Watch(play, 1500, unit =>
 		{
-			arrows = System.Math.Max(arrows, All<Arrow>().Length);
+			arrows = System.Math.Max(arrows, Play.All<Arrow>().Length);
 			smoked |= unit.name == "Harpy" && unit.modSpeed == -0.3f;
 			poisoned |= unit.poisoned;
 		});
 		// At D2: smoke 2 a second on the flying Harpy (no armour), oil 15 - 2 and caltrops 5 - 2 on Footmen.
 		Assert.True(smoked);
 		Assert.Equal(new HashSet<float> { 2 }, losses["Harpy"]);
-		Assert.Superset(new HashSet<float> { 13, 3 }, losses["Footman"]);
+		Assert.Equal(new HashSet<float> { 13, 3 }, losses["Footman"]);
 		// The bow alone has one arrow in the air at a time (0.4 s flights, 0.9 s apart); its barrage looses 4 arrows 0.15 s apart.
 		Assert.True(arrows >= 3 && poisoned);
 		Assert.Equal(1, catapult.kills);
@@ -183,10 +171,10 @@ public class AbilityTests
 	public void ABarrageCountsItsTargetsAgainWhenOneLeavesTheRangeBetweenItsSteps()
 	{
 		Play play = Fight(Battle("D2"));
-		TowerManager bow = NewTower("Composite Bow", -400, -250, "F");
+		TowerManager bow = Play.NewTower("Composite Bow", -400, -250, "F");
 		bow.damage = 0;
-		BaseEnemy footman = All<BaseEnemy>().First(e => e.name == "Footman");
-		GameObject other = All<BaseEnemy>().First(e => e != footman).transform.root.gameObject;
+		BaseEnemy footman = Play.All<BaseEnemy>().First(e => e.name == "Footman");
+		GameObject other = Play.All<BaseEnemy>().First(e => e != footman).transform.root.gameObject;
 		footman.currentHealth = 1000;
 		bow.enemiesInRange.AddRange(new[] { footman.transform.root.gameObject, other });
 		play.Do("wait 1");

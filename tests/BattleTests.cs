@@ -76,12 +76,14 @@ public class BattleTests
 		Battle("D2");
 		EnemiesManager enemies = Map.enemiesController;
 		Map.mapStarted = true;
+		enemies.pathShower.allFinished = true;
 		enemies.currWave = enemies.numberOfWaves - 1;
 		enemies.stillToBeSpawned = 0;
 		enemies.stillOnThePath = 1;
 		enemies.waveTimer = 0;
 		UnityEngine.Host.Frame();
-		Assert.False(Map.mapEnded);
+		Assert.False(Map.mapEnded || Map.isPaused);
+		Assert.Null(GameHost.Device.Find("WinPanel"));
 		enemies.stillOnThePath = 0;
 		UnityEngine.Host.Frame();
 		Assert.True(Map.mapEnded);

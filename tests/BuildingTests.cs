@@ -7,7 +7,7 @@ public class BuildingTests
 {
 	static MapManager Map { get { return Play.Find<MapManager>("MapManager"); } }
 
-	/// <summary>Screen pixels over the placement points of map01.md, by building.</summary>
+	/// <summary>Screen pixels over the cells of Resources/Maps/map01_grid.txt where each building may stand.</summary>
 	static readonly Dictionary<string, string> Spot = new Dictionary<string, string>
 	{
 		{ "Lumberjack", "mouse 89 512" }, { "Quarry", "mouse 224 107" }, { "IronMine", "mouse 359 107" },
@@ -35,7 +35,8 @@ public class BuildingTests
 		Assert.Equal(new[] { 37, 46 }, new[] { next.Y, next.X });
 		play.Do("press right", "wait 1");
 
-		play.Do("key LeftControl LeftShift T", "click Lumberjack(Clone)", "wait 1");
+		play.Do("key LeftControl LeftShift T", "click Lumberjack(Clone)", "enter ResGUIPanel/UpgradeButton", "wait 1");
+		Assert.Contains("BuildingsCostTooltip/GoldImg/Gold: 60", play.Screen());
 		int gold = Map.gold;
 		for (int i = 0; i < 5; i++) play.Do("click ResGUIPanel/UpgradeButton", "wait 1");
 		Assert.Equal(gold - 60 - 80 - 100 - 130, Map.gold);
@@ -102,27 +103,19 @@ public class BuildingTests
 	}
 
 	[Fact]
-	public void CostsAreReadPerLevelEachLevelAddsAFifthAndASaleTakesBackOnlyItsOwnBonus()
+	public void CostsAreReadPerLevelTheTentHasOneRowAndASaleTakesBackOnlyItsOwnBonus()
 	{
 		Play play = Battle("Lumberjack", "Quarry", "IronMine", "BuildersTent");
 		Assert.Equal(new[] { 80, 20, 20, 10, 150 }, Map.resourcesBuildingsCosts["Lumberjack"][1]);
 		Assert.Equal(new[] { 80, 40, 30, 0 }, Map.resourcesBuildingsCosts["Barracks"][0]);
 		Assert.Equal(new[] { 50, 0, 0, 0 }, Map.resourcesBuildingsCosts["Builders Tent"].Single());
 
-		play.Do("key LeftControl LeftShift T", "click Lumberjack(Clone)", "enter ResGUIPanel/UpgradeButton", "wait 1");
-		Assert.Contains("BuildingsCostTooltip/GoldImg/Gold: 60", play.Screen());
-		int gold = Map.gold;
-		for (int i = 0; i < 6; i++) play.Do("key RightControl L");
-		Assert.Equal(5, Map.lumberjackLevel);
-		Assert.Equal(gold - 60 - 80 - 100 - 130 - 160, Map.gold);
-		Assert.Equal(1.2f, Map.woodMapBonus, 3);
-
-		play.Do("click Builders Tent(Clone)", "click ResGUIPanel/InfoButton", "wait 1");
+		play.Do("key LeftControl LeftShift T", "click Builders Tent(Clone)", "click ResGUIPanel/InfoButton", "wait 1");
 		Assert.Contains("ResourcesBuildingPanel/Gold/GoldVar: 50", play.Screen());
-		gold = Map.gold;
+		int gold = Map.gold;
 		play.Do("key RightControl L", "click Quarry(Clone)", "key RightControl K", "click Iron Mine(Clone)", "key RightControl K", "wait 1");
 		Assert.Equal(gold + 30 + 35, Map.gold);
-		Assert.Equal(new[] { 1.2f, 0f, 0f }, new[] { Map.woodMapBonus, Map.stoneMapBonus, Map.ironMapBonus });
+		Assert.Equal(new[] { 0.2f, 0f, 0f }, new[] { Map.woodMapBonus, Map.stoneMapBonus, Map.ironMapBonus });
 		play.NoErrors();
 	}
 

@@ -9,9 +9,7 @@ public class KeysTests
 
 	static MapManager Map { get { return Play.Find<MapManager>("MapManager"); } }
 
-	static BaseEnemy[] Units() { return UnityEngine.Host.Objects().Select(o => o.GetComponent<BaseEnemy>()).Where(b => b != null).ToArray(); }
-
-	static Vector3[] Positions() { return Units().Select(b => b.transform.position).ToArray(); }
+	static Vector3[] Positions() { return Play.All<BaseEnemy>().Select(b => b.transform.position).ToArray(); }
 
 	static Vector3 CameraAt() { return Camera.main.transform.position; }
 
@@ -38,13 +36,13 @@ public class KeysTests
 		Assert.Equal(Color.white, Play.Find<Image>("Sp3").color);
 
 		// Shift+H hides the bars at any speed, and units that come later follow the map's switch.
-		int before = Units().Length;
+		int before = Play.All<BaseEnemy>().Length;
 		play.Do("key LeftShift H", "wait 60");
-		Assert.True(Units().Length > before);
-		Assert.All(Units(), u => Assert.False(u.hbRenderer.enabled));
+		Assert.True(Play.All<BaseEnemy>().Length > before);
+		Assert.All(Play.All<BaseEnemy>(), u => Assert.False(u.hbRenderer.enabled));
 		play.Do("key F1", "key LeftShift H", "wait 2");
 		Assert.Equal(0.5f, Time.timeScale);
-		Assert.All(Units(), u => Assert.True(u.hbRenderer.enabled));
+		Assert.All(Play.All<BaseEnemy>(), u => Assert.True(u.hbRenderer.enabled));
 
 		play.Do("key G");
 		Assert.True(Play.Find<SpriteRenderer>("GridMap").enabled);

@@ -9,7 +9,7 @@ public class PanelTests
 
 	static string Text(string name) { return Play.Find<UnityEngine.UI.Text>(name).text; }
 
-	// The Scouts tower at world (-24, 52) and a Guards Tower at (40, 44), by the base road (notes/map01.md).
+	// The Scouts tower at world (-24, 52) and a Guards Tower at (40, 44), by the base road (host/Battle.cs, Resources/Maps/map01_grid.txt).
 	static readonly string[] Towers = { "click Build", "click Towers", "click Scouts", "mouse 606 433", "wait 12", "press left",
 		"click Build", "click Towers", "click GuardsTower", "mouse 696 422", "wait 12", "press left", "wait 1000" };
 
@@ -85,7 +85,7 @@ public class PanelTests
 		while (unit == null)
 		{
 			play.Do("wait 1");
-			unit = UnityEngine.Host.Objects().Select(o => o.GetComponent<BaseEnemy>()).FirstOrDefault(b => b != null);
+			unit = Play.All<BaseEnemy>().FirstOrDefault();
 		}
 		Vector3 at = Camera.main.WorldToScreenPoint(unit.transform.position);
 		play.Do("mouse " + at.x + " " + at.y, "press left");

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using GameHost;
 using UnityEngine;
 using Xunit;
@@ -28,12 +29,19 @@ public class Play
 		return w.ToString();
 	}
 
-	/// <summary>A tower of that name where a built one would stand (world 79, 68), without site or builder.</summary>
-	public static TowerManager NewTower(string name)
+	/// <summary>Every active component of that type, in creation order.</summary>
+	public static T[] All<T>() where T : Component { return UnityEngine.Host.Objects().Select(o => o.GetComponent<T>()).Where(c => c != null).ToArray(); }
+
+	/// <summary>
+	/// A tower of that name without site or builder, at (x, y) or where a built one would stand (world 79, 68),
+	/// with the abilities of the letters bought.
+	/// </summary>
+	public static TowerManager NewTower(string name, float x = 79, float y = 68, string letters = "")
 	{
-		GameObject go = (GameObject)Object.Instantiate(Resources.Load("Buildings/Tower"), new Vector3(79, 68, 0), Quaternion.identity);
+		GameObject go = (GameObject)Object.Instantiate(Resources.Load("Buildings/Tower"), new Vector3(x, y, 0), Quaternion.identity);
 		TowerManager tower = go.GetComponent<TowerManager>();
 		tower.initTower(name, Find<MapManager>("MapManager").towerStats[name], go.transform.position);
+		foreach (char letter in letters) tower.AddSpecialAbility(letter, 0);
 		return tower;
 	}
 

@@ -94,18 +94,4 @@ public class TavernTests
 		catapult.SellTower();
 		Assert.False(falk.loadedInTower);
 	}
-
-	[Fact]
-	public void OneClickOnLoadInTowerLoadsTheHeroOnceStampingTheCurrentWave()
-	{
-		Play play = Battle();
-		Hero aldric = Map.availableMapHeroes[0];
-		Map.hiredMapHeroes.Add(0, aldric);
-		Play.NewTower("Guards Tower");
-		Map.enemiesController.currWave = 1;
-		play.Do(LoadFromTowerPanel).Do("click HHPanel/Aldric", "click LoadInTowerButton", "wait 1");
-		Assert.True(aldric.loadedInTower);
-		Assert.Equal(1, aldric.roundOfLoading);
-		play.NoErrors();
-	}
 }

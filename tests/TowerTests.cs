@@ -5,7 +5,7 @@ using Xunit;
 
 public class TowerTests
 {
-	// Screen points over map01's dirt (notes/map01.md): world (40, 44), (-360, 100), (136, -28), (-24, 52); and grass.
+	// Screen points over map01's dirt (Resources/Maps/map01_grid.txt): world (40, 44), (-360, 100), (136, -28), (-24, 52); and grass.
 	const string GuardsSpot = "mouse 696 422", WestSpot = "mouse 134 501", CatapultSpot = "mouse 831 321", ScoutsSpot = "mouse 606 433", Grass = "mouse 300 300";
 	static readonly Color Green = new Color(0, 1, 0, 0.6f), Red = new Color(1, 0, 0, 0.6f);
 
@@ -16,8 +16,6 @@ public class TowerTests
 	static string[] Place(string button, string spot) { return new[] { "click Build", "click Towers", "click " + button, spot, "wait 12" }; }
 
 	static string[] Build(string button, string spot) { return Place(button, spot).Concat(new[] { "press left" }).ToArray(); }
-
-	static T[] All<T>() where T : Component { return UnityEngine.Host.Objects().Select(o => o.GetComponent<T>()).Where(c => c != null).ToArray(); }
 
 	static Color Placeholder { get { return Map.towerPlaceHolder.GetComponent<SpriteRenderer>().color; } }
 
@@ -30,23 +28,23 @@ public class TowerTests
 	{
 		Play play = Battle("D2").Do(Build("GuardsTower", Grass));
 		Assert.Equal(Red, Placeholder);
-		Assert.Empty(All<ConstructionSiteManager>());
+		Assert.Empty(Play.All<ConstructionSiteManager>());
 		play.Do(GuardsSpot, "wait 12");
 		Assert.Equal(Green, Placeholder);
 		play.Do("press left");
 		Assert.Equal(new[] { 200 - 60, 120 - 20, 120, 120 }, Stock());
-		Transform builder = All<Builder>().Single().transform.parent;
+		Transform builder = Play.All<Builder>().Single().transform.parent;
 		Assert.Equal(new Vector2(344, 4), (Vector2)builder.position);
 		Assert.Equal(1, Map.freeBuilders);
 		play.Do("wait 400");
-		Assert.True(All<ConstructionSiteManager>().Single().buildingOn);
+		Assert.True(Play.All<ConstructionSiteManager>().Single().buildingOn);
 		Assert.Empty(Map.towersInMap);
 		play.Do("wait 300");
 		Assert.Equal(new Vector2(79, 68), (Vector2)Tower("Guards Tower").transform.position);
-		Assert.Empty(All<ConstructionSiteManager>());
+		Assert.Empty(Play.All<ConstructionSiteManager>());
 		Assert.Equal(6, Map.grid[26, 34]);
 		play.Do("wait 300");
-		Assert.Empty(All<Builder>());
+		Assert.Empty(Play.All<Builder>());
 		Assert.Equal(2, Map.freeBuilders);
 		play.NoErrors();
 	}
@@ -61,8 +59,8 @@ public class TowerTests
 		for (int i = 0; i < 2400; i++)
 		{
 			play.Do("wait 1");
-			arrows |= All<Arrow>().Length > 0;
-			blast |= All<AreaProjectile>().Any(b => b.onImpact && b.enemiesInArea.Distinct().Count() > 1);
+			arrows |= Play.All<Arrow>().Length > 0;
+			blast |= Play.All<AreaProjectile>().Any(b => b.onImpact && b.enemiesInArea.Distinct().Count() > 1);
 		}
 		Assert.True(arrows && blast);
 		Assert.True(guards.kills > 0 && catapult.kills > 0);
@@ -118,7 +116,7 @@ public class TowerTests
 		Map.gold = 39;
 		play.Do("wait 1", "press left");
 		Assert.Equal(Red, Placeholder);
-		Assert.Equal(2, All<ConstructionSiteManager>().Length);
+		Assert.Equal(2, Play.All<ConstructionSiteManager>().Length);
 		play.NoErrors();
 	}
 
@@ -129,7 +127,7 @@ public class TowerTests
 		Assert.Equal(new[] { 300 - 60 - 90 - 40, 180 - 20 - 30 - 20, 180 - 20, 180 }, Stock());
 		Assert.Equal(0, Map.freeBuilders);
 		Assert.Single(Map.sitesQueues);
-		Assert.Equal(2, All<Builder>().Length);
+		Assert.Equal(2, Play.All<Builder>().Length);
 		play.Do("wait 700");
 		Assert.Equal(2, Map.towersInMap.Count);
 		play.Do("wait 1300");

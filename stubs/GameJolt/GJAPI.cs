@@ -1,9 +1,6 @@
 // Stand-in for the GameJolt score and trophy service (a sign-in service, not rebuilt): nobody is ever
 // signed in, so User stays null, and the calls record nothing remote.
-public class GJUser
-{
-	public string Name;
-}
+public class GJUser { }
 
 public static class GJAPI
 {

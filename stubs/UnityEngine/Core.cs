@@ -233,7 +233,7 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return parentTr == null ? localRot : parentTr.rotation * localRot; }
-			set { localRot = parentTr == null ? value : parentTr.rotation.Inverse() * value; }
+			set { localRot = parentTr == null ? value : Quaternion.Inverse(parentTr.rotation) * value; }
 		}
 		public Vector3 lossyScale { get { return parentTr == null ? scale : Vector3.Scale(parentTr.lossyScale, scale); } }
 		public Vector3 position
@@ -244,7 +244,7 @@ namespace UnityEngine
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
-			Vector3 s = lossyScale, d = rotation.Inverse() * (p - position);
+			Vector3 s = lossyScale, d = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
 		}
 		public Transform parent { get { return parentTr; } set { SetParent(value, true); } }

@@ -102,7 +102,7 @@ namespace UnityEngine
 			Vector3 t = Cross(u, v) * 2f;
 			return v + t * q.w + Cross(u, t);
 		}
-		public Quaternion Inverse() { return new Quaternion(-x, -y, -z, w); }
+		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 		static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 	}
 

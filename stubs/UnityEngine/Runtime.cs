@@ -129,8 +129,8 @@ namespace UnityEngine
 		static string root;
 		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
-		/// <summary>Host's: the folder that plays Assets/Resources; found above the program when not set.</summary>
-		public static string Root
+		/// <summary>The folder that plays Assets/Resources, found above the program.</summary>
+		static string Root
 		{
 			get
 			{
@@ -141,7 +141,6 @@ namespace UnityEngine
 							return root = Path.Combine(d.FullName, "Resources");
 				throw new DirectoryNotFoundException("No Resources folder above " + Directory.GetCurrentDirectory());
 			}
-			set { root = value; }
 		}
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
