@@ -85,6 +85,8 @@ namespace GameHost
 			Make.Obj("EventSystem", null, typeof(EventSystem), typeof(StandaloneInputModule));
 			Make.UI("MarkersSpace", null, typeof(Canvas)).GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
 			Make.Obj("OST", null, typeof(AudioSource));
+			// The ground: a left press that reaches no object made after it clears every selection.
+			Make.Obj("Terrain", null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(TerrainInteractionHandler)).Tagged("Terrain").Scaled(1024, 512);
 			Make.Obj("GridMap", null, typeof(SpriteRenderer)).Scaled(1024, 512).GetComponent<SpriteRenderer>().enabled = false;
 			Make.Obj("colorGrid", null, typeof(SpriteRenderer)).Scaled(1024, 512).GetComponent<SpriteRenderer>().enabled = false;
 			Make.Obj("SelectionManager", null, typeof(SelectionManager));

@@ -101,7 +101,7 @@ public class ResourceBuildingManager : MonoBehaviour
         mainMapController.lumberjackLevel = 0;
         level = 0;
         // The first bonus step of 0.20 is counted at level 0; each upgrade adds another 0.20, so
-        // level 5 gives 1.20.
+        // level 4, the last, gives 1.00.
         mainMapController.logCampMapBonusMod += 0.20f;
         mainMapController.woodMapBonus += 0.20f;
         mainMapController.lumberjackBuilt = true;
@@ -233,9 +233,10 @@ public class ResourceBuildingManager : MonoBehaviour
 
     public bool UpgradeResBuildingLevel()
     {
-        // Upgrades stop once level reaches 5. The cost table therefore needs rows for levels 0 to
-        // 4 for each type that can be upgraded.
-        if (level < 5)
+        // Levels run from 0 to 4, and 4 is the fifth and last, as on the panel's Upgrade button.
+        // Upgrades charge rows 0 to 3; the info panel reads the current level's row, so the cost
+        // table needs rows for levels 0 to 4 for each type that can be upgraded.
+        if (level < 4)
         {
             if (mainMapController.CheckResourcesResBuilding(buildingName))
             {

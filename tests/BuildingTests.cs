@@ -35,10 +35,12 @@ public class BuildingTests
 		Assert.Equal(new[] { 37, 46 }, new[] { next.Y, next.X });
 		play.Do("press right", "wait 1");
 
-		play.Do("key LeftControl LeftShift T", "click Lumberjack(Clone)", "enter ResGUIPanel/UpgradeButton", "wait 1");
+		play.Do("key LeftControl LeftShift T", Spot["Lumberjack"], "press left", "enter ResGUIPanel/UpgradeButton", "wait 1");
 		Assert.Contains("BuildingsCostTooltip/GoldImg/Gold: 60", play.Screen());
 		int gold = Map.gold;
 		for (int i = 0; i < 5; i++) play.Do("click ResGUIPanel/UpgradeButton", "wait 1");
+		play.Do("key RightControl L", "wait 1");
+		Assert.Equal(4, Play.Find<ResourceBuildingManager>("Lumberjack(Clone)").level);
 		Assert.Equal(gold - 60 - 80 - 100 - 130, Map.gold);
 		Assert.Contains("ResGUIPanel/LevelBubble/Level: 5", play.Screen());
 		Assert.Equal(1f, Map.woodMapBonus, 3);

@@ -181,7 +181,7 @@ public class TowerTests
 	}
 
 	[Fact]
-	public void APressClicksTheTowerUnderTheMouseNotOnlyTheFirstOneBuilt()
+	public void APressClicksTheTowerUnderTheMouseNotOnlyTheFirstOneBuiltAndBareGroundClearsTheSelection()
 	{
 		// The towers' bodies stand at world (39, 93) and (135, 21).
 		Play play = Battle("D2").Do(Build("GuardsTower", GuardsSpot)).Do(Build("Catapult", CatapultSpot)).Do("wait 1000");
@@ -189,6 +189,9 @@ public class TowerTests
 		Assert.Same(Tower("Catapult"), Map.selectedTower);
 		play.Do("mouse 695 491", "press left");
 		Assert.Same(Tower("Guards Tower"), Map.selectedTower);
+		play.Do("mouse 400 300", "press left");
+		Assert.Null(Map.selectedTower);
+		Assert.Null(GameHost.Device.Find("ModernTowerPanel"));
 		play.NoErrors();
 	}
 
