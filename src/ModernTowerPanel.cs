@@ -616,14 +616,14 @@ public class ModernTowerPanel : MonoBehaviour
         
 		if (abilitiesPanel.abilitiesOpen == true)
 		{
-            panelMode = 0;
+            panelMode = heroPanelOpen ? 2 : 0;
             
 			abilitiesPanel.CloseFromButton();
 			abilitiesPanelOpen = false;
 		}
 		else
 		{
-			panelMode = 1;
+			panelMode = heroPanelOpen ? 3 : 1;
 
 			abilitiesPanelOpen = true;
             // Reads the abilities list for the tower's type without checking that the key exists.
@@ -642,14 +642,14 @@ public class ModernTowerPanel : MonoBehaviour
         
 		if (heroPanelOpen == true)
 		{
-			panelMode = 0;
+			panelMode = abilitiesPanel.abilitiesOpen ? 1 : 0;
 			
 			heroPanel.CloseHeroPanel();
 			heroPanelOpen = false;
 		}
 		else
 		{
-			panelMode = 2;
+			panelMode = abilitiesPanel.abilitiesOpen ? 3 : 2;
 
 			heroPanel.OpenHeroPanel(tower);
 			heroPanelOpen = true;

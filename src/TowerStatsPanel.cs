@@ -521,8 +521,9 @@ public class TowerStatsPanel : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Past max level the bar and level text stop updating and keep their last values.
-        if (GUIManager.GUIMain.towerStatsPanelOpen && tower.level < tower.maxLevel)
+        // Past max level the bar and level text stop updating and keep the values of the level-up
+        // that reached it.
+        if (GUIManager.GUIMain.towerStatsPanelOpen && (tower.level < tower.maxLevel || tower.levelReached))
         {
             bar.fillAmount = (float)(tower.experience) / (tower.experienceToNext);
             // The level text reads selectedTower, not the tower this panel opened with; the two

@@ -177,6 +177,8 @@ public class TowerTooltip : MonoBehaviour {
         sk3.gameObject.SetActive(false);
         sk4.gameObject.SetActive(false);
         sk5.gameObject.SetActive(false);
+        // The Scouts branch hides the damage-type icon, so it is shown again for every tooltip.
+        damageType.color = new Color(1f, 1f, 1f, 1f);
 
         if (!state) { //tower to build
             switch (tower) {
@@ -301,8 +303,7 @@ public class TowerTooltip : MonoBehaviour {
                     firerate.text = "-";
                     category.sprite = Resources.Load<Sprite>("GUI/Graphics/Scout");
                     type.sprite = Resources.Load<Sprite>("GUI/Graphics/Basic Tower");
-                    // This alpha of 0 is not reset by the other branches, which only change the
-                    // sprite.
+                    // This alpha of 0 is reset at the start of the next UpdateTooltip.
                     damageType.color = new Color(0f, 0f, 0f, 0f);
                     break;
 
@@ -345,7 +346,7 @@ public class TowerTooltip : MonoBehaviour {
             GUIManager.GUIMain.lowerGUI.UpdateTempCosts(int.Parse(gold.text), int.Parse(wood.text), int.Parse(stone.text), int.Parse(iron.text));
 
             // Bow and crossbow lines take their modifiers from separate tech trees. Towers not
-            // listed here keep the previous modifiers.
+            // listed here take none.
             switch (tower) {
                 case "Composite Bow":
                     if (TechnologyManager.techCtrl != null) {
@@ -392,6 +393,9 @@ public class TowerTooltip : MonoBehaviour {
                         bleedingMod = TechnologyManager.techCtrl.crossbowBleedingVal;
                         penetrationMod = TechnologyManager.techCtrl.crossbowPenetrationVal;
                     }
+                    break;
+                default:
+                    damageMod = rateMod = rangeMod = bleedingMod = penetrationMod = 0;
                     break;
             }
 
@@ -496,7 +500,7 @@ public class TowerTooltip : MonoBehaviour {
             Vector3 fade = Camera.main.ScreenToWorldPoint(Input.mousePosition) - new Vector3(xShift, yShift, 0);
             float widthFade = fade.x - width / 2;
             if (widthFade <= (-canvasWidth / 2))
-                fade.x += -widthFade;
+                fade.x += (-canvasWidth / 2) - widthFade;
             widthFade = fade.x + width / 2;
             if (widthFade > canvasWidth / 2)
                 fade.x -= (widthFade - (canvasWidth / 2));
@@ -578,7 +582,7 @@ public class TowerTooltip : MonoBehaviour {
                 Vector3 fade = Camera.main.ScreenToWorldPoint(Input.mousePosition) - new Vector3(xShift, yShift, 0);
                 float widthFade = fade.x - width / 2;
                 if (widthFade <= (-canvasWidth / 2))
-                    fade.x += -widthFade;
+                    fade.x += (-canvasWidth / 2) - widthFade;
                 widthFade = fade.x + width / 2;
                 if (widthFade > canvasWidth / 2)
                     fade.x -= (widthFade - canvasWidth / 2);

@@ -29,9 +29,8 @@ public class TowersEncyclopediaGUI : MonoBehaviour
         // layout it was placed in.
         gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 35); // put position here since it's dynamic
         // This includes inactive children: GetComponentsInChildren searches inactive children only
-        // when includeInactive is true. The panel is still active at this point, so every child
-        // element is found before the panel hides itself below.
-        RectTransform[] tooltipsImages = gameObject.GetComponentsInChildren<RectTransform>(); //get reference to the rects to set dims
+        // when includeInactive is true, so a child that is inactive in the prefab is found too.
+        RectTransform[] tooltipsImages = gameObject.GetComponentsInChildren<RectTransform>(true); //get reference to the rects to set dims
         specialAbilities = new Dictionary<string, RectTransform>();
 
         foreach (RectTransform rect in tooltipsImages)

@@ -101,8 +101,9 @@ public class PanelTests
 		Assert.Null(GameHost.Device.Find("EnemyDescriptionTooltip"));
 		play.Do("enter Wood");
 		Assert.Equal("Wood production", Text("ProductionTooltip/Name"));
-		play.Do("exit Wood", "enter GuardsTower");
+		play.Do("exit Wood", "enter Scouts", "exit Scouts", "enter GuardsTower");
 		Assert.Equal("Guards Tower", Text("TowerTooltip/TowerName"));
+		Assert.Equal(1f, Play.Find<UnityEngine.UI.Image>("TowerTooltip/DamageType").color.a);
 		play.Do("exit GuardsTower", "enter Lumberjack");
 		Assert.Equal("Build Lumberjack", Text("BuildingsCostTooltip/UpgradeName"));
 		play.Do("exit Lumberjack", "click InfoT1", "enter TowersEncyclopedia/0");
@@ -126,11 +127,24 @@ public class PanelTests
 		play.Do("click Build", "click Towers", "click GuardsTower", "mouse 696 422", "wait 12", "press left", "wait 1000", "click Tower(Clone)/Body");
 		Assert.Equal("Guards Tower", Text("TowerStatsPanel/TowerName"));
 		Assert.Equal("19.5", Text("TowerStatsPanel/RangeVar"));
+		// Level-ups while the panel is open show, the one to the Guards Tower's maximum (3) too.
+		TowerManager guards = Map.towersInMap.Single();
+		guards.GetExperience(30);
+		play.Do("wait 2");
+		guards.GetExperience(60);
+		play.Do("wait 2");
+		Assert.Equal("3", Text("TowerStatsPanel/LevelVar"));
+		Assert.Equal("10.3", Text("TowerStatsPanel/DamageVar"));
 		play.Do("enter TowerStatsPanel/CatIcon");
 		Assert.Equal("Archery", Text("ToolTip/Text"));
 		play.Do("exit TowerStatsPanel/CatIcon", "enter ModernTowerPanel/Damage");
 		Assert.Equal("Damage upgrade", Text("CostsTooltip/UpgradeName"));
-		play.Do("exit ModernTowerPanel/Damage", "click ModernTowerPanel/Abilities", "enter s1");
+		// The hero and abilities panels open together take the AllFrame's place (520 wide), the abilities alone the AbilitiesFrame's (420).
+		play.Do("exit ModernTowerPanel/Damage", "click ModernTowerPanel/Hero", "click ModernTowerPanel/Abilities", "wait 1");
+		Assert.Equal(520, Play.Find<ModernTowerPanel>("ModernTowerPanel").width);
+		play.Do("click ModernTowerPanel/Hero", "wait 1");
+		Assert.Equal(420, Play.Find<ModernTowerPanel>("ModernTowerPanel").width);
+		play.Do("enter s1");
 		Assert.Equal("Critical", Text("SkillsTooltip/SkillName"));
 		play.Do("exit s1", "click TowerStatsPanel/InfoButton");
 		Assert.Equal("Guards Tower", Text("TowersEncyclopedia/Name"));
