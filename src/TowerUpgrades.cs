@@ -10,8 +10,8 @@ public class TowerUpgrades : MonoBehaviour {
 	private TowerManager selectedTower;
 
 	/// <summary>
-	/// One entry per star slot: 2 bought, 1 still buyable, 0 beyond the tower's maximum. Entries
-	/// are appended on every set call and never cleared.
+	/// One entry per star slot: 2 bought, 1 still buyable, 0 beyond the tower's maximum. Each set
+	/// call refills its list.
 	/// </summary>
 	private List<int> damageUpgrades;
 	private List<int> firerateUpgrades;
@@ -73,6 +73,7 @@ public class TowerUpgrades : MonoBehaviour {
 		int level = tower.damageUpgradeLevel;
 		int maxLevel = tower.maxDamageUpgradeLevel;
 
+		damageUpgrades.Clear();
 		for (int i = 0; i < 5; i++){
 			if (i < level){
 				damageUpgrades.Add(2);
@@ -93,6 +94,7 @@ public class TowerUpgrades : MonoBehaviour {
 		int level = tower.firerateUpgradeLevel;
 		int maxLevel = tower.maxFirerateUpgradeLevel;
 
+		firerateUpgrades.Clear();
 		for (int i = 0; i < 5; i++){
 			if (i < level){
 				firerateUpgrades.Add(2);
@@ -113,6 +115,7 @@ public class TowerUpgrades : MonoBehaviour {
 		int level = tower.rangeUpgradeLevel;
 		int maxLevel = tower.maxRangeUpgradeLevel;
 
+		rangeUpgrades.Clear();
 		for (int i = 0; i < 5; i++){
 			if (i < level){
 				rangeUpgrades.Add(2);

@@ -40,9 +40,9 @@ public class UpgradeArrow : MonoBehaviour {
 
 		//update timer
 		//se tempo è sotto una certa soglia, lo fa aumentare
-		if (animTimer<1) {
+		if (animTimer<1 && Time.timeScale > 0) {
 			// Dividing by timeScale keeps the animation at real-time speed when the game is sped
-			// up or slowed down; a timeScale of zero divides by zero.
+			// up or slowed down; at a timeScale of zero the timer waits.
 			animTimer += Time.deltaTime * 0.5f / Time.timeScale;
 		}
 

@@ -101,13 +101,13 @@ public class UpgradeTowerMenu : MonoBehaviour {
 		gameObject.transform.position = new Vector3(menuPosition.x-40, menuPosition.y+20, -600);
 
 		// Above y = 85 the button offsets are mirrored vertically so they open downward. switchedY
-		// stops a second flip, and it is never reset.
-		if (menuPosition.y > 85 && !switchedY){
+		// records the flip, so a later menu below y = 85 mirrors them back.
+		if ((menuPosition.y > 85) != switchedY){
 			for (int i = 0; i < buttonsPositions.Count; i++){
 				buttonsPositions[i] = new Vector3(buttonsPositions[i].x, -buttonsPositions[i].y, 0);
 			}
 
-			switchedY = true;
+			switchedY = !switchedY;
 		}
 
 
@@ -146,7 +146,9 @@ public class UpgradeTowerMenu : MonoBehaviour {
 		//update timer
 		//se tempo è sotto una certa soglia, lo fa aumentare
 
-		timerValue += Time.deltaTime * 1 / Time.timeScale;
+		// At timeScale 0 the timer waits, since 0 / 0 would make it NaN.
+		if (Time.timeScale > 0)
+			timerValue += Time.deltaTime * 1 / Time.timeScale;
 
 		if (!menuReady){
 			int i = 0;
@@ -165,14 +167,13 @@ public class UpgradeTowerMenu : MonoBehaviour {
 		}
 
 		int j = 0;
-		// menuReady ends up reflecting only the first button, because j never advances.
+		// menuReady is true once every active button has reached its position.
+		menuReady = true;
 		foreach(bool act in activeButtons){
-			if (reachedPositions[j] == true){
-				menuReady = true;
-			}
-			else{
+			if (act && reachedPositions[j] == false){
 				menuReady = false;
 			}
+			j++;
 		}
 
 		animateCancelConfirm();
@@ -232,7 +233,8 @@ public class UpgradeTowerMenu : MonoBehaviour {
 	private void animateCancelConfirm(){
 		if (startCancelConfirm){
 			if (!p1Reached){
-				cCTimer += Time.deltaTime * 1.5f / Time.timeScale;
+				if (Time.timeScale > 0)
+					cCTimer += Time.deltaTime * 1.5f / Time.timeScale;
 				if(Vector3.Distance(buttonsTransform.localPosition, cCDestination) <= 0.3f){
 					buttonsTransform.localPosition = cCDestination;
 					p1Reached = true;
@@ -244,7 +246,8 @@ public class UpgradeTowerMenu : MonoBehaviour {
 				}
 			}
 			else{
-				cCTimer += Time.deltaTime * 0.9f / Time.timeScale;
+				if (Time.timeScale > 0)
+					cCTimer += Time.deltaTime * 0.9f / Time.timeScale;
 				if (!p2Reached){
 					if (Mathf.Abs(Quaternion.Angle(cCTransform.localRotation, rotDestination)) <= 0.3f){
 						p2Reached = true;					
