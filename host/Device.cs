@@ -82,10 +82,13 @@ namespace GameHost
 			Send(go, output, send);
 		}
 
-		/// <summary>The event goes to the first handlers found from the object up through its parents.</summary>
+		/// <summary>
+		/// The event goes to the first handlers found from the object up through its parents. Only a Selectable
+		/// (a button) becomes the selected object, as in Unity; a plain image leaves none.
+		/// </summary>
 		static void Send(GameObject go, TextWriter output, Action<IEventSystemHandler, PointerEventData> send)
 		{
-			PointerEventData data = new PointerEventData(null) { button = PointerEventData.InputButton.Left, selectedObject = go };
+			PointerEventData data = new PointerEventData(null) { button = PointerEventData.InputButton.Left, selectedObject = go.GetComponent<Selectable>() != null ? go : null };
 			for (Transform t = go.transform; t != null; t = t.parent)
 			{
 				IEventSystemHandler[] handlers = t.gameObject.GetComponents<IEventSystemHandler>();

@@ -9,7 +9,8 @@ namespace GameHost
 	{
 		/// <summary>
 		/// The Tavern at (-376, -20), off the paths (it snaps to cell (34, 8) and takes rows 32..36 x cols 6..9), with a
-		/// collider to click it. The TavernGUI canvas: a Panel with five portraits tagged heroPortrait and a Leave button
+		/// collider to click it. The TavernGUI canvas: a Panel with five portraits tagged heroPortrait (plain images with
+		/// their EventTrigger, which the event system does not select) and a Leave button
 		/// (wired as the scene's inspector would: hide the canvas, Tavern.ExitTavern), the hero's card HeroPanel with
 		/// Hire, and the tooltip tagged tooltip. The tavern inits the GUI in its Start and hides it.
 		/// </summary>
@@ -25,7 +26,7 @@ namespace GameHost
 			Transform panel = GuiSize(Make.UI("Panel", gui.transform, typeof(Image)), 800, 500).transform;
 			GuiText(panel, "Title", "The tavern: heroes for hire");
 			for (int i = 1; i <= 5; i++)
-				Make.UI("Hero" + i, panel, typeof(Image), typeof(EventTrigger), typeof(HeroPortraitGUI), typeof(Button)).Tagged("heroPortrait");
+				Make.UI("Hero" + i, panel, typeof(Image), typeof(EventTrigger), typeof(HeroPortraitGUI)).Tagged("heroPortrait");
 			Button leave = Label(Make.UI("LeaveButton", panel, typeof(Image), typeof(Button)), "Leave the tavern").GetComponent<Button>();
 			leave.onClick.AddListener(() => gui.SetActive(false));
 			leave.onClick.AddListener(tavern.GetComponent<Tavern>().ExitTavern);

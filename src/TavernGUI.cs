@@ -69,7 +69,7 @@ public class TavernGUI : MonoBehaviour {
 				EventTrigger evt = rt.gameObject.GetComponent<EventTrigger> ();
 				AddPointerEnterTrigger (evt,OnPointerEnter,EventTriggerType.PointerEnter);
 				AddEventTrigger (evt,OnPointerExit,EventTriggerType.PointerExit);
-				AddEventTrigger (evt,OnPointerClick,EventTriggerType.PointerClick);
+				AddEventTrigger (evt,(d)=>OnPointerClick(d,evt.gameObject),EventTriggerType.PointerClick);
 			} else if (rt.tag == "tooltip") {
 				ttp = rt.GetComponent<ToolTip>();
 			}
@@ -141,13 +141,15 @@ public class TavernGUI : MonoBehaviour {
 			ttp.SetTooltip (hovered.GetComponent<HeroPortraitGUI>().heroName);
 		}
 	}
-	void OnPointerClick(BaseEventData dataObject){
-		// The click uses the event's selectedObject, not the clicked portrait, so nothing opens
-		// unless that object has a HeroPortraitGUI.
-		if (dataObject.selectedObject != null && dataObject.selectedObject.GetComponent<HeroPortraitGUI> () != null) {
+	/// <summary>
+	/// The clicked portrait is passed in, as to the hover handler: a plain image is never the event
+	/// system's selected object.
+	/// </summary>
+	void OnPointerClick(BaseEventData dataObject, GameObject clicked){
+		if (clicked.GetComponent<HeroPortraitGUI> () != null) {
 			GUIManager.GUIMain.mainMapController.soundController.buttonClick.Play ();
 			heroPanel.gameObject.SetActive (true);
-			heroPanelGUI.InitPanel(tv.mainMapController.availableMapHeroes[dataObject.selectedObject.GetComponent<HeroPortraitGUI>().heroID],this);
+			heroPanelGUI.InitPanel(tv.mainMapController.availableMapHeroes[clicked.GetComponent<HeroPortraitGUI>().heroID],this);
 		}
 	}
 	void OnPointerExit(){
