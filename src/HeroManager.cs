@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -124,7 +125,8 @@ public class HeroManager : MonoBehaviour {
     /// <summary>
     /// Lines starting with '%' are comments. A block runs from '{' to '}', and its lines in order
     /// are: stats, bonuses, compatibility, description. Any line after the fourth is ignored. Empty
-    /// lines throw on line[0].
+    /// lines, such as the one after a final newline, are skipped. Decimals are read with a point
+    /// whatever the system's locale.
     /// </summary>
     private bool LoadMapHeroes(string fileName)
     {
@@ -144,7 +146,7 @@ public class HeroManager : MonoBehaviour {
         mapHeroLines = fileData.text.Split("\n"[0]);
         foreach (string line in mapHeroLines)
         {
-            if (line[0] != '%')
+            if (line.Length > 0 && line[0] != '%')
             {
                 if (!goIn)
                 {
@@ -166,7 +168,7 @@ public class HeroManager : MonoBehaviour {
                     {
                         case 0:
                             attr = line.Split('|');
-                            curMapHero.initLineZero(int.Parse(attr[0]), attr[1], attr[2], attr[3], int.Parse(attr[4]), int.Parse(attr[5]), attr[6], float.Parse(attr[7]), float.Parse(attr[8]), float.Parse(attr[9]), float.Parse(attr[10]), float.Parse(attr[11]), float.Parse(attr[12]), int.Parse(attr[13]));
+                            curMapHero.initLineZero(int.Parse(attr[0]), attr[1], attr[2], attr[3], int.Parse(attr[4]), int.Parse(attr[5]), attr[6], float.Parse(attr[7], CultureInfo.InvariantCulture), float.Parse(attr[8], CultureInfo.InvariantCulture), float.Parse(attr[9], CultureInfo.InvariantCulture), float.Parse(attr[10], CultureInfo.InvariantCulture), float.Parse(attr[11], CultureInfo.InvariantCulture), float.Parse(attr[12], CultureInfo.InvariantCulture), int.Parse(attr[13]));
                             break;
                         case 1:
                             attr = line.Split('|');
@@ -175,7 +177,7 @@ public class HeroManager : MonoBehaviour {
                             foreach (string convAb in convAbilities) {
                                 abilities.Add(char.Parse(convAb));
                             }
-                            curMapHero.initLineOne(float.Parse(attr[0]), float.Parse(attr[1]), char.Parse(attr[2]), float.Parse(attr[3]), float.Parse(attr[4]), float.Parse(attr[5]), float.Parse(attr[6]), float.Parse(attr[7]), float.Parse(attr[8]), float.Parse(attr[9]), float.Parse(attr[10]), int.Parse(attr[11]), abilities);
+                            curMapHero.initLineOne(float.Parse(attr[0], CultureInfo.InvariantCulture), float.Parse(attr[1], CultureInfo.InvariantCulture), char.Parse(attr[2]), float.Parse(attr[3], CultureInfo.InvariantCulture), float.Parse(attr[4], CultureInfo.InvariantCulture), float.Parse(attr[5], CultureInfo.InvariantCulture), float.Parse(attr[6], CultureInfo.InvariantCulture), float.Parse(attr[7], CultureInfo.InvariantCulture), float.Parse(attr[8], CultureInfo.InvariantCulture), float.Parse(attr[9], CultureInfo.InvariantCulture), float.Parse(attr[10], CultureInfo.InvariantCulture), int.Parse(attr[11]), abilities);
                             break;
                         case 2:
                             attr = line.Split('|');

@@ -66,7 +66,10 @@ public class TavernTests
 	[Fact]
 	public void AHeroLoadsOnlyIntoACompatibleTowerAndStaysItsWavesUnlessTheTowerIsSold()
 	{
-		Battle();
+		// The heroes' file as an editor saves it, with a final newline.
+		Play play = new Play("IntroMenu");
+		UnityEngine.Host.RegisterAsset("Heroes/MapHeroes", new TextAsset(Resources.Load<TextAsset>("Heroes/MapHeroes").text + "\n"));
+		play.Do("click D2", "wait 3");
 		Hero aldric = Map.availableMapHeroes[0], dagny = Map.availableMapHeroes[3], edda = Map.availableMapHeroes[4], falk = Map.availableMapHeroes[5];
 		TowerManager guards = Play.NewTower("Guards Tower"), catapult = Play.NewTower("Catapult");
 		Assert.Equal(new[] { 0, 2, 2 }, new[] { catapult.LoadHeroInTower(aldric), catapult.LoadHeroInTower(dagny), guards.LoadHeroInTower(edda) });

@@ -154,6 +154,7 @@ namespace UnityEngine
 			}
 			string key = path + "|" + type.Name;
 			Object asset;
+			if (Host.assets.TryGetValue(path, out asset) && type.IsInstanceOfType(asset)) return asset;
 			if (assets.TryGetValue(key, out asset)) return asset;
 			string dir = Path.GetDirectoryName(Path.Combine(Root, path));
 			if (!Directory.Exists(dir)) return null;
