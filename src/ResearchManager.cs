@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using System.Xml;
 using UnityEngine.UI;
@@ -358,11 +359,11 @@ public class ResearchManager : MonoBehaviour
                     {
                         if (geometricAttributes.Name == "x")
                         {
-                            X = Mathf.Round(float.Parse(geometricAttributes.Value));
+                            X = Mathf.Round(float.Parse(geometricAttributes.Value, CultureInfo.InvariantCulture));
                         }
                         if (geometricAttributes.Name == "y")
                         {
-                            Y = Mathf.Round(float.Parse(geometricAttributes.Value));
+                            Y = Mathf.Round(float.Parse(geometricAttributes.Value, CultureInfo.InvariantCulture));
                         }
                         if (geometricAttributes.Name == "width")
                         {
@@ -402,11 +403,11 @@ public class ResearchManager : MonoBehaviour
                     {
                         if (geometricAttributes.Name == "x")
                         {
-                            X = Mathf.Round(float.Parse(geometricAttributes.Value));
+                            X = Mathf.Round(float.Parse(geometricAttributes.Value, CultureInfo.InvariantCulture));
                         }
                         if (geometricAttributes.Name == "y")
                         {
-                            Y = Mathf.Round(float.Parse(geometricAttributes.Value));
+                            Y = Mathf.Round(float.Parse(geometricAttributes.Value, CultureInfo.InvariantCulture));
                         }
                         if (geometricAttributes.Name == "height")
                         {
@@ -429,11 +430,11 @@ public class ResearchManager : MonoBehaviour
                     {
                         if (geometricAttributes.Name == "x")
                         {
-                            X = Mathf.Round(float.Parse(geometricAttributes.Value));
+                            X = Mathf.Round(float.Parse(geometricAttributes.Value, CultureInfo.InvariantCulture));
                         }
                         if (geometricAttributes.Name == "y")
                         {
-                            Y = Mathf.Round(float.Parse(geometricAttributes.Value));
+                            Y = Mathf.Round(float.Parse(geometricAttributes.Value, CultureInfo.InvariantCulture));
                         }
                         if (geometricAttributes.Name == "width")
                         {
@@ -524,19 +525,19 @@ public class ResearchManager : MonoBehaviour
                     {
                         if (property.Split('=')[0] == "entryX")
                         {
-                            entryX = float.Parse(property.Split('=')[1]);
+                            entryX = float.Parse(property.Split('=')[1], CultureInfo.InvariantCulture);
                         }
                         else if (property.Split('=')[0] == "entryY")
                         {
-                            entryY = float.Parse(property.Split('=')[1]);
+                            entryY = float.Parse(property.Split('=')[1], CultureInfo.InvariantCulture);
                         }
                         else if (property.Split('=')[0] == "exitX")
                         {
-                            exitX = float.Parse(property.Split('=')[1]);
+                            exitX = float.Parse(property.Split('=')[1], CultureInfo.InvariantCulture);
                         }
                         else if (property.Split('=')[0] == "exitY")
                         {
-                            exitY = float.Parse(property.Split('=')[1]);
+                            exitY = float.Parse(property.Split('=')[1], CultureInfo.InvariantCulture);
                         }
                     }
                 }
@@ -561,9 +562,9 @@ public class ResearchManager : MonoBehaviour
                 XmlNodeList element = node2.ChildNodes;
                 foreach (XmlNode node4 in element)
                 {
-                    // Only the geometry child that has nested points adds vertices, so a straight
-                    // arrow with no waypoints gets none.
-                    if (node4.HasChildNodes)
+                    // The geometry child adds the start and end vertices, with any waypoints
+                    // between them, so a straight arrow gets two.
+                    if (node4.Name == "mxGeometry")
                     {
                         float initi = techIcons[fromId].x;
                         float initj = techIcons[fromId].y;
@@ -605,11 +606,11 @@ public class ResearchManager : MonoBehaviour
                                 {
                                     if (attr.Name == "y")
                                     {
-                                        y = float.Parse(attr.Value);
+                                        y = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                                     }
                                     if (attr.Name == "x")
                                     {
-                                        x = float.Parse(attr.Value);
+                                        x = float.Parse(attr.Value, CultureInfo.InvariantCulture);
                                     }
                                 }
                                 float[] tuple = new float[2];
@@ -855,7 +856,7 @@ public class ResearchManager : MonoBehaviour
                 foreach (LineRenderer lineRenderer in edg.lines) {
                     lineRenderer.material = Resources.Load<Material>("TacticalMap/Research/LineMaterialHidden");
                 }
-                // Throws if an edge has no arrow, which happens when the edge has no vertices.
+                // Every edge has an arrow, as its geometry gives it at least two vertices.
                 edg.arrow.GetComponent<Image>().enabled = false;
             }
         }

@@ -78,6 +78,14 @@ public class CampaignTests
 		Assert.Equal("TacticalMap", Application.loadedLevelName);
 		Assert.Same(tech, TechnologyManager.techCtrl);
 		Assert.Equal(10, tech.researchPoints);
+
+		// A straight arrow (no waypoints) off the highlighted path is drawn, and dimmed.
+		string straight = "<mxCell id=\"23\" value=\"\" style=\"endArrow=classic;html=1;\" edge=\"1\" parent=\"1\" source=\"6\" target=\"12\"><mxGeometry relative=\"1\" as=\"geometry\"/></mxCell>";
+		string diagram = Resources.Load<TextAsset>("TacticalMap/Research/TechTreeOrganized").text;
+		UnityEngine.Host.RegisterAsset("TacticalMap/Research/TechTreeOrganized", new TextAsset(diagram.Replace("<mxCell id=\"30\"", straight + "<mxCell id=\"30\"")));
+		play.Do("click ResearchButton", "wait 2");
+		arrows = UnityEngine.Host.Objects().Where(o => o.name == "Arrow(Clone)").Select(o => o.GetComponent<Image>()).ToArray();
+		Assert.Equal(new[] { false, true, true, false }, arrows.Select(a => a.enabled));
 		play.NoErrors();
 	}
 
