@@ -100,6 +100,8 @@ public class HeroTowerPanelGUI : MonoBehaviour
 
 	public int DismissHero(){
 		GUIMain.mainMapController.soundController.buttonClick.Play();
+		// The tower keeps its hero until the hero's minimum stay is over; the panel shows either.
+		GUIManager.GUIMain.mainMapController.selectedTower.RemoveHeroFromTower();
 		OpenHeroPanel(GUIManager.GUIMain.mainMapController.selectedTower);
 		return 0;
     }
