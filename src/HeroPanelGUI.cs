@@ -21,6 +21,7 @@ public class HeroPanelGUI : MonoBehaviour {
 	RectTransform portrait;
 	RectTransform hireButton;
 	RectTransform reqPanel;
+	bool reqPanelShifted;
 	RectTransform dismissButton;
 	RectTransform loadButton;
 	RectTransform inventoryButton;
@@ -219,9 +220,12 @@ public class HeroPanelGUI : MonoBehaviour {
 				}
 				// Box width follows the text plus 20 units of padding, keeping its current height.
 				reqPanel.sizeDelta = new Vector2(elements[name].preferredWidth + 20, reqPanel.sizeDelta[1]);
-				// Shifts the box 2 units right on every evaluation, so repeated SetHeroPanel calls
-				// move it further each time.
-				reqPanel.localPosition = new Vector3(reqPanel.localPosition.x + 2, reqPanel.localPosition.y, 0);
+				// Shifts the box 2 units right on the first evaluation only, so repeated SetHeroPanel
+				// and InitPanel calls leave it in place.
+				if(!reqPanelShifted){
+					reqPanel.localPosition = new Vector3(reqPanel.localPosition.x + 2, reqPanel.localPosition.y, 0);
+					reqPanelShifted = true;
+				}
 				break;
 			case "Gold":
 				elements[name].text = hero.hiringCost.ToString();

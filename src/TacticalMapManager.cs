@@ -200,12 +200,12 @@ public class TacticalMapManager : MonoBehaviour {
 		int rebellionMargin = rnd - r.rebelliousActivity;
 		Debug.Log ("Random Roll :" + rnd);
 		Debug.Log ("Rebellion margin:" + rebellionMargin);
-		// A margin of exactly 0 matches none of the ranged branches and lands in the catastrophic
-		// branch.
+		// A roll that does not pass the activity (a margin of 0 or less) brings events, as a roll
+		// up to the chance does above.
 		if(rebellionMargin > 0)
 		{
 			Debug.Log ("No rebellious events this turn in region "+ regionID);
-		}else if(rebellionMargin < 0 && rebellionMargin >= -20)
+		}else if(rebellionMargin <= 0 && rebellionMargin >= -20)
 		{
 			Debug.Log ("Soft rebellious events this turn in region " + regionID);
 		}else if(rebellionMargin < -20 && rebellionMargin >= -35)
