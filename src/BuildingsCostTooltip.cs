@@ -248,8 +248,9 @@ public class BuildingsCostTooltip : MonoBehaviour
         UpdateTooltip(upgrade, newBuilding);
 
         //Cancel if maximum level is reached.
-        if (selected != null && selected.level >= 4) {
+        if (!newBuilding && selected.level >= 4) {
             HideTooltip();
+            return;
         }
 
         if(GUIMode == RenderMode.ScreenSpaceOverlay) { //Screen-Space Overlay Rendering Mode Method.
@@ -298,7 +299,7 @@ public class BuildingsCostTooltip : MonoBehaviour
             //Left limit.
             float temp = position.x - (width / 2);
             if(temp <= (-canvasWidth / 2)) {
-                position.x += -temp;
+                position.x += (-canvasWidth / 2) - temp;
             }
             //Right limit.
             temp = position.x + (width / 2);
@@ -385,7 +386,7 @@ public class BuildingsCostTooltip : MonoBehaviour
                 //Left limit.
                 float temp = position.x - (width / 2);
                 if (temp <= (-canvasWidth / 2)) {
-                    position.x += -temp;
+                    position.x += (-canvasWidth / 2) - temp;
                 }
                 //Right limit.
                 temp = position.x + (width / 2);
@@ -408,7 +409,9 @@ public class BuildingsCostTooltip : MonoBehaviour
                 // reflects resources that change while hovering. The other modes keep the values
                 // from SetTooltip.
                 UpdateTooltip(building, newBuild);
-                OnScreenSpaceCamera();
+                if (inside) {
+                    OnScreenSpaceCamera();
+                }
             }
         }
         else {

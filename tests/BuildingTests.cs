@@ -38,8 +38,9 @@ public class BuildingTests
 		play.Do("key LeftControl LeftShift T", Spot["Lumberjack"], "press left", "enter ResGUIPanel/UpgradeButton", "wait 1");
 		Assert.Contains("BuildingsCostTooltip/GoldImg/Gold: 60", play.Screen());
 		int gold = Map.gold;
-		for (int i = 0; i < 5; i++) play.Do("click ResGUIPanel/UpgradeButton", "wait 1");
-		play.Do("key RightControl L", "wait 1");
+		for (int i = 0; i < 4; i++) play.Do("click ResGUIPanel/UpgradeButton", "wait 1");
+		Assert.DoesNotContain("BuildingsCostTooltip/", play.Screen());
+		play.Do("click ResGUIPanel/UpgradeButton", "wait 1", "key RightControl L", "wait 1");
 		Assert.Equal(4, Play.Find<ResourceBuildingManager>("Lumberjack(Clone)").level);
 		Assert.Equal(gold - 60 - 80 - 100 - 130, Map.gold);
 		Assert.Contains("ResGUIPanel/LevelBubble/Level: 5", play.Screen());
@@ -52,8 +53,10 @@ public class BuildingTests
 		Assert.Equal(6 * 5, Map.stone - stone);
 		Assert.Equal(6 * 5, Map.iron - iron);
 
+		play.Do("click Quarry(Clone)", "key RightControl K", "enter BuildingsMenu/Quarry");
+		Assert.Contains("LowerBar/Gold/GoldMod: (-60)", play.Screen());
 		gold = Map.gold;
-		play.Do("click Lumberjack(Clone)", "click ResGUIPanel/SellButton", "click ResGUIPanel/ConfirmButton", "wait 1");
+		play.Do("exit BuildingsMenu/Quarry", "click Lumberjack(Clone)", "click ResGUIPanel/SellButton", "click ResGUIPanel/ConfirmButton", "wait 1");
 		Assert.Equal(gold + (60 + 60 + 80 + 100 + 130) / 2, Map.gold);
 		Assert.Equal(0f, Map.woodMapBonus);
 		Assert.Null(GameObject.Find("Lumberjack(Clone)"));
