@@ -23,7 +23,7 @@ public class CastleHealthBar : MonoBehaviour {
         healthVal = transform.parent.GetComponentInChildren<Text>();
 
         starting = healthImage.color;
-        final = new Color(165, 0, 0, 219);
+        final = new Color(165f/255f, 0, 0, 219f/255f);
         
 	}
 	
@@ -35,7 +35,7 @@ public class CastleHealthBar : MonoBehaviour {
         // For example, 30 of 120 gives a fill of 0.25. A max of 0 makes the ratio NaN or infinity.
         float fillDif = ((float)curr/(float)max);
         healthImage.fillAmount = fillDif;
-        healthImage.color = Color.Lerp(starting, final, ((1-fillDif)/100));
+        healthImage.color = Color.Lerp(starting, final, (1-fillDif));
         if (mainMapController.ThorMode == true) { healthVal.text = "ThorMode"; }
         else { healthVal.text = curr + "/" + max; }
 	}

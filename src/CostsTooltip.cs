@@ -228,7 +228,7 @@ public class CostsTooltip : MonoBehaviour {
 			Vector3 tempPosition = Camera.main.ScreenToWorldPoint (Input.mousePosition) - new Vector3 (xShift, yShift, 0);
 			
 			if ((tempPosition.x - width / 2) <= -canvasWidth/2)
-				tempPosition.x = tempPosition.x + (-(tempPosition.x - width / 2));
+				tempPosition.x = tempPosition.x + (-canvasWidth/2 - (tempPosition.x - width / 2));
 			
 			if ((tempPosition.x + width / 2) > canvasWidth/2)
 				tempPosition.x = tempPosition.x - ((tempPosition.x + width / 2) - canvasWidth/2);
@@ -304,7 +304,7 @@ public class CostsTooltip : MonoBehaviour {
 				Vector3 tempPosition = Camera.main.ScreenToWorldPoint (Input.mousePosition) - new Vector3 (xShift, yShift, 0);
 
 				if ((tempPosition.x - width / 2) <= -canvasWidth/2)
-					tempPosition.x = tempPosition.x + (-(tempPosition.x - width / 2));
+					tempPosition.x = tempPosition.x + (-canvasWidth/2 - (tempPosition.x - width / 2));
 
 				if ((tempPosition.x + width / 2) > canvasWidth/2)
 					tempPosition.x = tempPosition.x - ((tempPosition.x + width / 2) - canvasWidth/2);

@@ -28,10 +28,10 @@ public class IntroPanel : MonoBehaviour {
 	/// Raises the text 40 units per second regardless of frame rate. The panel is destroyed once y
 	/// reaches 1350, or on any left click.
 	/// </summary>
-	void FixedUpdate () {
+	void Update () {
 		if(active) {
 			if(text.anchoredPosition.y < maxY) {
-				text.anchoredPosition = new Vector2(text.anchoredPosition.x, text.anchoredPosition.y + Time.fixedDeltaTime*40f);
+				text.anchoredPosition = new Vector2(text.anchoredPosition.x, text.anchoredPosition.y + Time.deltaTime*40f);
 			}
 			else {
 				active = false;
