@@ -193,11 +193,17 @@ public class Builder : MonoBehaviour
                 {
                     CellGrid oldPos = path[currentCellIndex];
                     builderAnimator.SetBool("Working", false);
+                    // Release the mark on the cell the builder was heading to when work began,
+                    // unless it is a cell of the site, whose tower has already overwritten it.
+                    if (!site.gridPlacement.Exists(cell => cell[0] == oldPos.Y && cell[1] == oldPos.X))
+                    {
+                        mainMapController.grid[oldPos.Y, oldPos.X] -= 30;
+                    }
 
                     path.Reverse();
-                    // After reversing, index i maps to Count - 1 - i; using Count - i skips one
-                    // cell, so the walk home resumes one step further on. Example: Count 10,
-                    // builder at 8 on the way out, goes to index 2.
+                    // After reversing, index i maps to Count - 1 - i, the cell released above; the
+                    // walk home resumes at the one after it, Count - i, where the builder stopped.
+                    // Example: Count 10, builder at 8 on the way out, goes to index 2.
                     currentCellIndex = path.Count - (currentCellIndex);
                     nextSnappedCoords = GridToCoord(path[currentCellIndex]);
                     nextDest = new Vector3(nextSnappedCoords[1], nextSnappedCoords[0], 0);
@@ -270,9 +276,12 @@ public class Builder : MonoBehaviour
         else
         {
             // A dead builder's timer is kept and restarted, and its path is reversed back to the
-            // orientation it had when passed in.
+            // orientation it had when passed in, unless the walk home has already done so.
             mainMapController.buildersRespawnTimers[builderID].StartRespawning();
-            path.Reverse();
+            if (!backwardsHome)
+            {
+                path.Reverse();
+            }
 
         }
 

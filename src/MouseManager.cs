@@ -340,14 +340,15 @@ public class MouseManager : MonoBehaviour {
 				if (!mainMapController.hasBuildersTent) {
 					// The timer counts frames while the placement is valid. The path is rebuilt
 					// only when the cursor has moved to another cell and at least 10 frames have
-					// passed, so pathfinding runs at most once every 10 frames. The previous
-					// colour and buildable flag carry over until then.
+					// passed, or a click places the tower there, so pathfinding runs at most once
+					// every 10 frames between clicks. The previous colour and buildable flag carry
+					// over until then.
 					timerAStar++;
 					// oldCoord starts at -1,-1 so the first valid cell always differs and triggers
 					// a path search.
 					if ((coordToGrid[0] != this.oldCoord[0]) || (coordToGrid[1] != this.oldCoord[1]))
 					{
-						if(timerAStar >= 10)
+						if(timerAStar >= 10 || Input.GetMouseButtonDown(0))
 						{
 							timerAStar = 0;
 							pathfinderManager.DestroyPath();
@@ -376,7 +377,7 @@ public class MouseManager : MonoBehaviour {
 					timerAStar++;
 					if ((coordToGrid[0] != this.oldCoord[0]) || (coordToGrid[1] != this.oldCoord[1]))
 					{
-						if(timerAStar >= 10)
+						if(timerAStar >= 10 || Input.GetMouseButtonDown(0))
 						{
 							timerAStar = 0;
 							pathfinderManager.DestroyPath();

@@ -29,10 +29,12 @@ public class TowerTests
 		Play play = Battle("D2").Do(Build("GuardsTower", Grass));
 		Assert.Equal(Red, Placeholder);
 		Assert.Empty(Play.All<ConstructionSiteManager>());
-		play.Do(GuardsSpot, "wait 12");
+		play.Do(WestSpot, "wait 12");
 		Assert.Equal(Green, Placeholder);
-		play.Do("press left");
+		play.Do(GuardsSpot, "press left");
 		Assert.Equal(new[] { 200 - 60, 120 - 20, 120, 120 }, Stock());
+		CellGrid end = Play.All<Builder>().Single().path.Last();
+		Assert.Equal(Map.site.GetComponent<ConstructionSiteManager>().coords, new[] { end.Y, end.X });
 		Transform builder = Play.All<Builder>().Single().transform.parent;
 		Assert.Equal(new Vector2(344, 4), (Vector2)builder.position);
 		Assert.Equal(1, Map.freeBuilders);
@@ -46,6 +48,10 @@ public class TowerTests
 		play.Do("wait 300");
 		Assert.Empty(Play.All<Builder>());
 		Assert.Equal(2, Map.freeBuilders);
+		// A builder home from a Scouts site, whose cells the builder's last step does not reach, leaves no mark on the grid.
+		play.Do(Build("Scouts", ScoutsSpot)).Do("wait 1200");
+		Assert.Equal(2, Map.freeBuilders);
+		Assert.DoesNotContain(Map.grid.Cast<int>(), v => v >= 30);
 		play.NoErrors();
 	}
 
