@@ -136,6 +136,9 @@ public class GridManager : MonoBehaviour
             redCell[i] = new Color(1f, 0f, 0f, 0.2f);
         }
 
+        // The previous overlay's texture is released before a new one is made, and its sprite
+        // before it is replaced.
+        Destroy(occupied);
         // The texture is one pixel per world unit (1024 x 512), so cell (i, j) starts at pixel
         // (j*cellWidth, i*cellHeight).
         occupied = new Texture2D((int)(mapHalfWidth * 2), (int)(mapHalfHeigth * 2), TextureFormat.ARGB32, false);
@@ -159,6 +162,7 @@ public class GridManager : MonoBehaviour
 
         colorGrid = GameObject.Find("colorGrid");
         colorGrid.GetComponent<SpriteRenderer>().GetComponent<Renderer>().enabled = true;
+        Destroy(colorGrid.GetComponent<SpriteRenderer>().sprite);
         colorGrid.GetComponent<SpriteRenderer>().sprite = Sprite.Create(occupied, new Rect(0, 0, mapHalfWidth*2, mapHalfHeigth*2), new Vector2(0.5f, 0.5f));
 	}
 
@@ -178,6 +182,9 @@ public class GridManager : MonoBehaviour
             redCell[i] = new Color(1f, 0f, 0f, 0.2f);
         }
 
+        // The previous overlay's texture is released before a new one is made, and its sprite
+        // before it is replaced.
+        Destroy(occupied);
         occupied = new Texture2D((int)(mapHalfWidth * 2), (int)(mapHalfHeigth * 2), TextureFormat.ARGB32, false);
 
         for (int i = 0; i < height; i++)
@@ -229,6 +236,7 @@ public class GridManager : MonoBehaviour
 
         colorGrid = GameObject.Find("colorGrid");
         colorGrid.GetComponent<SpriteRenderer>().GetComponent<Renderer>().enabled = true;
+        Destroy(colorGrid.GetComponent<SpriteRenderer>().sprite);
         colorGrid.GetComponent<SpriteRenderer>().sprite = Sprite.Create(occupied, new Rect(0, 0, mapHalfWidth * 2, mapHalfHeigth * 2), new Vector2(0.5f, 0.5f));
     }
 
@@ -246,6 +254,9 @@ public class GridManager : MonoBehaviour
             redCell[i] = new Color(1f, 0f, 0f, 0.2f);
         }
 
+        // The previous overlay's texture is released before a new one is made, and its sprite
+        // before it is replaced.
+        Destroy(occupied);
         occupied = new Texture2D((int)(mapHalfWidth * 2), (int)(mapHalfHeigth * 2), TextureFormat.ARGB32, false);
 
         for (int i = 0; i < height; i++)
@@ -263,13 +274,14 @@ public class GridManager : MonoBehaviour
 
         colorGrid = GameObject.Find("colorGrid");
         colorGrid.GetComponent<SpriteRenderer>().GetComponent<Renderer>().enabled = true;
+        Destroy(colorGrid.GetComponent<SpriteRenderer>().sprite);
         colorGrid.GetComponent<SpriteRenderer>().sprite = Sprite.Create(occupied, new Rect(0, 0, mapHalfWidth * 2, mapHalfHeigth * 2), new Vector2(0.5f, 0.5f));
 	}
 
     /// <summary>
     /// The file starts with a header "#|height|width|cellHeight|cellWidth", which must come before
-    /// any data row because it allocates grid. Each following line is one comma-separated row. An
-    /// empty line throws on line[0], so the file must not end in a blank line.
+    /// any data row because it allocates grid. Each following line is one comma-separated row. Empty
+    /// lines, such as the one after a final newline, are skipped.
     /// </summary>
     public void LoadMapGrid(string fileName)
     {
@@ -278,7 +290,7 @@ public class GridManager : MonoBehaviour
         TextAsset fileData = (TextAsset)Resources.Load("Maps/"+ fileName, typeof(TextAsset));
         // Splits on '\n' only; a trailing '\r' stays on the last number, which Int32.Parse accepts
         // as whitespace.
-        lines = fileData.text.Split("\n"[0]);
+        lines = fileData.text.Split(new char[] { "\n"[0] }, StringSplitOptions.RemoveEmptyEntries);
 
         foreach (string line in lines)
         {

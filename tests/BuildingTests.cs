@@ -71,8 +71,10 @@ public class BuildingTests
 		Assert.NotNull(GameObject.Find("Soldier_Archer(Clone)"));
 		Assert.Equal(new[] { 220 - 40, 140 - 10, 150, 180 - 5 }, new[] { Map.gold, Map.wood, Map.stone, Map.iron });
 		Assert.False(Map.hiringSoldier);
+		Sprite overlay = GameObject.Find("colorGrid").GetComponent<SpriteRenderer>().sprite;
 		play.Do("key LeftShift A", "press right", "wait 1");
 		Assert.False(Map.hiringSoldier);
+		Assert.True(overlay == null);
 		Assert.Equal(180, Map.gold);
 		play.NoErrors();
 	}
