@@ -192,7 +192,7 @@ public class BarracksManager : MonoBehaviour {
 			for(int j = vBuildMin - down; j <= vBuildMax + up; ++j)
 			{
 				int[] temp = new int[2];
-				if((i > hBuildMin || i < hBuildMax) && (j > vBuildMin || j < vBuildMax))
+				if(i < hBuildMin || i > hBuildMax || j < vBuildMin || j > vBuildMax)
 				{
 					temp[0] = i;
 					temp[1] = j;

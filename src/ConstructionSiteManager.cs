@@ -107,7 +107,9 @@ public class ConstructionSiteManager : MonoBehaviour
 
     {
 
-        if (goldCost <= mainMapController.gold && woodCost <= mainMapController.wood && stoneCost <= mainMapController.stone && ironCost <= mainMapController.iron)
+        // The stock is checked against the costs at this tower type's multiplier, as charged below.
+        float checkMod = mainMapController.towersTypesInMapMod[mainMapController.tempTowerName];
+        if ((int)(goldCost * checkMod) <= mainMapController.gold && (int)(woodCost * checkMod) <= mainMapController.wood && (int)(stoneCost * checkMod) <= mainMapController.stone && (int)(ironCost * checkMod) <= mainMapController.iron)
 
         {
 

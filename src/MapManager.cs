@@ -1354,8 +1354,8 @@ public class MapManager : MonoBehaviour {
 	}
 
     /// <summary>
-    /// With a tower selected, this only deselects the tower and leaves the site unselected. A
-    /// second call then selects the site.
+    /// With a tower selected, this only deselects the tower (let go, its panel closed) and leaves
+    /// the site unselected. A second call then selects the site.
     /// </summary>
     public void SelectSite(ConstructionSiteManager site)
     {
@@ -1366,6 +1366,8 @@ public class MapManager : MonoBehaviour {
                 selectedTower.hideAreaVisualization();
             }
             selectedTower.towerSelected = false;
+            selectedTower = null;
+            GUIManager.GUIMain.newTowerGUI.ClosePanel();
         }
 		else
 		{
@@ -1493,7 +1495,7 @@ public class MapManager : MonoBehaviour {
 		goldCostLabel = "(-" + towerStats[name].gold + ")";
         woodCostLabel = "(-" + towerStats[name].wood + ")";
         stoneCostLabel = "(-" +towerStats[name].stone + ")";
-        ironCostLabel = "(-" + towerStats[name].gold + ")";
+        ironCostLabel = "(-" + towerStats[name].iron + ")";
 	}
 
     // set the GUI elements for puttin the resources buildings cost labet

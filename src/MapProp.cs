@@ -59,8 +59,9 @@ public class MapProp : MonoBehaviour {
     public void addLumberjackCells(int yGrid, int xGrid)
     {
         int[] pos = new int[2];
-        // A cell value of exactly 3 triggers TrimTrees for this position.
-        if (mainMapController.grid[yGrid, xGrid] == 3)
+        // A cell value of exactly 3 triggers TrimTrees for this position; a small tree has already
+        // raised its own cell by 10.
+        if (mainMapController.grid[yGrid, xGrid] == (smallTree ? 13 : 3))
         {
             pos[0] = yGrid;
             pos[1] = xGrid;

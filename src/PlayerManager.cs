@@ -87,13 +87,13 @@ public class PlayerManager : MonoBehaviour {
 
 
     /// <summary>
-    /// Lines beginning with '#' are skipped. An empty line throws on line[0].
+    /// Lines beginning with '#' are skipped, and so are empty lines.
     /// </summary>
     public bool LoadAssetsCosts(string fileName)
     {
         string[] files;
         TextAsset asset = (TextAsset)Resources.Load("TacticalMap/" + fileName, typeof(TextAsset));
-        files = asset.text.Split("\n"[0]);
+        files = asset.text.Split(new char[] { "\n"[0] }, StringSplitOptions.RemoveEmptyEntries);
         foreach (string line in files)
         {
             if (line[0] != '#') //ignore comments
