@@ -612,8 +612,7 @@ public class AStarManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Same as ResetPathfinding plus destroying the preview; comeFrom and the score dictionaries
-	/// are left untouched.
+	/// Same as ResetPathfinding plus destroying the preview.
 	/// </summary>
 	public void DestroyPath()
 	{
@@ -627,6 +626,13 @@ public class AStarManager : MonoBehaviour
 		openSetBIds.Clear();
 		closedSetB.Clear();
 		closedSetBIds.Clear();
+
+		gScore.Clear();
+		fScore.Clear();
+		comeFrom.Clear();
+		gScoreB.Clear();
+		fScoreB.Clear();
+		comeFromB.Clear();
 
 		if(pathVis != null) {
 			Destroy(pathVis);
@@ -645,6 +651,13 @@ public class AStarManager : MonoBehaviour
 		openSetBIds.Clear();
 		closedSetB.Clear();
 		closedSetBIds.Clear();
+
+		gScore.Clear();
+		fScore.Clear();
+		comeFrom.Clear();
+		gScoreB.Clear();
+		fScoreB.Clear();
+		comeFromB.Clear();
 	}
 	#endregion
 
