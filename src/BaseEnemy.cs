@@ -96,6 +96,8 @@ public class BaseEnemy : MonoBehaviour
     public float impactTimer = 0.1f;
     public bool underImpact;
     public Vector3 displacementForImpact;
+    // The speed a knockback takes away and gives back when it ends.
+    float speedBeforeImpact;
 
     public SapperEnemy sapper;
 
@@ -159,7 +161,7 @@ public class BaseEnemy : MonoBehaviour
 		// Health starts full. maxHealth also scales the health bar, so it must be set before any
 		// damage is dealt.
 		this.currentHealth = maxHealth = stats.health;
-		// originalSpeed is kept so that MoveForImpact can restore speed after a knockback.
+		// originalSpeed keeps the base speed, which sappers take back after their work.
 		this.originalSpeed = speed = stats.speed;
 		this.phys_res = stats.phys_res;
 		this.mag_res = stats.mag_res;
@@ -272,21 +274,21 @@ public class BaseEnemy : MonoBehaviour
      * @param penetration : Armor penetration of damage dealer
      */
     public bool checkKill(float damage, char type, float penetration) {
-        // Example: damage 50, phys_res 10, mods 0, penetration 0.5 gives a threshold of 50 - 5 =
-        // 45.
-        if (type == 'P' && currentHealth <= damage - (this.phys_res * (1 + this.modPhysicalRes + specModPhys) * (1 - penetration)) )
+        // The same resistance as dealDamage. Example: damage 50, phys_res 10, mods 0, penetration
+        // 0.5 gives a threshold of 50 - 10 = 40.
+        if (type == 'P' && currentHealth <= damage - (this.phys_res * (1 + Mathf.Clamp(this.modPhysicalRes + specModPhys - penetration, 0f, 1f))) )
         {
             return true;
         }
-        else if (type == 'H' && currentHealth <= damage - (this.phys_res * (1 + this.modPhysicalRes) * (1 - penetration)))
+        else if (type == 'H' && currentHealth <= damage - (this.phys_res * (1 + Mathf.Clamp(this.modPhysicalRes - penetration, 0f, 1f))))
         {
             return true;
         }
-        else if (type == 'M' && currentHealth <= damage - (this.mag_res * (1 + this.modMagicalRes + specModMag) * (1 - penetration)) )
+        else if (type == 'M' && currentHealth <= damage - (this.mag_res * (1 + Mathf.Clamp(this.modMagicalRes + specModMag - penetration, 0f, 1f))) )
         {
             return true;
         }
-        else if (type == 'K' && currentHealth <= damage - (this.mag_res * (1 + this.modMagicalRes) * (1 - penetration)))
+        else if (type == 'K' && currentHealth <= damage - (this.mag_res * (1 + Mathf.Clamp(this.modMagicalRes - penetration, 0f, 1f))))
         {
             return true;
         }
@@ -340,6 +342,10 @@ public class BaseEnemy : MonoBehaviour
             else if (type == 'G' && damage - poisonResistance > 0)
             {
                 this.currentHealth -= damage - poisonResistance;
+            }
+            else if (type == 'F' && damage - fireResistance > 0)
+            {
+                this.currentHealth -= damage - fireResistance;
             }
 
             if (this.currentHealth <= 0)
@@ -821,6 +827,10 @@ public class BaseEnemy : MonoBehaviour
         Vector3 dir = new Vector3(searchVector.x, searchVector.y, 0);
         displacementForImpact = dir;
         displacementForImpact.Normalize();
+        if (!underImpact)
+        {
+            speedBeforeImpact = speed;
+        }
         underImpact = true;
         unitAnimator.speed = 0;
     }
@@ -835,7 +845,10 @@ public class BaseEnemy : MonoBehaviour
             underImpact = false;
             impactTimer = 0.1f;
             unitAnimator.speed = animationSpeed;
-            speed = originalSpeed;
+            speed = speedBeforeImpact;
+            // Speeds recomputed at a waypoint during the impact came from speed 0.
+            ySpeed = speed * (yPercent / 100f);
+            xSpeed = speed * (xPercent / 100f);
         }
         else
         {

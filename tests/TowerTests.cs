@@ -210,6 +210,27 @@ public class TowerTests
 	}
 
 	[Fact]
+	public void AUnitStruckByABoulderAtAWaypointWalksOnAndAShotCheckedToKillKillsExactly()
+	{
+		Play play = Battle("D2");
+		GameObject footman = Object.Instantiate(Resources.Load<GameObject>("TotalUnits/Footman"), Vector3.zero, Quaternion.identity);
+		BaseEnemy unit = footman.GetComponentInChildren<BaseEnemy>();
+		unit.InitEnemy(0, Map.enemiesController.unitStats["Footman"]);
+		Vector3 waypoint = unit.nextWPPosition;
+		unit.unitMain.position = waypoint;
+		unit.OnImpact(waypoint);
+		play.Do("wait 30");
+		Assert.NotEqual(waypoint, unit.unitMain.position);
+
+		// A Footman's armour 2, with penetration 0.5: 11 damage leaves 1 of 10 health.
+		unit.currentHealth = 10;
+		Assert.False(unit.checkKill(11, 'P', 0.5f));
+		Assert.True(unit.dealDamage(11, 'P', 0.5f));
+		Assert.Equal(1, unit.currentHealth);
+		play.NoErrors();
+	}
+
+	[Fact]
 	public void WhenOneBuildersStartCannotReachTheSiteThePathfinderNamesTheStartWhosePathItGives()
 	{
 		Battle("D2");
