@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -210,6 +211,7 @@ public class EnemiesManager : MonoBehaviour {
             //There's a new path
             usedPaths.Add(currPathNumber);
             pathApp = new HashSet<string>();
+            unitsPerPath.Add(currPathNumber, pathApp);
             amountOfUnitsPerPath.Add(currPathNumber, new Dictionary<string, int>());
         }
 
@@ -240,11 +242,11 @@ public class EnemiesManager : MonoBehaviour {
                         //There's a new path
                         usedPaths.Add(currPathNumber);
                         if (!unitsPerPath.ContainsKey(currPathNumber)) {
-                            unitsPerPath.Add(currPathNumber, pathApp);
+                            unitsPerPath.Add(currPathNumber, new HashSet<string>());
                         }
-                        pathApp = new HashSet<string>();
                         amountOfUnitsPerPath.Add(currPathNumber, new Dictionary<string, int>());
                     }
+                    pathApp = unitsPerPath[currPathNumber];
 
                     units.Add(newWave[i].Value);
 
@@ -269,11 +271,11 @@ public class EnemiesManager : MonoBehaviour {
                         //There's a new path
                         usedPaths.Add(currPathNumber);
                         if (!unitsPerPath.ContainsKey(currPathNumber)) {
-                            unitsPerPath.Add(currPathNumber, pathApp);
+                            unitsPerPath.Add(currPathNumber, new HashSet<string>());
                         }
-                        pathApp = new HashSet<string>();
                         amountOfUnitsPerPath.Add(currPathNumber, new Dictionary<string, int>());
                     }
+                    pathApp = unitsPerPath[currPathNumber];
 
                     units.Add(newWave[i].Value);
 
@@ -297,11 +299,11 @@ public class EnemiesManager : MonoBehaviour {
                         //There's a new path
                         usedPaths.Add(currPathNumber);
                         if (!unitsPerPath.ContainsKey(currPathNumber)) {
-                            unitsPerPath.Add(currPathNumber, pathApp);
+                            unitsPerPath.Add(currPathNumber, new HashSet<string>());
                         }
-                        pathApp = new HashSet<string>();
                         amountOfUnitsPerPath.Add(currPathNumber, new Dictionary<string, int>());
                     }
+                    pathApp = unitsPerPath[currPathNumber];
 
                     units.Add(newWave[i].Value);
 
@@ -347,11 +349,11 @@ public class EnemiesManager : MonoBehaviour {
             currWaveLength = newWave.Count();
             waveTimer = timeBetweenWaves;
             stillToBeSpawned = currWaveLength;
-        } else {
+        } else if (stillToBeSpawned == 0 && stillOnThePath == 0 && !mainMapController.mapEnded) {
             GUIManager.GUIMain.NewWaveDown();
             mainMapController.Pause();
             GUIManager.GUIMain.victoryPanel.Victory();
-            mapEnded = true;
+            mainMapController.mapEnded = true;
         }
     }
 
@@ -522,7 +524,7 @@ public class EnemiesManager : MonoBehaviour {
     bool LoadUnits(string fileName) {
         string[] lines;
         TextAsset unitsFile = (TextAsset) Resources.Load("Units/"+fileName, typeof(TextAsset));
-        lines = unitsFile.text.Split ("\n"[0]);
+        lines = unitsFile.text.Split ("\r\n".ToCharArray());
         foreach (string line in lines) {
             if (line.Length > 0 && line[0] != '#') {
                 ReadUnitsStats(line);
@@ -534,7 +536,7 @@ public class EnemiesManager : MonoBehaviour {
     void ReadUnitsStats(string line) {
         string[] values = line.Split(','); //For now separator is only set to ,
         if (values.Length > 0) {
-            Unit newUnit = new Unit(values[0], float.Parse(values[1]), int.Parse(values[2]), float.Parse(values[3]), float.Parse(values[4]), float.Parse(values[5]), int.Parse(values[6]), int.Parse(values[7]), char.Parse(values[8]));
+            Unit newUnit = new Unit(values[0], float.Parse(values[1], CultureInfo.InvariantCulture), int.Parse(values[2]), float.Parse(values[3], CultureInfo.InvariantCulture), float.Parse(values[4], CultureInfo.InvariantCulture), float.Parse(values[5], CultureInfo.InvariantCulture), int.Parse(values[6]), int.Parse(values[7]), char.Parse(values[8]));
             unitStats.Add(values[0], newUnit);
         }
     }

@@ -105,15 +105,15 @@ public class PathDescriptor : MonoBehaviour {
 
 		//This was done because tempPaths wasn't ordered
 		foreach (var tWaypoint in tempPaths.Cast<Transform>().OrderBy(t => t.name)) {
-			// Only children tagged Waypoints become points, but pathLength counts every child.
-			// Extra children would push the loop below past the end of the list.
+			// Only children tagged Waypoints become points, but pathLength counts every child, so
+			// the loop below goes by the points.
 			if (tWaypoint.tag == "Waypoints") {
 				waypoints.Add (new Vector3 (tWaypoint.position.x, tWaypoint.position.y, tWaypoint.position.z));
 			}
 		}
 
 		//Calculates Path Lenght
-		for (int i = 0; i < pathLength-1; i++) {
+		for (int i = 0; i < waypoints.Count-1; i++) {
 			distances.Add (Vector2.Distance (new Vector2 (waypoints [i].x, waypoints [i].y), new Vector2 (waypoints [i + 1].x, waypoints [i + 1].y)));
 			SegmentDirection (waypoints [i], waypoints [i + 1]);
 		}

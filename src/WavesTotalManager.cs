@@ -164,6 +164,8 @@ public class WavesTotalManager : MonoBehaviour {
             }
 
             int correctPath = block.Value;
+            // The block with its clamped sub-round, for the entries that keep their path.
+            KeyValuePair<int, int> roundBlock = new KeyValuePair<int, int>(subRound, correctPath);
             
 
 
@@ -202,7 +204,7 @@ public class WavesTotalManager : MonoBehaviour {
                     else
                     {
                         //Si piazza sulla strada corretta (spawning road)
-                        KeyValuePair<KeyValuePair<int, int>, string> temp = new KeyValuePair<KeyValuePair<int, int>, string>(block, enemy);
+                        KeyValuePair<KeyValuePair<int, int>, string> temp = new KeyValuePair<KeyValuePair<int, int>, string>(roundBlock, enemy);
                         finalizedWave.Add(temp);
                     }
                 }
@@ -230,27 +232,27 @@ public class WavesTotalManager : MonoBehaviour {
                             }
                             else
                             {
-                                KeyValuePair<KeyValuePair<int, int>, string> temp2 = new KeyValuePair<KeyValuePair<int, int>, string>(block, enemy);
+                                KeyValuePair<KeyValuePair<int, int>, string> temp2 = new KeyValuePair<KeyValuePair<int, int>, string>(roundBlock, enemy);
                                 finalizedWave.Add(temp2);
                             }
                             break;
 
                         //Case Grunt
                         case 'G':
-                            KeyValuePair<KeyValuePair<int, int>, string> ret = new KeyValuePair<KeyValuePair<int, int>, string>(block, enemy);
+                            KeyValuePair<KeyValuePair<int, int>, string> ret = new KeyValuePair<KeyValuePair<int, int>, string>(roundBlock, enemy);
                             finalizedWave.Add(ret);
                             break;
 
                         //Case Master
                         case 'M':
-                            KeyValuePair<KeyValuePair<int, int>, string> ret1 = new KeyValuePair<KeyValuePair<int, int>, string>(block, enemy);
+                            KeyValuePair<KeyValuePair<int, int>, string> ret1 = new KeyValuePair<KeyValuePair<int, int>, string>(roundBlock, enemy);
                             finalizedWave.Add(ret1);
                             break;
 
 
                         //Case Guardian Summoner
                         case 'F':
-                            KeyValuePair<KeyValuePair<int, int>, string> ret2 = new KeyValuePair<KeyValuePair<int, int>, string>(block, enemy);
+                            KeyValuePair<KeyValuePair<int, int>, string> ret2 = new KeyValuePair<KeyValuePair<int, int>, string>(roundBlock, enemy);
                             // Special units keep their block only when the path has their type (6,
                             // 4 or 5). Otherwise they go to the first open path of that type, or
                             // are dropped if none exists.
@@ -272,7 +274,7 @@ public class WavesTotalManager : MonoBehaviour {
                         
                         //Case Galadril
                         case 'W':
-                            KeyValuePair<KeyValuePair<int, int>, string> ret3 = new KeyValuePair<KeyValuePair<int, int>, string>(block, enemy);
+                            KeyValuePair<KeyValuePair<int, int>, string> ret3 = new KeyValuePair<KeyValuePair<int, int>, string>(roundBlock, enemy);
                             if (pathTypes[ret3.Key.Value] == 4)
                             {
                                 finalizedWave.Add(ret3);
@@ -292,7 +294,7 @@ public class WavesTotalManager : MonoBehaviour {
 
                         //Case Mighty
                         case 'A':
-                            KeyValuePair<KeyValuePair<int, int>, string> ret4 = new KeyValuePair<KeyValuePair<int, int>, string>(block, enemy);
+                            KeyValuePair<KeyValuePair<int, int>, string> ret4 = new KeyValuePair<KeyValuePair<int, int>, string>(roundBlock, enemy);
                             if (pathTypes[ret4.Key.Value] == 5)
                             {
                                 finalizedWave.Add(ret4);
@@ -418,21 +420,21 @@ public class WavesTotalManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Lines beginning with '#' are skipped. An empty line, such as one after a trailing newline,
-    /// would throw on line[0]. In mode 0 the line order matters: a W line must come before its P
+    /// Lines beginning with '#' and empty lines, such as one after a trailing newline, are
+    /// skipped. In mode 0 the line order matters: a W line must come before its P
     /// and F lines.
     /// </summary>
     private bool LoadWaves(string fileName, int mode)
     {
         string[] files;
         TextAsset asset = (TextAsset)Resources.Load("Maps/" + fileName, typeof(TextAsset));
-        // The text is split on '\n' only, so a '\r' from Windows line endings stays at the end of
-        // each line.
-        files = asset.text.Split("\n"[0]);
+        // Split on '\r' too, so Windows line endings leave no '\r' at the end of a line; the empty
+        // lines this gives are skipped.
+        files = asset.text.Split("\r\n".ToCharArray());
 
         foreach (string line in files)
         {
-            if (line[0] != '#') //ignore comments
+            if (line.Length > 0 && line[0] != '#') //ignore comments
             {
                 if (mode == 0)       //Pseudorandom Mode
                 {
@@ -681,7 +683,7 @@ public class TotalPseudoWave
     /// <summary>
     /// Thresholds are cumulative and checked in order against a roll from 0 to 99. For example,
     /// with modProb -10 and the list A|30,B|100, a roll of 25 gives B because 25 &gt; 30-10. Block
-    /// odds override the wave odds. If no threshold matches, the last entry of the last block is
+    /// odds override the wave odds. If no threshold matches, the last entry of the list checked is
     /// used.
     /// </summary>
     public string generateRandomEnemy( KeyValuePair<int,int> block, int modProb )
@@ -719,7 +721,7 @@ public class TotalPseudoWave
             }
 
 
-            return probsPerBlock.Last().Value.Last().Value;
+            return (probsPerBlock.ContainsKey(block) ? probsPerBlock[block] : waveProbs).Last().Value;
         }
 
 

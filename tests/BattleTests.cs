@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -81,6 +82,7 @@ public class BattleTests
 		enemies.stillToBeSpawned = 0;
 		enemies.stillOnThePath = 1;
 		enemies.waveTimer = 0;
+		enemies.PrepareNextWave();
 		UnityEngine.Host.Frame();
 		Assert.False(Map.mapEnded || Map.isPaused);
 		Assert.Null(GameHost.Device.Find("WinPanel"));
@@ -101,6 +103,21 @@ public class BattleTests
 		Assert.Equal(2, grid[12, 0]);
 		Assert.Equal(18, Map.gridController.mineQuarryCells.Count);
 		Assert.All(Map.gridController.mineQuarryCells, c => Assert.Equal(3, grid[c[0], c[1]]));
+
+		// A path object with a child that is not a waypoint.
+		GameObject road = new GameObject("6_base");
+		foreach (float x in new[] { 0f, 32f, 64f })
+		{
+			GameObject waypoint = new GameObject("WP" + x) { tag = "Waypoints" };
+			waypoint.transform.parent = road.transform;
+			waypoint.transform.position = new Vector3(x, 0, 0);
+		}
+		new GameObject("Sign").transform.parent = road.transform;
+		PathDescriptor descriptor = road.AddComponent<PathDescriptor>();
+		descriptor.waypoints = new List<Vector3>();
+		descriptor.distances = new List<float>();
+		Assert.Equal(3, descriptor.InitPath().waypoints.Count);
+		Assert.Equal(new[] { 32f, 32f }, descriptor.distances);
 	}
 
 	[Fact]
@@ -114,5 +131,39 @@ public class BattleTests
 		Assert.Equal(new[] { 0, 3, 4, 5 }, enemies.amountOfUnitsPerPath.Keys.OrderBy(k => k));
 		Assert.Equal(6, enemies.amountOfUnitsPerPath[0]["Footman"]);
 		Assert.Equal(1, enemies.amountOfUnitsPerPath[0]["Captain"]);
+		foreach (int path in enemies.amountOfUnitsPerPath.Keys)
+			Assert.Equal(enemies.amountOfUnitsPerPath[path].Keys.OrderBy(u => u), enemies.unitsPerPath[path].OrderBy(u => u));
+	}
+
+	[Fact]
+	public void DataFilesWithWindowsLineEndingsLoadABlockPastTheLastSubRoundJoinsItAndARollPastTheOddsTakesTheBlocksLast()
+	{
+		// The stand-in's loaded assets, to play the files as saved on Windows with a last newline.
+		var assets = (Dictionary<string, Object>)typeof(Resources).GetField("assets", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		string waves = "Maps/map01_newWavesSystem|TextAsset", units = "Units/units_stats|TextAsset";
+		TextAsset fixedWaves = Resources.Load<TextAsset>("Maps/map01_newWavesSystem"), stats = Resources.Load<TextAsset>("Units/units_stats");
+		try
+		{
+			assets[waves] = new TextAsset((fixedWaves.text + "\n2%0,0|1-Footman;1,0|1-Footman;5,0|1-Captain\n").Replace("\n", "\r\n"));
+			assets[units] = new TextAsset((stats.text + "\n").Replace("\n", "\r\n"));
+			Play play = Battle("D2", "click PseudoButton");
+			Assert.Equal(4, Map.enemiesController.numberOfWaves);
+			Assert.Equal('G', Map.enemiesController.unitStats["Footman"].type);
+			var wave = Map.enemiesController.GetComponent<WavesTotalManager>().ElaborateSubRounds(3, 1);
+			Assert.Equal(new[] { "0,0 Footman", "1,0 Footman", "1,0 Captain" }, wave.Select(e => e.Key.Key + "," + e.Key.Value + " " + e.Value));
+			play.NoErrors();
+		}
+		finally
+		{
+			assets[waves] = fixedWaves;
+			assets[units] = stats;
+		}
+
+		TotalPseudoWave pseudo = new TotalPseudoWave(1);
+		KeyValuePair<int, int> first = new KeyValuePair<int, int>(0, 0), second = new KeyValuePair<int, int>(0, 1);
+		pseudo.enemiesPerBlock[first] = pseudo.enemiesPerBlock[second] = 1;
+		pseudo.probsPerBlock[first] = new List<KeyValuePair<int, string>> { new KeyValuePair<int, string>(60, "Footman"), new KeyValuePair<int, string>(100, "Captain") };
+		pseudo.probsPerBlock[second] = new List<KeyValuePair<int, string>> { new KeyValuePair<int, string>(100, "Harpy") };
+		Assert.All(Enumerable.Range(0, 40).Select(i => pseudo.generateRandomEnemy(first, -20)), e => Assert.Contains(e, new[] { "Footman", "Captain" }));
 	}
 }
