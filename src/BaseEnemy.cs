@@ -565,7 +565,8 @@ public class BaseEnemy : MonoBehaviour
     void OnDestroy() {
         Destroy(healthBar);
 
-        if(type == 'S') {
+        // Only the worker frees its path; a helper's death leaves the worker in place.
+        if(type == 'S' && sapper.mainWorker) {
             enemiesController.workingSappers.Remove(path);
         }
 

@@ -21,9 +21,9 @@ public class Bridge : MonoBehaviour
         mainMapController = GameObject.Find("MapManager").GetComponent<MapManager>();
         this.X = this.transform.position.x;
         this.Y = this.transform.position.y;
-        // Depth comes from y minus 245, which keeps the bridge between the 256 and 356 offsets
+        // Depth comes from y minus 345, which keeps the bridge between the 256 and 356 offsets
         // used for enemies at the same y.
-        this.transform.localPosition = new Vector3(X, Y, this.transform.localPosition.y - 245F);
+        this.transform.localPosition = new Vector3(X, Y, this.transform.localPosition.y - 345F);
         
 	}
 	

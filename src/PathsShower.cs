@@ -372,13 +372,10 @@ public class PathsShower : MonoBehaviour {
                     pathIndicesPerType.Add(pathTypes[path], pathsIndices);
                 }
             }
-
-            // Taken from the enemies manager here, so BuildTotalWaveUnits sees it only when at
-            // least one path was traced.
-            amountOfUnitsPerPath = this.enemiesController.amountOfUnitsPerPath;
         }
 
-        // Must run after the loop above has filled amountOfUnitsPerPath.
+        // Taken from the enemies manager after the loop, so it is set even when no path was traced.
+        amountOfUnitsPerPath = this.enemiesController.amountOfUnitsPerPath;
         BuildTotalWaveUnits();
         DisplayMarkers();
     }

@@ -158,9 +158,9 @@ public class SapperEnemy : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		// Removes the path entry whether or not this unit is the worker; Remove on a missing key
-		// simply returns false.
-		enemiesController.workingSappers.Remove(path);
+		// Only the worker removes the path's entry, so a helper's death leaves the worker in place.
+		if(mainWorker)
+			enemiesController.workingSappers.Remove(path);
 		foreach(AudioSource audio in soundSources)
 			GUIManager.GUIMain.mainMapController.soundController.RemoveSFXTrack(audio);
 	}

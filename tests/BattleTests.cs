@@ -92,6 +92,28 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AHelperSappersDeathLeavesTheWorkerOfItsPathInPlace()
+	{
+		Play play = Battle("D2");
+		EnemiesManager enemies = Map.enemiesController;
+		BaseEnemy[] sappers = new BaseEnemy[2];
+		for (int i = 0; i < 2; i++)
+		{
+			sappers[i] = Object.Instantiate(Resources.Load<GameObject>("TotalUnits/Sapper"), Vector3.zero, Quaternion.identity).GetComponentInChildren<BaseEnemy>();
+			sappers[i].InitEnemy(1, enemies.unitStats["Sapper"]);
+			// At the blow path's blow point: the first to arrive works, the second helps.
+			sappers[i].waypoint = 2;
+			UnityEngine.Host.Frame();
+		}
+		GameObject worker = sappers[0].transform.root.gameObject;
+		Assert.Same(worker, enemies.workingSappers[1]);
+		Object.Destroy(sappers[1].transform.root.gameObject);
+		UnityEngine.Host.Frame();
+		Assert.Same(worker, enemies.workingSappers[1]);
+		play.NoErrors();
+	}
+
+	[Fact]
 	public void TheGridFileGivesTheMapItsCellsAndTheSceneMarksCastleTreesAndQuarryCells()
 	{
 		Battle("D2");

@@ -78,6 +78,20 @@ public class PanelTests
 		play.NoErrors();
 	}
 	[Fact]
+	public void AFirstScoutingOverNoPathsStillOpensTheReport()
+	{
+		Play play = new Play("IntroMenu").Do("click D2", "wait 3");
+		PathsShower paths = Map.enemiesController.pathShower;
+		// A wave that sends nobody.
+		Map.enemiesController.amountOfUnitsPerPath = new Dictionary<int, Dictionary<string, int>>();
+		paths.Init(Map.enemiesController, Map);
+		paths.DisplayPaths(new List<int>());
+		play.Do("wait 1");
+		Assert.NotNull(GameHost.Device.Find("TowerReportPanel"));
+		play.NoErrors();
+	}
+
+	[Fact]
 	public void APressOnAUnitSelectsItEvenInTheFrameItSpawned()
 	{
 		Play play = new Play("IntroMenu").Do("click D2", "wait 3", "click StartBattleButton", "wait 600", "click TowerReportPanel/CloseButton");
