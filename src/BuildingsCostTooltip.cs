@@ -248,7 +248,7 @@ public class BuildingsCostTooltip : MonoBehaviour
         UpdateTooltip(upgrade, newBuilding);
 
         //Cancel if maximum level is reached.
-        if (!newBuilding && selected.level >= 4) {
+        if (selected != null && !newBuilding && selected.level >= 4) {
             HideTooltip();
             return;
         }

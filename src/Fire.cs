@@ -57,7 +57,7 @@ public class Fire : MonoBehaviour {
     public void FireDamage() {
         timerDamageRate -= Time.fixedDeltaTime;
         if (timerDamageRate <= 0) {
-            if (!targetScript.dealDamage(this.damage, 'G', 0)) {
+            if (!targetScript.dealDamage(this.damage, 'F', 0)) {
                 sourceTower.kills++;
                 sourceTower.GetExperience(targetScript.exp);
             }

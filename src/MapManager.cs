@@ -613,12 +613,12 @@ public class MapManager : MonoBehaviour {
 		TextAsset assetFile = (TextAsset) Resources.Load ("Buildings/" + fileName, typeof(TextAsset));
 		string[] lines;
 
-		// Lines are split on '\n' only. Each line must hold at least one character, because
-		// line[0] is read on every line. Lines starting with '#' are skipped.
+		// Lines are split on '\n' only. Empty lines, such as the one after a final newline, and
+		// lines starting with '#' are skipped.
 		lines = assetFile.text.Split("\n"[0]);
 		foreach (string line in lines)
 		{
-			if(line[0] != '#')
+			if(line.Length > 0 && line[0] != '#')
 			{
 				ReadTowerStats(line);
 			}
@@ -650,7 +650,7 @@ public class MapManager : MonoBehaviour {
 		lines = assetFile.text.Split("\n"[0]);
 		foreach (string line in lines)
 		{
-			if(line[0] != '#')
+			if(line.Length > 0 && line[0] != '#')
 			{
 				ReadUpgradeCosts(line);
 			}
@@ -1555,7 +1555,7 @@ public class MapManager : MonoBehaviour {
 		lines = assetFile.text.Split("\n"[0]);
 		foreach (string line in lines)
 		{
-			if(line[0] != '#')
+			if(line.Length > 0 && line[0] != '#')
 			{
 				// '@' lines map a tower type to its ability letters and '%' lines define one
 				// ability. Any other non-comment line is ignored.
@@ -1847,7 +1847,7 @@ public class MapManager : MonoBehaviour {
 		lines = assetFile.text.Split("\n"[0]);
 		foreach (string line in lines)
 		{
-			if(line[0] != '#')
+			if(line.Length > 0 && line[0] != '#')
 			{
 				ReadResourcesBuildingCosts(line);
 			}
@@ -1940,7 +1940,7 @@ public class MapManager : MonoBehaviour {
 		lines = assetFile.text.Split("\n"[0]);
 		foreach (string line in lines)
 		{
-			if(line[0] != '#')
+			if(line.Length > 0 && line[0] != '#')
 			{
 				ReadSoldiersStats(line);
 			}

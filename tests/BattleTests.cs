@@ -15,7 +15,11 @@ public class BattleTests
 	[Fact]
 	public void J3_Map01OpensWithTheDifficultysResourcesAndTheLowerBarShowsThem()
 	{
-		Play play = Battle("D1");
+		// The data files as an editor saves them, with a final newline.
+		Play play = new Play("IntroMenu");
+		foreach (string file in new[] { "Maps/map01_grid", "Buildings/TowerStats", "Buildings/SpecialTowersAbilities", "Buildings/SoldiersStats", "Buildings/UpgradesCosts", "Buildings/ResourcesCampsCosts" })
+			UnityEngine.Host.RegisterAsset(file, new TextAsset(Resources.Load<TextAsset>(file).text + "\n"));
+		play.Do("click D1", "wait 3");
 		Assert.Equal(new[] { 300, 180, 180, 180, 150, 2 }, new[] { Map.gold, Map.wood, Map.stone, Map.iron, Map.castleHealth, Map.freeBuilders });
 		string screen = play.Screen();
 		Assert.Contains("GoldVar: 300", screen);

@@ -55,6 +55,12 @@ public class CampaignTests
 		Assert.Equal(4, Play.Find<TacticalMapManager>("Manager").regions.Count);
 		Assert.Single(UnityEngine.Host.Objects(), o => o.name == "1");
 		play.NoErrors();
+
+		// The costs file as an editor saves it, with a final newline.
+		UnityEngine.Host.RegisterAsset("TacticalMap/RegionAssetsCosts", new TextAsset(Resources.Load<TextAsset>("TacticalMap/RegionAssetsCosts").text + "\n"));
+		PlayerManager.playerControl.assetsCosts.Clear();
+		PlayerManager.playerControl.LoadAssetsCosts("RegionAssetsCosts");
+		Assert.Equal(6, PlayerManager.playerControl.assetsCosts.Count);
 	}
 
 	[Fact]
