@@ -172,10 +172,12 @@ public class AreaProjectile : MonoBehaviour
 	void OnTriggerEnter (Collider collider)
 	{
 		// && binds tighter than ||, so "Enemy"-tagged colliders are added regardless of
-		// addingTargets. The same enemy may be added more than once if several of its colliders
-		// enter.
+		// addingTargets. An enemy is listed once, however many of its colliders enter.
 		if(collider.gameObject.tag == "Enemy" || collider.gameObject.tag == "UnderwaterEnemy" && addingTargets) {
-			enemiesInArea.Add(collider.gameObject.transform.parent.gameObject.GetComponentInChildren<BaseEnemy>());
+			BaseEnemy enemy = collider.gameObject.transform.parent.gameObject.GetComponentInChildren<BaseEnemy>();
+			if(!enemiesInArea.Contains(enemy)) {
+				enemiesInArea.Add(enemy);
+			}
 		}
 	}
 }

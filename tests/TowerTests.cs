@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using GameHost;
 using UnityEngine;
 using Xunit;
 
@@ -68,6 +69,22 @@ public class TowerTests
 		Assert.True(Map.gold > 20 && Map.experience > 0);
 		Assert.Equal(2, catapult.level);
 		Assert.Equal(60, catapult.experienceToNext);
+		play.NoErrors();
+	}
+
+	[Fact]
+	public void AShellHurtsAUnitOnceHoweverManyOfItsCollidersAreInItsArea()
+	{
+		Play play = Battle("D2").Do("click StartBattleButton", "wait 600", "click TowerReportPanel/CloseButton", "wait 20");
+		TowerManager catapult = Play.NewTower("Catapult", -400, -250);
+		// A Footman (40 health, armour 2) that stands still with a second collider takes a shell of 20 once.
+		BaseEnemy footman = Play.All<BaseEnemy>().First(e => e.name == "Footman");
+		footman.modSpeed = -1;
+		Make.Obj("Shield", footman.transform.root, typeof(MeshCollider)).Tagged("Enemy").Scaled(16, 16);
+		GameObject shell = (GameObject)Object.Instantiate(Resources.Load("Buildings/Boulder"), catapult.transform.position, Quaternion.identity);
+		shell.GetComponent<AreaProjectile>().Shoot(footman.transform.root.position, catapult, 1, 180, 20, 'P', 1);
+		play.Do("wait 100");
+		Assert.Equal(40 - 18, footman.currentHealth);
 		play.NoErrors();
 	}
 
