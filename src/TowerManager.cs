@@ -1208,8 +1208,6 @@ public class TowerManager : MonoBehaviour {
 			{
 				enemiesInRange.RemoveAt(en);
 				enemiesInRange.TrimExcess();
-				// In this mode, and in Weakest and Fastest, changingTarget and searchingForTarget
-				// are cleared only when a null entry is removed, not when a target is picked.
 				changingTarget = false;
 				searchingForTarget = false;
 			}
@@ -1217,6 +1215,8 @@ public class TowerManager : MonoBehaviour {
 		if (enemiesInRange.Count > 0)
 		{
 			targetEnemy = enemiesInRange[enemyToShoot];
+			changingTarget = false;
+			searchingForTarget = false;
 		}
 		else
 		{
@@ -1252,6 +1252,8 @@ public class TowerManager : MonoBehaviour {
 		if (enemiesInRange.Count > 0)
 		{
 			targetEnemy = enemiesInRange[enemyToShoot];
+			changingTarget = false;
+			searchingForTarget = false;
 		}
 		else
 		{
@@ -1285,6 +1287,8 @@ public class TowerManager : MonoBehaviour {
 		if (enemiesInRange.Count > 0)
 		{
 			targetEnemy = enemiesInRange[enemyToShoot];
+			changingTarget = false;
+			searchingForTarget = false;
 		}
 		else
 		{

@@ -89,6 +89,29 @@ public class TowerTests
 	}
 
 	[Fact]
+	public void ATowerAimingAtTheStrongestWeakestOrFastestUnitShootsOnAfterAKill()
+	{
+		Play play = Battle("D2");
+		TowerManager guards = Play.NewTower("Guards Tower");
+		guards.damage = 100;
+		play.Do("click StartBattleButton", "wait 600", "click TowerReportPanel/CloseButton");
+		// Every shot kills. After the first (first in paths) each mode in turn, set after a killing shot, shoots again.
+		HashSet<Arrow> arrows = new HashSet<Arrow>();
+		foreach (int mode in new[] { 7, 3, 4, 5 })
+		{
+			guards.shootMode = mode;
+			int shots = arrows.Count;
+			for (int i = 0; i < 1500 && arrows.Count == shots; i++)
+			{
+				play.Do("wait 1");
+				arrows.UnionWith(Play.All<Arrow>());
+			}
+			Assert.Equal(shots + 1, arrows.Count);
+		}
+		play.NoErrors();
+	}
+
+	[Fact]
 	public void J7_TheTowerPanelUpgradesToTheMaximumEvolvesAndSellsShowingTheCosts()
 	{
 		Play play = Battle("D1").Do(Build("GuardsTower", GuardsSpot)).Do("wait 1000", "click Tower(Clone)/Body");
