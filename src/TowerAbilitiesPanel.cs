@@ -328,9 +328,9 @@ public class TowerAbilitiesPanel : MonoBehaviour {
         // The slot key maps to the ability char assigned in OpenPanel. Clicking before OpenPanel
         // has run leaves indexAbilities null.
         char a = indexAbilities[ability];
-        // Nothing happens on a click the player cannot afford. The buy goes ahead even during
-        // scouting, when the bubble is shown red.
-        if (mainMapController.CheckAbilityCost (a)) {
+        // Nothing happens on a click the player cannot afford, nor during scouting: the bubble is
+        // shown red then.
+        if (mainMapController.CheckAbilityCost (a) && !GUIManager.GUIMain.scoutingPhase) {
 
             // Una vez que pagamos la habilidad, la añadimos a ese mapa de habilidades especiales de la torre que se esté mostrando
             mainMapController.selectedTower.AddSpecialAbility (a, mainMapController.abilitiesLevels[a]);

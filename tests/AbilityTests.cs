@@ -80,6 +80,11 @@ public class AbilityTests
 		Assert.Equal(Color.red, Play.Find<Image>("s3").color);
 		Assert.Equal(2, guards.towerAbilities.Count);
 		Assert.Equal(10, Map.gold);
+		// During the scouting every slot is red and buys nothing, whatever the gold.
+		Map.gold = 100;
+		play.Do("click StartBattleButton", "wait 1", "enter s3", "click s3", "exit s3", "wait 1");
+		Assert.Equal(Color.red, Play.Find<Image>("s3").color);
+		Assert.Equal(2, guards.towerAbilities.Count);
 		// Hunters, poison and flaming arrows change the tower's own arrows; harpoons, dogs and discipline are only bought.
 		Map.gold = 1000;
 		TowerManager sniper = Play.NewTower("Sniper", -400, -250, "DEIJ");
