@@ -622,7 +622,7 @@ public class SpecialAbility : MonoBehaviour {
 									enemiesTimers.RemoveAt(i);
 									enemiesTimers.TrimExcess();
 								    enemiesInSpecialArea.TrimExcess();
-									
+									i--; // the next enemy has moved into slot i
 								}
 							}
 						}
@@ -633,6 +633,7 @@ public class SpecialAbility : MonoBehaviour {
 							
 							enemiesInSpecialArea.RemoveAt(i);
 							enemiesInSpecialArea.TrimExcess();
+							i--;
 						}
 					}						
 				}
@@ -661,7 +662,7 @@ public class SpecialAbility : MonoBehaviour {
 									enemiesTimers.RemoveAt(i);
 									enemiesTimers.TrimExcess();
 								    enemiesInSpecialArea.TrimExcess();
-									
+									i--; // the next enemy has moved into slot i
 								}
 							}
 						}
@@ -672,6 +673,7 @@ public class SpecialAbility : MonoBehaviour {
 							
 							enemiesInSpecialArea.RemoveAt(i);
 							enemiesInSpecialArea.TrimExcess();
+							i--;
 						}
 					}						
 				}
@@ -699,12 +701,14 @@ public class SpecialAbility : MonoBehaviour {
                                     ownerTower.GetExperience(enemy.GetComponentInChildren<BaseEnemy>().exp);
 								    enemiesInSpecialArea.Remove(enemy.transform.root.gameObject);
 								    enemiesInSpecialArea.TrimExcess();
+								    i--; // the next enemy has moved into slot i
 								}
 							}
 							else
 							{
 								enemiesInSpecialArea.RemoveAt(i);
 								enemiesInSpecialArea.TrimExcess();
+								i--;
 							}
 
 						} //END of FOR
@@ -763,6 +767,12 @@ public class SpecialAbility : MonoBehaviour {
 							reloading = true;
 		  
 						}
+						else
+						{
+							// Destroyed before its net: dropped, so the next enemy is netted.
+							enemiesInSpecialArea.RemoveAt(0);
+							enemiesInSpecialArea.TrimExcess();
+						}
 					}
 				} 
 				else
@@ -785,7 +795,9 @@ public class SpecialAbility : MonoBehaviour {
 						loadingTargets = true;
 
 					} else if(!shootingPhase) {
-						// Counted again at each step: enemies leave the range between steps.
+						// Counted again at each step: enemies leave the range between steps, and
+						// destroyed ones are dropped so that every shot has a target entry.
+						ownerTower.enemiesInRange.RemoveAll(enemy => enemy == null);
 						targets = ownerTower.enemiesInRange.Count;
 						if(targets > 0) {
 							// With at least as many enemies as shots, each of the first

@@ -187,6 +187,36 @@ public class AbilityTests
 		play.Do("wait 100");
 		// All four arrows (14 - 2) go to the unit still in range.
 		Assert.Equal(1000 - 4 * 12, footman.currentHealth);
+		// Two units killed in one frame stay side by side in a second bow's range list, and the tower's own pick drops
+		// the first only: the barrage counts the three live units, the Footman among them, and looses its four arrows.
+		TowerManager second = Play.NewTower("Composite Bow", -400, -250, "F");
+		second.damage = 0;
+		GameObject[] units = Play.All<BaseEnemy>().Where(e => e != footman).OrderBy(e => e.underCover).Take(4).Select(e => e.transform.root.gameObject).ToArray();
+		foreach (GameObject unit in units.Take(2)) unit.GetComponentInChildren<BaseEnemy>().dealDamage(1000, 'P', 0);
+		second.enemiesInRange.AddRange(new[] { units[0], units[1], footman.transform.root.gameObject, units[2], units[3] });
+		play.Do("wait 100");
+		Assert.Equal(1000 - 5 * 12, footman.currentHealth);
+		play.NoErrors();
+	}
+
+	[Fact]
+	public void OilAndNetsGoOnPastAUnitKilledInTheirArea()
+	{
+		Play play = Fight(Battle("D2")).Do("wait 100");
+		SpecialAbility oil = Play.NewTower("Catapult", -400, -250, "H").towerAbilities.Single();
+		SpecialAbility nets = Play.NewTower("Guards Tower", -400, -250, "C").towerAbilities.Single();
+		GameObject[] footmen = Play.All<BaseEnemy>().Where(e => e.name == "Footman").Select(e => e.transform.root.gameObject).ToArray();
+		// The oil (15 - 2) kills the first Footman listed and still reaches the next.
+		footmen[0].GetComponentInChildren<BaseEnemy>().currentHealth = 1;
+		oil.enemiesInSpecialArea.AddRange(new[] { footmen[0], footmen[1] });
+		footmen[2].GetComponentInChildren<BaseEnemy>().dealDamage(1000, 'P', 0);
+		play.Do("wait 1");
+		Assert.Equal(40 - 13, footmen[1].GetComponentInChildren<BaseEnemy>().currentHealth);
+		// The first unit in the nets' area was killed before its net: the next one is netted.
+		nets.enemiesInSpecialArea.AddRange(new[] { footmen[2], footmen[1] });
+		play.Do("wait 2");
+		Assert.Single(Play.All<Net>());
+		Assert.Empty(nets.enemiesInSpecialArea);
 		play.NoErrors();
 	}
 }
