@@ -103,7 +103,9 @@ public class Net : MonoBehaviour {
 				
 				netTransform.position = new Vector3 (spriteEnTr.position.x, spriteEnTr.position.y+3f, spriteEnTr.position.z-0.5f);
 				
-				timer -= Time.fixedDeltaTime;
+				if (!mainMapController.isPaused) {
+					timer -= Time.fixedDeltaTime;
+				}
 				
 				if (timer <= 0) {
 					Detach ();
