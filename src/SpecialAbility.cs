@@ -602,11 +602,11 @@ public class SpecialAbility : MonoBehaviour {
 	
 	/// <summary>
 	/// Every countdown in here uses fixedDeltaTime, so timings follow the physics step rather than
-	/// the frame rate.
+	/// the frame rate. While the game is paused nothing here runs, as in the towers.
 	/// </summary>
 	private void FixedUpdate() {
 		
-		if(!onShootingOnly) {
+		if(!onShootingOnly && !mainMapController.isPaused) {
 			if (name=="Caltrops") {
 				
 				if(enemiesInSpecialArea.Count > 0) {

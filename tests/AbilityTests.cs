@@ -66,6 +66,24 @@ public class AbilityTests
 	}
 
 	[Fact]
+	public void CaltropsHurtNoUnitWhileTheGameIsPausedAndHurtAgainOnceItResumes()
+	{
+		Play play = Fight(Battle("D2"));
+		TowerManager guards = Play.NewTower("Guards Tower", letters: "B");
+		guards.damage = 0;
+		SpecialAbility caltrops = guards.towerAbilities.Single();
+		for (int i = 0; i < 1500 && caltrops.enemiesInSpecialArea.Count == 0; i++) play.Do("wait 1");
+		BaseEnemy unit = caltrops.enemiesInSpecialArea[0].GetComponentInChildren<BaseEnemy>();
+		play.Do("click PauseButton");
+		float health = unit.currentHealth;
+		play.Do("wait 100");
+		Assert.Equal(health, unit.currentHealth);
+		play.Do("click PauseButton", "wait 50");
+		Assert.True(unit.currentHealth < health);
+		play.NoErrors();
+	}
+
+	[Fact]
 	public void AnAbilityIsBoughtOnlyWithItsGoldForALetterOfTheTowerAndOnlyOnce()
 	{
 		Play play = Battle("D2");
@@ -150,8 +168,9 @@ public class AbilityTests
 		catapult.damage = 0;
 		catapult.towerHero = new Hero { heroLevel = 1, ownerTower = catapult };
 		Play.NewTower("Composite Bow", 39, -100, "FI");
-		// The first Footman, weakened, dies in the catapult's area.
-		Fight(play);
+		// The abilities stand still while the scout report pauses the game: 6 s before the battle put the smoke's
+		// cycle (4 s shown, 8 s hidden) over the Harpy's way. The first Footman, weakened, dies in the catapult's area.
+		Fight(play.Do("wait 300"));
 		Play.All<BaseEnemy>().First(e => e.name == "Footman").currentHealth = 10;
 		int arrows = 0;
 		bool smoked = false, poisoned = false;
