@@ -66,6 +66,24 @@ public class AbilityTests
 	}
 
 	[Fact]
+	public void CaltropsHurtNoUnitWhileTheGameIsPausedAndHurtAgainOnceItResumes()
+	{
+		Play play = Fight(Battle("D2"));
+		TowerManager guards = Play.NewTower("Guards Tower", letters: "B");
+		guards.damage = 0;
+		SpecialAbility caltrops = guards.towerAbilities.Single();
+		for (int i = 0; i < 1500 && caltrops.enemiesInSpecialArea.Count == 0; i++) play.Do("wait 1");
+		BaseEnemy unit = caltrops.enemiesInSpecialArea[0].GetComponentInChildren<BaseEnemy>();
+		play.Do("click PauseButton");
+		float health = unit.currentHealth;
+		play.Do("wait 100");
+		Assert.Equal(health, unit.currentHealth);
+		play.Do("click PauseButton", "wait 50");
+		Assert.True(unit.currentHealth < health);
+		play.NoErrors();
+	}
+
+	[Fact]
 	public void AnAbilityIsBoughtOnlyWithItsGoldForALetterOfTheTowerAndOnlyOnce()
 	{
 		Play play = Battle("D2");
@@ -80,6 +98,11 @@ public class AbilityTests
 		Assert.Equal(Color.red, Play.Find<Image>("s3").color);
 		Assert.Equal(2, guards.towerAbilities.Count);
 		Assert.Equal(10, Map.gold);
+		// During the scouting every slot is red and buys nothing, whatever the gold.
+		Map.gold = 100;
+		play.Do("click StartBattleButton", "wait 1", "enter s3", "click s3", "exit s3", "wait 1");
+		Assert.Equal(Color.red, Play.Find<Image>("s3").color);
+		Assert.Equal(2, guards.towerAbilities.Count);
 		// Hunters, poison and flaming arrows change the tower's own arrows; harpoons, dogs and discipline are only bought.
 		Map.gold = 1000;
 		TowerManager sniper = Play.NewTower("Sniper", -400, -250, "DEIJ");
@@ -145,8 +168,9 @@ public class AbilityTests
 		catapult.damage = 0;
 		catapult.towerHero = new Hero { heroLevel = 1, ownerTower = catapult };
 		Play.NewTower("Composite Bow", 39, -100, "FI");
-		// The first Footman, weakened, dies in the catapult's area.
-		Fight(play);
+		// The abilities stand still while the scout report pauses the game: 6 s before the battle put the smoke's
+		// cycle (4 s shown, 8 s hidden) over the Harpy's way. The first Footman, weakened, dies in the catapult's area.
+		Fight(play.Do("wait 300"));
 		Play.All<BaseEnemy>().First(e => e.name == "Footman").currentHealth = 10;
 		int arrows = 0;
 		bool smoked = false, poisoned = false;
@@ -182,6 +206,36 @@ public class AbilityTests
 		play.Do("wait 100");
 		// All four arrows (14 - 2) go to the unit still in range.
 		Assert.Equal(1000 - 4 * 12, footman.currentHealth);
+		// Two units killed in one frame stay side by side in a second bow's range list, and the tower's own pick drops
+		// the first only: the barrage counts the three live units, the Footman among them, and looses its four arrows.
+		TowerManager second = Play.NewTower("Composite Bow", -400, -250, "F");
+		second.damage = 0;
+		GameObject[] units = Play.All<BaseEnemy>().Where(e => e != footman).OrderBy(e => e.underCover).Take(4).Select(e => e.transform.root.gameObject).ToArray();
+		foreach (GameObject unit in units.Take(2)) unit.GetComponentInChildren<BaseEnemy>().dealDamage(1000, 'P', 0);
+		second.enemiesInRange.AddRange(new[] { units[0], units[1], footman.transform.root.gameObject, units[2], units[3] });
+		play.Do("wait 100");
+		Assert.Equal(1000 - 5 * 12, footman.currentHealth);
+		play.NoErrors();
+	}
+
+	[Fact]
+	public void OilAndNetsGoOnPastAUnitKilledInTheirArea()
+	{
+		Play play = Fight(Battle("D2")).Do("wait 100");
+		SpecialAbility oil = Play.NewTower("Catapult", -400, -250, "H").towerAbilities.Single();
+		SpecialAbility nets = Play.NewTower("Guards Tower", -400, -250, "C").towerAbilities.Single();
+		GameObject[] footmen = Play.All<BaseEnemy>().Where(e => e.name == "Footman").Select(e => e.transform.root.gameObject).ToArray();
+		// The oil (15 - 2) kills the first Footman listed and still reaches the next.
+		footmen[0].GetComponentInChildren<BaseEnemy>().currentHealth = 1;
+		oil.enemiesInSpecialArea.AddRange(new[] { footmen[0], footmen[1] });
+		footmen[2].GetComponentInChildren<BaseEnemy>().dealDamage(1000, 'P', 0);
+		play.Do("wait 1");
+		Assert.Equal(40 - 13, footmen[1].GetComponentInChildren<BaseEnemy>().currentHealth);
+		// The first unit in the nets' area was killed before its net: the next one is netted.
+		nets.enemiesInSpecialArea.AddRange(new[] { footmen[2], footmen[1] });
+		play.Do("wait 2");
+		Assert.Single(Play.All<Net>());
+		Assert.Empty(nets.enemiesInSpecialArea);
 		play.NoErrors();
 	}
 }
