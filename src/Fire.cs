@@ -91,7 +91,7 @@ public class Fire : MonoBehaviour {
 
     void FixedUpdate () {
         if (this.targetScript != null) {
-            if (!this.targetScript.dead) {
+            if (!this.targetScript.dead && !mainMapController.isPaused) {
                 FireDurationUpdate();
                 FlickeringColor();
                 FireDamage();

@@ -709,7 +709,7 @@ public class SkillsTooltip : MonoBehaviour
             float dX = mousePos.x - (width / 2);
             if (dX <= (- canvasWidth/2))
             {
-                mousePos.x += -dX;
+                mousePos.x += (-canvasWidth / 2) - dX;
             }
 
             dX = mousePos.x + (width / 2);
@@ -846,7 +846,7 @@ public class SkillsTooltip : MonoBehaviour
                 float dX = mousePos.x - (width / 2);
                 if (dX <= (-canvasWidth / 2))
                 {
-                    mousePos.x += -dX;
+                    mousePos.x += (-canvasWidth / 2) - dX;
                 }
 
                 dX = mousePos.x + (width / 2);

@@ -141,12 +141,16 @@ public class AbilityTests
 		Assert.Equal(40 - 6, footman.currentHealth);
 		Assert.Equal(Color.white, footman.sprite.color);
 		Assert.False(footman.poisoned);
-		// Fire 3 a second for 3 seconds.
+		// Fire 3 a second for 3 seconds, less the unit's fire resistance; nothing while paused.
 		play.Do("click Sp2");
 		Fire fire = Throw<Fire>("Fire", footman);
 		fire.InitializeFlame(3, 3, 1, footman, footman.sprite, tower, 0.5f);
+		footman.fireResistance = 1;
+		play.Do("click PauseButton", "wait 100");
+		Assert.Equal(34, footman.currentHealth);
+		play.Do("click PauseButton");
 		Assert.InRange(Lasts(play, fire), 3f, 3.1f);
-		Assert.Equal(34 - 6, footman.currentHealth);
+		Assert.Equal(34 - 4, footman.currentHealth);
 		Assert.False(footman.burning);
 		// A poison that kills counts for its tower.
 		Throw<Poison>("Poison", footman).InitializePoison(50, 4, 1, footman, footman.sprite, tower);
