@@ -164,26 +164,16 @@ public class BattleTests
 	[Fact]
 	public void DataFilesWithWindowsLineEndingsLoadABlockPastTheLastSubRoundJoinsItAndARollPastTheOddsTakesTheBlocksLast()
 	{
-		// The stand-in's loaded assets, to play the files as saved on Windows with a last newline.
-		var assets = (Dictionary<string, Object>)typeof(Resources).GetField("assets", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-		string waves = "Maps/map01_newWavesSystem|TextAsset", units = "Units/units_stats|TextAsset";
-		TextAsset fixedWaves = Resources.Load<TextAsset>("Maps/map01_newWavesSystem"), stats = Resources.Load<TextAsset>("Units/units_stats");
-		try
-		{
-			assets[waves] = new TextAsset((fixedWaves.text + "\n2%0,0|1-Footman;1,0|1-Footman;5,0|1-Captain\n").Replace("\n", "\r\n"));
-			assets[units] = new TextAsset((stats.text + "\n").Replace("\n", "\r\n"));
-			Play play = Battle("D2", "click PseudoButton");
-			Assert.Equal(4, Map.enemiesController.numberOfWaves);
-			Assert.Equal('G', Map.enemiesController.unitStats["Footman"].type);
-			var wave = Map.enemiesController.GetComponent<WavesTotalManager>().ElaborateSubRounds(3, 1);
-			Assert.Equal(new[] { "0,0 Footman", "1,0 Footman", "1,0 Captain" }, wave.Select(e => e.Key.Key + "," + e.Key.Value + " " + e.Value));
-			play.NoErrors();
-		}
-		finally
-		{
-			assets[waves] = fixedWaves;
-			assets[units] = stats;
-		}
+		// The files as saved on Windows, with a last newline.
+		Play play = new Play("IntroMenu");
+		UnityEngine.Host.RegisterAsset("Maps/map01_newWavesSystem", new TextAsset((Resources.Load<TextAsset>("Maps/map01_newWavesSystem").text + "\n2%0,0|1-Footman;1,0|1-Footman;5,0|1-Captain\n").Replace("\n", "\r\n")));
+		UnityEngine.Host.RegisterAsset("Units/units_stats", new TextAsset((Resources.Load<TextAsset>("Units/units_stats").text + "\n").Replace("\n", "\r\n")));
+		play.Do("click PseudoButton", "click D2", "wait 3");
+		Assert.Equal(4, Map.enemiesController.numberOfWaves);
+		Assert.Equal('G', Map.enemiesController.unitStats["Footman"].type);
+		var wave = Map.enemiesController.GetComponent<WavesTotalManager>().ElaborateSubRounds(3, 1);
+		Assert.Equal(new[] { "0,0 Footman", "1,0 Footman", "1,0 Captain" }, wave.Select(e => e.Key.Key + "," + e.Key.Value + " " + e.Value));
+		play.NoErrors();
 
 		TotalPseudoWave pseudo = new TotalPseudoWave(1);
 		KeyValuePair<int, int> first = new KeyValuePair<int, int>(0, 0), second = new KeyValuePair<int, int>(0, 1);
