@@ -77,6 +77,7 @@ public class PanelTests
 		Assert.Equal("All the incoming enemies have been identified", Text("ToolTip/Text"));
 		play.NoErrors();
 	}
+
 	[Fact]
 	public void AFirstScoutingOverNoPathsStillOpensTheReport()
 	{
