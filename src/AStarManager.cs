@@ -159,7 +159,7 @@ public class AStarManager : MonoBehaviour
 		CellGrid endEl = new CellGrid(end[0], end[1], grid[end[0], end[1]]);
 
 		GameObject baseBuilder = (GameObject)Resources.Load("Special/Builder");
-		GameObject myBuilder = (GameObject)Instantiate (baseBuilder, transform.position, Quaternion.identity);
+		GameObject myBuilder = Instantiate (baseBuilder, transform.position, Quaternion.identity);
 		// The builder ID is taken from currBuilder and then used as the respawn-timer key, so
 		// currBuilder is incremented only after both uses; Dictionary.Add would throw on a
 		// repeated ID.
@@ -549,7 +549,7 @@ public class AStarManager : MonoBehaviour
 			mainMapController.gridController.swapGridToCoor(elem.Y, elem.X, snappedCoords);
 			// The fixed +8 / -4 offset shifts each marker within its tile, and z 0.8 sets its
 			// depth.
-			GameObject instantElem = (GameObject)Instantiate(baseDisplayElem,
+			GameObject instantElem = Instantiate(baseDisplayElem,
 															new Vector3(snappedCoords[1] + 8, snappedCoords[0] - 4, 0.8f),
 															Quaternion.identity);
 			instantElem.transform.parent = pathVis.transform;
@@ -560,7 +560,7 @@ public class AStarManager : MonoBehaviour
 	{
 		// Copies the preview under the site, then destroys both the manager's preview and the
 		// object passed in.
-		site.pathVis = (GameObject)Instantiate(pathVisObj, Vector3.zero, Quaternion.identity);
+		site.pathVis = Instantiate(pathVisObj, Vector3.zero, Quaternion.identity);
 		site.pathVis.transform.parent = site.gameObject.transform;
 		if(pathVis != null) {
 			Destroy(pathVis);

@@ -113,7 +113,7 @@ public class AreaProjectile : MonoBehaviour
 			areaEffect.enabled = true;
 			projectileSprite.enabled = false;
 			addingTargets = true;
-			impact = (GameObject)Instantiate (impactEffect, transform.position, Quaternion.identity);
+			impact = Instantiate (impactEffect, transform.position, Quaternion.identity);
 			impact.transform.parent = gameObject.transform;
 		}
 

@@ -173,12 +173,12 @@ public class Arrow : MonoBehaviour
 		{
 			if(poisoned)
 			{
-				GameObject temp = (GameObject)Instantiate(poisonObject, enemyPosition, Quaternion.identity);
+				GameObject temp = Instantiate(poisonObject, enemyPosition, Quaternion.identity);
 				temp.GetComponent<Poison>().InitializePoison(poisonDamage, poisonDuration, poisonRate, targetEnemyScript, enemySprite, sourceTower);
 			}
 			if(flaming)
 			{
-				GameObject temp = (GameObject)Instantiate(fireObject, enemyPosition, Quaternion.identity);
+				GameObject temp = Instantiate(fireObject, enemyPosition, Quaternion.identity);
 				temp.GetComponent<Fire>().InitializeFlame(fireDamage, fireDuration, fireRate, targetEnemyScript, enemySprite, sourceTower, fireDim);
 			}
 			// Destroy is deferred to the end of the frame, so the damage code below still runs.

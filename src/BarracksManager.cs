@@ -49,11 +49,11 @@ public class BarracksManager : MonoBehaviour {
 					
 			// A translucent copy follows the mouse, with its range circle scaled by the soldier's
 			// range stat.
-			tempSoldierPlaceholder = (GameObject)Instantiate(soldierBase, (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), Quaternion.identity);
+			tempSoldierPlaceholder = Instantiate(soldierBase, (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), Quaternion.identity);
 			tempSoldierPlaceholder.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.6f);
 			
 			GameObject area = (GameObject)Resources.Load("Buildings/AreaEffect");
-			areaPlaceholder = (GameObject)Instantiate(area, tempSoldierPlaceholder.transform.position, Quaternion.identity);
+			areaPlaceholder = Instantiate(area, tempSoldierPlaceholder.transform.position, Quaternion.identity);
 			areaPlaceholder.transform.localScale = areaPlaceholder.transform.localScale * mainMapController.soldierStats[name].range;
 			
 			areaPlaceholder.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.5f);
@@ -71,7 +71,7 @@ public class BarracksManager : MonoBehaviour {
 		// resource still covers them.
 		if(CheckHireCosts(name))
 		{
-			GameObject temp = (GameObject)Instantiate(soldierObject, (Vector2)new Vector2(x, y), Quaternion.identity);
+			GameObject temp = Instantiate(soldierObject, new Vector2(x, y), Quaternion.identity);
 			mainMapController.gold -= mainMapController.soldierStats[name].goldCost;
 			mainMapController.wood -= mainMapController.soldierStats[name].woodCost;
 			mainMapController.stone -= mainMapController.soldierStats[name].stoneCost;

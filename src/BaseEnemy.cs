@@ -172,7 +172,7 @@ public class BaseEnemy : MonoBehaviour
         // Sapper units get their extra behaviour component at spawn. FixedUpdate calls
         // sapper.SapperBehavior only for type 'S', so sapper is non-null exactly when it is used.
         if(this.type == 'S') {
-            sapper = gameObject.AddComponent<SapperEnemy>() as SapperEnemy;
+            sapper = gameObject.AddComponent<SapperEnemy>();
             sapper.InitSapper(this);
             
         }
@@ -318,25 +318,25 @@ public class BaseEnemy : MonoBehaviour
             if (type == 'P' && damage - (this.phys_res * (1 + Mathf.Clamp(this.modPhysicalRes + specModPhys - penetration, 0f, 1f))) > 0)
             {          
                 this.currentHealth -= damage - (this.phys_res * (1 + Mathf.Clamp(this.modPhysicalRes + specModPhys - penetration, 0f, 1f)));
-                bloodInst = ((GameObject)UnityEngine.Object.Instantiate(bloodSplash, new Vector3(spriteTransform.position.x, spriteTransform.position.y, spriteTransform.position.z - 1), Quaternion.identity));
+                bloodInst = UnityEngine.Object.Instantiate(bloodSplash, new Vector3(spriteTransform.position.x, spriteTransform.position.y, spriteTransform.position.z - 1), Quaternion.identity);
                 Destroy(bloodInst, 1.5f);
             }
             else if (type == 'H' && damage - (this.phys_res * (1 + Mathf.Clamp(this.modPhysicalRes - penetration, 0f, 1f))) > 0)
             {
                 this.currentHealth -= damage - (this.phys_res * (1 + Mathf.Clamp(this.modPhysicalRes - penetration, 0f, 1f)));
-                bloodInst = ((GameObject)UnityEngine.Object.Instantiate(bloodSplash, new Vector3(spriteTransform.position.x, spriteTransform.position.y, spriteTransform.position.z - 1), Quaternion.identity));
+                bloodInst = UnityEngine.Object.Instantiate(bloodSplash, new Vector3(spriteTransform.position.x, spriteTransform.position.y, spriteTransform.position.z - 1), Quaternion.identity);
                 Destroy(bloodInst, 1.5f);
             }
             else if (type == 'M' && damage - (this.mag_res * (1 + Mathf.Clamp(this.modMagicalRes + specModMag - penetration, 0f, 1f))) > 0)
             {
                 this.currentHealth -= damage - (this.mag_res * (1 + Mathf.Clamp(this.modMagicalRes + specModMag - penetration, 0f, 1f)));
-                bloodInst = ((GameObject)UnityEngine.Object.Instantiate(bloodSplash, new Vector3(spriteTransform.position.x, spriteTransform.position.y, spriteTransform.position.z - 1), Quaternion.identity));
+                bloodInst = UnityEngine.Object.Instantiate(bloodSplash, new Vector3(spriteTransform.position.x, spriteTransform.position.y, spriteTransform.position.z - 1), Quaternion.identity);
                 Destroy(bloodInst, 1.5f);
             }
             else if (type == 'K' && damage - (this.mag_res * (1 + Mathf.Clamp(this.modMagicalRes - penetration, 0f, 1f))) > 0)
             {
                 this.currentHealth -= damage - (this.mag_res * (1 + Mathf.Clamp(this.modMagicalRes - penetration, 0f, 1f)));
-                bloodInst = ((GameObject)UnityEngine.Object.Instantiate(bloodSplash, new Vector3(spriteTransform.position.x, spriteTransform.position.y, spriteTransform.position.z - 1), Quaternion.identity));
+                bloodInst = UnityEngine.Object.Instantiate(bloodSplash, new Vector3(spriteTransform.position.x, spriteTransform.position.y, spriteTransform.position.z - 1), Quaternion.identity);
                 Destroy(bloodInst, 1.5f);
             }
             else if (type == 'G' && damage - poisonResistance > 0)
@@ -356,7 +356,7 @@ public class BaseEnemy : MonoBehaviour
                 enemiesController.addKill(this.name, this.exp, this.gold);
 
                 var unit_go = Resources.Load("Units/EarnedMoney") as GameObject;
-                GameObject instantiatedMoney = (GameObject)UnityEngine.Object.Instantiate(unit_go, spriteTransform.position, Quaternion.identity);
+                GameObject instantiatedMoney = UnityEngine.Object.Instantiate(unit_go, spriteTransform.position, Quaternion.identity);
 
                 //set money counter attributes
                 instantiatedMoney.GetComponent<MoneyOnDeath>().InitMoneyOnDeath(this.gold, this.mainMapController);
@@ -707,7 +707,7 @@ public class BaseEnemy : MonoBehaviour
     {
         GameObject go1 = (GameObject)(Resources.Load("TotalUnits/HB/HealthBar"));
         // Spawned as a separate root object, not a child. OnDestroy must remove it explicitly.
-        healthBar = (GameObject)UnityEngine.Object.Instantiate(go1, new Vector3(this.transform.position[0], Mathf.Round(this.transform.position[1] + 20), this.transform.position[2] + 1), Quaternion.identity);
+        healthBar = UnityEngine.Object.Instantiate(go1, new Vector3(this.transform.position[0], Mathf.Round(this.transform.position[1] + 20), this.transform.position[2] + 1), Quaternion.identity);
         barTransform = healthBar.transform;
         var children = healthBar.GetComponentsInChildren<Transform>();
         foreach (var child in children)

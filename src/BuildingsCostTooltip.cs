@@ -41,7 +41,7 @@ public class BuildingsCostTooltip : MonoBehaviour
         GUIMode = transform.parent.GetComponent<Canvas>().renderMode;
 
         //Catch elements.
-        RectTransform[] allChildren = gameObject.GetComponentsInChildren<RectTransform>() as RectTransform[];
+        RectTransform[] allChildren = gameObject.GetComponentsInChildren<RectTransform>();
         // The fields are bound by child object name. A renamed child leaves its field at the
         // inspector value, or null, and then UpdateTooltip fails.
         foreach (RectTransform rt in allChildren) {

@@ -33,7 +33,7 @@ public class CastleHealthBar : MonoBehaviour {
         int max = mainMapController.castleHealth;
 
         // For example, 30 of 120 gives a fill of 0.25. A max of 0 makes the ratio NaN or infinity.
-        float fillDif = ((float)curr/(float)max);
+        float fillDif = ((float)curr/max);
         healthImage.fillAmount = fillDif;
         healthImage.color = Color.Lerp(starting, final, (1-fillDif));
         if (mainMapController.ThorMode == true) { healthVal.text = "ThorMode"; }

@@ -316,7 +316,7 @@ public class ConstructionSiteManager : MonoBehaviour
 
         GameObject towerRes = Resources.Load("Buildings/Tower") as GameObject;
 
-        GameObject towerObj = Instantiate(towerRes, new Vector2(x, y), Quaternion.identity) as GameObject;
+        GameObject towerObj = Instantiate(towerRes, new Vector2(x, y), Quaternion.identity);
 
         if (towerObj.GetComponent<TowerManager>().initTower(towerToBuildName, mainMapController.towerStats[towerToBuildName], new Vector2(x, y)))
         {

@@ -472,30 +472,30 @@ public class EnemiesManager : MonoBehaviour {
             case 0://Up
                 GameObject newTnl;
                 if (entrance) {
-                    newTnl = (GameObject) Instantiate (tunnel00, position, Quaternion.identity);
+                    newTnl = Instantiate (tunnel00, position, Quaternion.identity);
                 } else {
-                    newTnl = (GameObject) Instantiate (tunnel02, position, Quaternion.identity);
+                    newTnl = Instantiate (tunnel02, position, Quaternion.identity);
                 }
                 break;
             case 1://Left
                 if (entrance) {
-                    newTnl = (GameObject) Instantiate (tunnel01, position, Quaternion.identity);
+                    newTnl = Instantiate (tunnel01, position, Quaternion.identity);
                 } else {
-                    newTnl = (GameObject) Instantiate (tunnel03, position, Quaternion.identity);
+                    newTnl = Instantiate (tunnel03, position, Quaternion.identity);
                 }
                 break;
             case 2://Down
                 if (entrance) {
-                    newTnl = (GameObject) Instantiate (tunnel02, position, Quaternion.identity);
+                    newTnl = Instantiate (tunnel02, position, Quaternion.identity);
                 } else {
-                    newTnl = (GameObject) Instantiate (tunnel00, position, Quaternion.identity);
+                    newTnl = Instantiate (tunnel00, position, Quaternion.identity);
                 }
                 break;
             case 3://Right
                 if (entrance) {
-                    newTnl = (GameObject) Instantiate (tunnel03, position, Quaternion.identity);
+                    newTnl = Instantiate (tunnel03, position, Quaternion.identity);
                 } else {
-                    newTnl = (GameObject) Instantiate (tunnel01, position, Quaternion.identity);
+                    newTnl = Instantiate (tunnel01, position, Quaternion.identity);
                 }
                 break;
 

@@ -476,8 +476,8 @@ public class GUIManager : MonoBehaviour
 	{
 		EventTrigger.TriggerEvent pointerTrig = new EventTrigger.TriggerEvent();
 
-        AddEventTrigger(evTrig,(UnityEngine.Events.UnityAction<BaseEventData>)
-            ((d)=>{OnPointerEnter(d,evTrig.gameObject);}),EventTriggerType.PointerEnter);
+        AddEventTrigger(evTrig,
+            (d)=>{OnPointerEnter(d,evTrig.gameObject);},EventTriggerType.PointerEnter);
 
 
 		EventTrigger.Entry entry =  new EventTrigger.Entry

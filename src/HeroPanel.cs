@@ -205,7 +205,7 @@ public class HeroPanel : MonoBehaviour {
 	/// <param name="triggerType">Trigger type.</param>
 	void AddEventTrigger(EventTrigger evTrig, UnityEngine.Events.UnityAction<BaseEventData> action, EventTriggerType triggerType) {
 		EventTrigger.TriggerEvent trig = new EventTrigger.TriggerEvent();
-		trig.AddListener((eventData) => { action((BaseEventData)eventData); } );
+		trig.AddListener((eventData) => { action(eventData); } );
 		EventTrigger.Entry entry = new EventTrigger.Entry() { callback = trig, eventID = triggerType };
 		evTrig.delegates.Add(entry);
 	}

@@ -94,7 +94,7 @@ public class HiredHeroesGUI : MonoBehaviour
             if (obj.name == "HHPanel")
             {
                 hhPanel = obj;
-                obj.sizeDelta = new Vector2(obj.sizeDelta[0], (float)panelHeight);
+                obj.sizeDelta = new Vector2(obj.sizeDelta[0], panelHeight);
             }
             if (obj.tag == "HP")
             {

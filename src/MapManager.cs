@@ -218,7 +218,7 @@ public class MapManager : MonoBehaviour {
         {
             // castleHealth is set above zero in InitMap, so this division only runs with a
             // positive divisor.
-            t1 = (float)currentCastleHealth / (float)castleHealth;
+            t1 = (float)currentCastleHealth / castleHealth;
         }
         else
         {
@@ -233,7 +233,7 @@ public class MapManager : MonoBehaviour {
         }
         else
         {
-            t2 = (float)totalKills / (float)totalEnemies;
+            t2 = (float)totalKills / totalEnemies;
         }
 
         // Score is experience times the sum of two ratios. For example, experience 1000, castle
@@ -935,7 +935,7 @@ public class MapManager : MonoBehaviour {
         GameObject loadRes = (GameObject)Resources.Load("Buildings/" + name + "_Sprite");
         // The placeholder starts at the mouse's world position plus a fixed offset, with its alpha
         // set to 0.6 for a preview look.
-        resBuildingPlaceHolder = (GameObject)Instantiate(loadRes, new Vector2(Camera.main.ScreenToWorldPoint(Input.mousePosition).x + 9 , Camera.main.ScreenToWorldPoint(Input.mousePosition).y), Quaternion.identity);
+        resBuildingPlaceHolder = Instantiate(loadRes, new Vector2(Camera.main.ScreenToWorldPoint(Input.mousePosition).x + 9 , Camera.main.ScreenToWorldPoint(Input.mousePosition).y), Quaternion.identity);
         resBuildingPlaceHolder.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.6f);
         buildingResources = true;
 
@@ -956,12 +956,12 @@ public class MapManager : MonoBehaviour {
 		tempTowerName = name;
 
 		GameObject loadSprite = (GameObject)Resources.Load("Buildings/TowerSprites/" + file + "_Sprite");
-		towerPlaceHolder = (GameObject)Instantiate(loadSprite, new Vector2(Camera.main.ScreenToWorldPoint(Input.mousePosition).x + 31, Camera.main.ScreenToWorldPoint(Input.mousePosition).y + 24), Quaternion.identity);
+		towerPlaceHolder = Instantiate(loadSprite, new Vector2(Camera.main.ScreenToWorldPoint(Input.mousePosition).x + 31, Camera.main.ScreenToWorldPoint(Input.mousePosition).y + 24), Quaternion.identity);
 		towerPlaceHolder.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.6f);
 
 		// effect area & placeholder
 		GameObject loadEffectArea = (GameObject)Resources.Load("Buildings/AreaEffect");
-		areaPlaceHolder = (GameObject)Instantiate(loadEffectArea, towerPlaceHolder.transform.position, Quaternion.identity);
+		areaPlaceHolder = Instantiate(loadEffectArea, towerPlaceHolder.transform.position, Quaternion.identity);
 
         GameObject loadGridBasement;
 
@@ -980,7 +980,7 @@ public class MapManager : MonoBehaviour {
             loadGridBasement = (GameObject)Resources.Load("Buildings/SmallBasement");
         }
 
-        gridTowerHolder = (GameObject)Instantiate(loadGridBasement, towerPlaceHolder.transform.position, Quaternion.identity);
+        gridTowerHolder = Instantiate(loadGridBasement, towerPlaceHolder.transform.position, Quaternion.identity);
         gridTowerHolder.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.6f);
 
         areaPlaceHolder.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.6f);
@@ -999,7 +999,7 @@ public class MapManager : MonoBehaviour {
         // The building is created before the cost check and destroyed again if resources are
         // short, so a failed attempt leaves nothing behind.
         GameObject res = (GameObject)Resources.Load("Buildings/" + name + "");
-        GameObject newRes = (GameObject)Instantiate(res, new Vector2(x, y), Quaternion.identity);
+        GameObject newRes = Instantiate(res, new Vector2(x, y), Quaternion.identity);
 
         // check resources
         if (CheckResourcesResBuilding(name))
@@ -1179,7 +1179,7 @@ public class MapManager : MonoBehaviour {
 	{			
 		// instantiate a new construction site, change background sprite, init fondations size and animate to complete
 		GameObject s = (GameObject)Resources.Load("Special/" + name);
-		site = (GameObject)Instantiate(s, new Vector2(x, y), Quaternion.identity);
+		site = Instantiate(s, new Vector2(x, y), Quaternion.identity);
         
 		// The site is given the tower's base costs from towerStats, read through tempTowerName
 		// rather than the name argument. tempTowerName must still be set from InitTowerBuilding.
@@ -1240,7 +1240,7 @@ public class MapManager : MonoBehaviour {
 	{
 		GameObject tower;
 		GameObject t = (GameObject)Resources.Load("Buildings/Tower");
-		tower = (GameObject)Instantiate(t, new Vector2(x, y), Quaternion.identity);
+		tower = Instantiate(t, new Vector2(x, y), Quaternion.identity);
 
 		// Again uses tempTowerName, so InitTowerBuilding must have run first.
 		if(tower.GetComponent<TowerManager>().initTower(tempTowerName, towerStats[tempTowerName], new Vector2(x, y)))

@@ -1220,7 +1220,7 @@ public class ModernTowerPanel : MonoBehaviour
 	void AddEventTrigger(EventTrigger evTrig, UnityAction<BaseEventData> action, EventTriggerType triggerType)
     {
         EventTrigger.TriggerEvent trigger = new EventTrigger.TriggerEvent();
-        trigger.AddListener((eventData) => { action((BaseEventData)eventData); } );
+        trigger.AddListener((eventData) => { action(eventData); } );
         
         EventTrigger.Entry entry = new EventTrigger.Entry
         {

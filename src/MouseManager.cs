@@ -643,9 +643,9 @@ public class MouseManager : MonoBehaviour {
 			// Zooming in also moves the camera up to 10 world units per step toward the point
 			// under the cursor, clamped to the new bound. Zooming out only re-clamps the current
 			// position.
-			Vector3 temp = (Vector3) mainCamera.ScreenToWorldPoint(Input.mousePosition);
+			Vector3 temp = mainCamera.ScreenToWorldPoint(Input.mousePosition);
 			Vector3 limitedPosition = new Vector3(Mathf.Clamp(temp.x, -xMax2, xMax2), Mathf.Clamp(temp.y, -yMax2, yMax2), mainCamera.transform.position.z);
-			mainCamera.transform.position = Vector3.MoveTowards(mainCamera.transform.position, (Vector3) limitedPosition, 10f);
+			mainCamera.transform.position = Vector3.MoveTowards(mainCamera.transform.position, limitedPosition, 10f);
 			SetTowerPanel();
 		}
 	}
@@ -675,9 +675,9 @@ public class MouseManager : MonoBehaviour {
 			mainMapController.arrowSize = newSize;
 			float xMax2 = xMaxValue - xMaxValue / (maxMinDiff / (camSize - orthographicSizeMin) );
 			float yMax2 = yMaxValue - yMaxValue / (maxMinDiff / (camSize - orthographicSizeMin) );
-			Vector3 temp = (Vector3)mainCamera.ScreenToWorldPoint(Input.mousePosition);
+			Vector3 temp = mainCamera.ScreenToWorldPoint(Input.mousePosition);
 			Vector3 limitedPosition = new Vector3(Mathf.Clamp(temp.x, -xMax2, xMax2), Mathf.Clamp(temp.y, -yMax2, yMax2), mainCamera.transform.position.z);
-			mainCamera.transform.position = Vector3.MoveTowards(mainCamera.transform.position, (Vector3) limitedPosition, 10f);
+			mainCamera.transform.position = Vector3.MoveTowards(mainCamera.transform.position, limitedPosition, 10f);
 			SetTowerPanel();
 		}
 	}

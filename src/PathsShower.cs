@@ -292,7 +292,7 @@ public class PathsShower : MonoBehaviour {
     }
 
     public void DisplayElement(Vector3 position, Color color, Quaternion angle, int pathIndex) {
-        GameObject test = (GameObject)Instantiate(testPath, position, angle);
+        GameObject test = Instantiate(testPath, position, angle);
         test.GetComponent<PathDisplayElement>().Init(color, this, pathIndex);
     }
 

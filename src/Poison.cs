@@ -70,7 +70,7 @@ public class Poison : MonoBehaviour
         this.timerDamageRate -= Time.deltaTime;
         if (this.timerDamageRate <= 0f)
         {
-            this.poisonSplashInstance = (GameObject)Instantiate(poisonSplash, this.targetSprite.transform.position, Quaternion.identity);
+            this.poisonSplashInstance = Instantiate(poisonSplash, this.targetSprite.transform.position, Quaternion.identity);
             Destroy(this.poisonSplashInstance, 1.5f);
             // A false result from dealDamage is counted as a kill for the source tower.
             if (!targetScript.dealDamage(this.damage, 'G', 0f))

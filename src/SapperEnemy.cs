@@ -133,7 +133,7 @@ public class SapperEnemy : MonoBehaviour
 	
 	public void detonateExplosive()
 	{		
-		GameObject tempObj = (GameObject) Instantiate (explosion,this.transform.position,Quaternion.identity);
+		GameObject tempObj = Instantiate (explosion,this.transform.position,Quaternion.identity);
 		Destroy (tempObj,2);		
 		soundSources[1].Play();			
 	}
@@ -150,7 +150,7 @@ public class SapperEnemy : MonoBehaviour
 				dropDirtSubtimer = dropDirtTimer;
 				// The patch sits at z 1; its scale gets a random change in [-8, 8] on x and y so
 				// patches do not repeat.
-				GameObject dirtPath = (GameObject) Instantiate (dirtPathForSappers, new Vector3(this.transform.position.x, this.transform.position.y, 1), Quaternion.identity);
+				GameObject dirtPath = Instantiate (dirtPathForSappers, new Vector3(this.transform.position.x, this.transform.position.y, 1), Quaternion.identity);
 				dirtPath.transform.localScale = new Vector3(dirtPath.transform.localScale.x + Random.Range(-8f, 8f), dirtPath.transform.localScale.y + Random.Range(-8f, 8f), 1);
 			}				
 		}
@@ -266,7 +266,7 @@ public class SapperEnemy : MonoBehaviour
 							enemiesController.OpenNewPath(path);
 							enemiesController.workingSappers.Remove(path);
 							
-							GameObject tempObj = (GameObject) Instantiate (explosion,this.transform.position,Quaternion.identity);
+							GameObject tempObj = Instantiate (explosion,this.transform.position,Quaternion.identity);
 							Destroy (tempObj,3);		
 						}
 					}

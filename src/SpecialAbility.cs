@@ -148,7 +148,7 @@ public class SpecialAbility : MonoBehaviour {
 	}
 	
 	public void ShowCriticalHitIcon(Vector3 pos) {
-		GameObject crit = (GameObject)Object.Instantiate(this.criticalGraphics, pos, Quaternion.identity);
+		GameObject crit = Object.Instantiate(this.criticalGraphics, pos, Quaternion.identity);
 		Object.Destroy(crit,1); // will be visible around 1 second, regardless of the number of strikes
 	}
 	
@@ -163,7 +163,7 @@ public class SpecialAbility : MonoBehaviour {
 		damageCaltropsTime = restoreTime;
 		GenerateAreaGraphicsCollider(rangeCaltrops);
 		caltropsSprite = (GameObject)Resources.Load("Buildings/SpecialAbilities/CaltropsArea");
-		GameObject inst = (GameObject)Object.Instantiate(caltropsSprite,transform.position,Quaternion.identity);
+		GameObject inst = Object.Instantiate(caltropsSprite,transform.position,Quaternion.identity);
 		inst.transform.parent = transform;
 		// The z value is offset by the tower sprite's world depth, so the caltrops sprite sits at
 		// a fixed depth relative to that sprite.
@@ -239,7 +239,7 @@ public class SpecialAbility : MonoBehaviour {
 		GenerateAreaGraphicsCollider(this.smokeRange);
 		
 		smokeGraphics = (GameObject)Resources.Load("Buildings/SpecialAbilities/CloudSmoke");
-        instSmokeGraphics = (GameObject)Object.Instantiate(smokeGraphics, transform.position,Quaternion.identity);
+        instSmokeGraphics = Object.Instantiate(smokeGraphics, transform.position,Quaternion.identity);
         instSmokeGraphics.transform.parent = transform;
         instSmokeGraphics.transform.localPosition = new Vector3(0,70,-50);
 		reloading = false;
@@ -388,8 +388,8 @@ public class SpecialAbility : MonoBehaviour {
 		//must first generate collider of the necessary size, then an area graphics
 		GameObject AreaCollider = (GameObject)Resources.Load("Buildings/SpecialAbilities/SpecialArea");
 		GameObject AreaGraphics = (GameObject)Resources.Load("Buildings/SpecialAbilities/SpecialAreaEffect");
-        areaCollider = (GameObject)Object.Instantiate(AreaCollider,transform.position,Quaternion.identity);
-        areaGraphics = (GameObject)Object.Instantiate(AreaGraphics,transform.position,Quaternion.identity);
+        areaCollider = Object.Instantiate(AreaCollider,transform.position,Quaternion.identity);
+        areaGraphics = Object.Instantiate(AreaGraphics,transform.position,Quaternion.identity);
         
         areaCollider.transform.parent = transform;
 		areaCollider.transform.localPosition = new Vector3(0,0,0);
@@ -447,7 +447,7 @@ public class SpecialAbility : MonoBehaviour {
 			name = "Barrage Fire";
 			// The barrage damage is fixed once, here. Example: damage 10, with modifiers 0.2, 0,
 			// 0.1 and 0 and a bonus of 5, gives 10 × 1.3 + 5 = 18.
-			float dmg = (float)tower.damage * (1f + tower.upgradeDamageMod + tower.damageTempMod + tower.damageMod + tower.heroDamageMod) + tower.heroDamageBonus;
+			float dmg = tower.damage * (1f + tower.upgradeDamageMod + tower.damageTempMod + tower.damageMod + tower.heroDamageMod) + tower.heroDamageBonus;
 			setBarrage(spAb.barrageShots, spAb.barrageReloadTimer, dmg, tower.damageType);
 			break;
 		case 'G':
@@ -615,7 +615,7 @@ public class SpecialAbility : MonoBehaviour {
 						if (enemy != null)
 						{
 							if (enemiesTimers[i].upTimer(1f)) { //will damage each creep once per second
-								if (!enemy.GetComponentInChildren<BaseEnemy>().dealDamage((float)damageCaltrops,'P',0)) {			
+								if (!enemy.GetComponentInChildren<BaseEnemy>().dealDamage(damageCaltrops,'P',0)) {			
 									ownerTower.kills++;
                                     ownerTower.GetExperience(enemy.GetComponentInChildren<BaseEnemy>().exp);
 								    enemiesInSpecialArea.Remove(enemy.transform.root.gameObject);
@@ -655,7 +655,7 @@ public class SpecialAbility : MonoBehaviour {
 						if (enemy != null)
 						{
 							if (enemiesTimers[i].upTimer(1f)) { //will damage each creep once per second
-								if (!enemy.GetComponentInChildren<BaseEnemy>().dealDamage((float)smokeDamage,'P',0)) {			
+								if (!enemy.GetComponentInChildren<BaseEnemy>().dealDamage(smokeDamage,'P',0)) {			
 									ownerTower.kills++;
                                     ownerTower.GetExperience(enemy.GetComponentInChildren<BaseEnemy>().exp);
 								    enemiesInSpecialArea.Remove(enemy.transform.root.gameObject);
@@ -688,7 +688,7 @@ public class SpecialAbility : MonoBehaviour {
 						// The splash sprite and the reload start even if every listed enemy turns
 						// out to be destroyed.
 						GameObject tmpOil;
- 						tmpOil = (GameObject)Object.Instantiate(oilSprite, this.transform.position, Quaternion.identity);
+ 						tmpOil = Object.Instantiate(oilSprite, this.transform.position, Quaternion.identity);
                         Object.Destroy(tmpOil, 2.0f);
 						this.reloading = true;
 
@@ -696,7 +696,7 @@ public class SpecialAbility : MonoBehaviour {
 							GameObject enemy = enemiesInSpecialArea[i];
 							if (enemy != null)
 							{
-								if(!enemy.GetComponentInChildren<BaseEnemy>().dealDamage((float)oilDamage,'P',0)) {			
+								if(!enemy.GetComponentInChildren<BaseEnemy>().dealDamage(oilDamage,'P',0)) {			
 								    ownerTower.kills++;
                                     ownerTower.GetExperience(enemy.GetComponentInChildren<BaseEnemy>().exp);
 								    enemiesInSpecialArea.Remove(enemy.transform.root.gameObject);
@@ -753,7 +753,7 @@ public class SpecialAbility : MonoBehaviour {
 								}
 							}
 
-							netInst = (GameObject)Object.Instantiate(netObject, new Vector3(transform.position.x, transform.position.y + 10, 0), Quaternion.identity);
+							netInst = Object.Instantiate(netObject, new Vector3(transform.position.x, transform.position.y + 10, 0), Quaternion.identity);
 					
 					
 							netInst.GetComponent<Net>().AttachToEnemy( 
@@ -854,7 +854,7 @@ public class SpecialAbility : MonoBehaviour {
 							// The arrow leaves from a fixed offset from the tower's position, one
 							// unit nearer on z.
 							Vector3 towerPos = new Vector3(ownerTower.transform.position.x - 35, ownerTower.transform.position.y + 26, ownerTower.transform.position.z -1);
-							GameObject tmpArrow = (GameObject)Object.Instantiate(arrow, towerPos, Quaternion.identity);
+							GameObject tmpArrow = Object.Instantiate(arrow, towerPos, Quaternion.identity);
 							Arrow arrowQuality = tmpArrow.GetComponent<Arrow>();
 							float penetrationMod = ownerTower.penetration * (1f + ownerTower.penetrationMod);
 							arrowQuality.ShootArrow(enTarget,ownerTower, enImage, 2.0f,120.0f, damageBarrage, damageTypeBarrage, penetrationMod,enPic);

@@ -67,7 +67,7 @@ public class Tavern : MonoBehaviour {
                 // leaves gold and the available list unchanged.
                 mainMapController.hiredMapHeroes.Add(id, h);
                 mainMapController.availableMapHeroes.Remove(id);
-                mainMapController.gold -= (int)h.hiringCost;
+                mainMapController.gold -= h.hiringCost;
                 return true;
             }
             else

@@ -324,13 +324,13 @@ public class TowerManager : MonoBehaviour {
 		towerSelected = false;
 
 		TowerPrefab = Resources.Load("Buildings/TowerSprites/" + towerName + "_Sprite") as GameObject;
-		TowerInstance = Instantiate(TowerPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		TowerInstance = Instantiate(TowerPrefab, Vector3.zero, Quaternion.identity);
 
 		TowerInstance.transform.parent = this.gameObject.transform;
 		TowerInstance.transform.localPosition = Vector3.zero;
 
 		HaloPrefab = Resources.Load("Buildings/TowerSprites/Halos/" + towerName + "_Halo") as GameObject;
-		haloInstance = Instantiate(HaloPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		haloInstance = Instantiate(HaloPrefab, Vector3.zero, Quaternion.identity);
 
 		haloInstance.transform.parent = this.gameObject.transform;
 		haloAnimator = haloInstance.GetComponent<Animator>();
@@ -569,7 +569,7 @@ public class TowerManager : MonoBehaviour {
 				//Draw a sprite
 				GameObject TowerPrefab, TowerInstance;
 				TowerPrefab = Resources.Load("Buildings/TowerSprites/" + towerName + "_Sprite") as GameObject;
-				TowerInstance = Instantiate(TowerPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+				TowerInstance = Instantiate(TowerPrefab, Vector3.zero, Quaternion.identity);
 				
 				TowerInstance.transform.parent = this.gameObject.transform;
 				TowerInstance.transform.localPosition = Vector3.zero;
@@ -583,7 +583,7 @@ public class TowerManager : MonoBehaviour {
 				//Redraw
 				GameObject HaloPrefab, HaloInstance;
 				HaloPrefab = Resources.Load("Buildings/TowerSprites/Halos/" + towerName + "_Halo") as GameObject;
-				haloInstance = Instantiate(HaloPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+				haloInstance = Instantiate(HaloPrefab, Vector3.zero, Quaternion.identity);
 				
 				haloInstance.transform.parent = this.gameObject.transform;
 				haloAnimator = haloInstance.GetComponent<Animator>();
@@ -1347,7 +1347,7 @@ public class TowerManager : MonoBehaviour {
 					// with the drawn bow position. flyingDirection is not used later.
 					Vector3 flyingDirection = new Vector3(towerPosition.x - 35.0f, towerPosition.y + 26.0f, towerPosition.z) - target.position;
 					
-					bulletInstance = Instantiate(arrow, new Vector3(towerPosition.x - 35.0f, towerPosition.y + 26.0f, towerPosition.z), Quaternion.identity) as GameObject;
+					bulletInstance = Instantiate(arrow, new Vector3(towerPosition.x - 35.0f, towerPosition.y + 26.0f, towerPosition.z), Quaternion.identity);
 					bulletInstance.GetComponentInChildren<SpriteRenderer>().transform.localPosition = new Vector3(0,0,towerPosition.y-12.5f-256.0f);
 					
 					// Final damage is base times (1 + sum of all percentage mods), plus a flat
@@ -1437,7 +1437,7 @@ public class TowerManager : MonoBehaviour {
 			else if (towerName == "Catapult")
 			{
 					//Cannonball as an instance
-					bulletInstance = Instantiate(boulder, new Vector3(towerPosition.x - 31.0f, towerPosition.y + 46.0f, towerPosition.z), Quaternion.identity) as GameObject;
+					bulletInstance = Instantiate(boulder, new Vector3(towerPosition.x - 31.0f, towerPosition.y + 46.0f, towerPosition.z), Quaternion.identity);
 					//Move boulder to the right layer
 					bulletInstance.GetComponentInChildren<SpriteRenderer>().transform.localPosition = new Vector3(0,0,towerPosition.y-12.5f-256.0f);
 						
@@ -1808,7 +1808,7 @@ public class TowerManager : MonoBehaviour {
 			Ability ab = mainMapController.specialAbilitiesDesc[ability][level];
 
 			GameObject SpecialPrefab_2 = Resources.Load("Buildings/SpecialAbilityObj") as GameObject;
-			GameObject AbilityInstance = Instantiate(SpecialPrefab_2, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject AbilityInstance = Instantiate(SpecialPrefab_2, Vector3.zero, Quaternion.identity);
 			SpecialAbility newAbility = AbilityInstance.GetComponent<SpecialAbility>();
 			
 			newAbility.initAbility(ability, this, ab);
@@ -1932,7 +1932,7 @@ public class TowerManager : MonoBehaviour {
 					towerHero.ownerTower = this;
 					UpdateHeroBonus(hero);
 					hero.loadedInTower = true;
-					heroIcon = Instantiate(heroIconLoad, Vector3.zero, Quaternion.identity) as GameObject;
+					heroIcon = Instantiate(heroIconLoad, Vector3.zero, Quaternion.identity);
 					heroIcon.transform.parent = this.gameObject.transform;
 					heroIcon.transform.localPosition = new Vector3(-48.0f, 80.0f, spriteTransform.position.z - 1.0f);
 
@@ -1948,7 +1948,7 @@ public class TowerManager : MonoBehaviour {
 
 						towerHero.roundOfLoading = mainMapController.enemiesController.currWave;
 						hero.loadedInTower = true;
-						heroIcon = Instantiate(heroIconLoad, Vector3.zero, Quaternion.identity) as GameObject;
+						heroIcon = Instantiate(heroIconLoad, Vector3.zero, Quaternion.identity);
 						heroIcon.transform.parent = this.gameObject.transform;
 						heroIcon.transform.localPosition = new Vector3(-48.0f, 80.0f, spriteTransform.position.z - 1.0f);
 

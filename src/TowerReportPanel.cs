@@ -382,7 +382,7 @@ public class TowerReportPanel : MonoBehaviour {
 
         GameObject enemyPrefab = Resources.Load<GameObject>("GUI/EnemyIcon");
 
-        GameObject enemyIcon = Instantiate(enemyPrefab) as GameObject;
+        GameObject enemyIcon = Instantiate(enemyPrefab);
 
         RectTransform[] allChildren = enemyIcon.GetComponentsInChildren<RectTransform>();
         foreach (RectTransform node in allChildren)
@@ -710,7 +710,7 @@ public class TowerReportPanel : MonoBehaviour {
     {
         EventTrigger.TriggerEvent trigger = new EventTrigger.TriggerEvent();
                                                                  
-        trigger.AddListener((eventData) => action.Invoke((BaseEventData)eventData));
+        trigger.AddListener((eventData) => action.Invoke(eventData));
 
         EventTrigger.Entry entry = new EventTrigger.Entry
         {

@@ -188,7 +188,7 @@ public class UpgradeTowerMenu : MonoBehaviour {
 			cCTimer = 0;
 			timerValue = 0;
 
-			cC = (GameObject)Object.Instantiate(cancelConfirm, button.position, Quaternion.identity);
+			cC = Object.Instantiate(cancelConfirm, button.position, Quaternion.identity);
 
 			cCTransform = cC.transform;
 			// Parenting the prompt to the button makes it move with that button.

@@ -110,7 +110,7 @@ public class WavesTimer : MonoBehaviour {
 	private void AddEventTrigger(EventTrigger evTrig, UnityEngine.Events.UnityAction<BaseEventData> action, EventTriggerType triggerType)
 	{
 		EventTrigger.TriggerEvent trigger = new EventTrigger.TriggerEvent();
-		trigger.AddListener( eventData => action((BaseEventData)eventData) );
+		trigger.AddListener( eventData => action(eventData) );
 		EventTrigger.Entry entry = new EventTrigger.Entry
 		{
 			callback = trigger,
