@@ -110,11 +110,6 @@ public class BaseEnemy : MonoBehaviour
     int indexStart;
     int indexEnd;
 
-    /// <summary>
-    /// Static, so any contents would be shared by every enemy instance.
-    /// </summary>
-    private static Dictionary<string, int> hp;
-
     // Use this for initialization
     void Awake()
     {
