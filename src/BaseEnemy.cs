@@ -144,9 +144,9 @@ public class BaseEnemy : MonoBehaviour
 		// Type 2 is a tunnel path and type 3 a special-segments path. The casts below assume the
 		// path object in the list really is that subclass and would throw otherwise.
 		pathType = enemiesController.paths [path].type;
-		if(pathType == 2) {
+		if(pathType == PathsTotalManager.TUNNEL_PATH) {
 			tunnelPath = (TunnelPathClass)enemiesController.paths [path];
-		} else if(pathType == 3) {
+		} else if(pathType == PathsTotalManager.FOREST_PATH) {
 			specialSegmentsPath = (SpecialSegmentsPathClass)enemiesController.paths [path];
 		}
 
@@ -593,10 +593,10 @@ public class BaseEnemy : MonoBehaviour
     public void SpecialPathBehavior() {
 
 
-        if (pathType == 2) {
+        if (pathType == PathsTotalManager.TUNNEL_PATH) {
             indexStart = tunnelPath.tunnelsEntrances.IndexOf(waypoint); 
         }
-        else if (pathType == 3)
+        else if (pathType == PathsTotalManager.FOREST_PATH)
         {
             indexStart = specialSegmentsPath.specialSegmentsEntrances.IndexOf(waypoint);
         }
@@ -609,7 +609,7 @@ public class BaseEnemy : MonoBehaviour
             {
                 onSpecialPathSection = true;
 
-                if (pathType == 2)
+                if (pathType == PathsTotalManager.TUNNEL_PATH)
                 {
                     if (!specialSegmentStarted)
                     {
@@ -624,7 +624,7 @@ public class BaseEnemy : MonoBehaviour
                         unitMain.gameObject.GetComponentInChildren<MeshCollider>().transform.localPosition = change;
                     }
                 }
-                else if (pathType == 3)
+                else if (pathType == PathsTotalManager.FOREST_PATH)
                 {
                     if (!specialSegmentStarted)
                     {
@@ -645,11 +645,11 @@ public class BaseEnemy : MonoBehaviour
         else
         {
 
-            if (pathType == 2)
+            if (pathType == PathsTotalManager.TUNNEL_PATH)
             {
                 indexEnd = tunnelPath.tunnelsExits.IndexOf(waypoint);
             }
-            else if (pathType == 3)
+            else if (pathType == PathsTotalManager.FOREST_PATH)
             {
                 indexEnd = specialSegmentsPath.specialSegmentsExits.IndexOf(waypoint);
             }
@@ -660,11 +660,11 @@ public class BaseEnemy : MonoBehaviour
                 // because the reaching is done via an approximation at other parts of the code
                 bool indexActive = false;
 
-                if (pathType == 2)
+                if (pathType == PathsTotalManager.TUNNEL_PATH)
                 {
                     indexActive = waypoint == tunnelPath.tunnelsExits[indexEnd];
                 }
-                else if (pathType == 3)
+                else if (pathType == PathsTotalManager.FOREST_PATH)
                 {
                     indexActive = waypoint == specialSegmentsPath.specialSegmentsExits[indexEnd];
                 }
@@ -672,7 +672,7 @@ public class BaseEnemy : MonoBehaviour
                 if (indexActive && onSpecialPathSection) {
                     onSpecialPathSection = false;
 
-                    if (pathType == 2)
+                    if (pathType == PathsTotalManager.TUNNEL_PATH)
                     {
                         specialSegmentStarted = false;
 

@@ -105,7 +105,7 @@ public class EnemiesManager : MonoBehaviour {
         paths = new Dictionary<int, BasePathClass>();
         foreach (BasePathClass p in pathsTotalController.paths) {
             paths.Add(p.number, p);
-            if (p.type == 1 || p.type == 2 || p.type == 3) {
+            if (p.type == PathsTotalManager.BLOW_PATH || p.type == PathsTotalManager.TUNNEL_PATH || p.type == PathsTotalManager.FOREST_PATH) {
                 sappersOnPaths.Add(p.number, new List<GameObject>());
             }
         }

@@ -263,12 +263,12 @@ public class PathsShower : MonoBehaviour {
                     if (timers[path] <= 0) {
                         // Each dot is rotated to the current segment, from the previous waypoint
                         // to the one ahead.
-                        if (pathTypes[path] == 6) {
+                        if (pathTypes[path] == PathsTotalManager.AIR_PATH) {
                             Vector3 belt = pathsToDisplay[path].Value[indices[path] - 1];
                             Vector3 ahead = pathsToDisplay[path].Value[indices[path]];
                             float angle = Mathf.Atan2(ahead.y - belt.y, ahead.x - belt.x) * Mathf.Rad2Deg;
                             DisplayElement(elementPositions[path], Color.blue, Quaternion.AngleAxis(angle - 90, new Vector3(0, 0, 1)), path);
-                        } else if (pathTypes[path] == 1 || pathTypes[path] == 2 || pathTypes[path] == 3) {
+                        } else if (pathTypes[path] == PathsTotalManager.BLOW_PATH || pathTypes[path] == PathsTotalManager.TUNNEL_PATH || pathTypes[path] == PathsTotalManager.FOREST_PATH) {
                             Vector3 belt = pathsToDisplay[path].Value[indices[path] - 1];
                             Vector3 ahead = pathsToDisplay[path].Value[indices[path]];
                             float angle = Mathf.Atan2(ahead.y - belt.y, ahead.x - belt.x) * Mathf.Rad2Deg;
@@ -352,7 +352,7 @@ public class PathsShower : MonoBehaviour {
                     pathIndicesPerType.Add(-1, pathsIndices);
                 }
             } else {
-                if (pathTypes[path] == 1 || pathTypes[path] == 2 || pathTypes[path] == 3) {
+                if (pathTypes[path] == PathsTotalManager.BLOW_PATH || pathTypes[path] == PathsTotalManager.TUNNEL_PATH || pathTypes[path] == PathsTotalManager.FOREST_PATH) {
                     if (typesAmounts.ContainsKey(1)) {
                         typesAmounts[1] += 1;
                         pathIndicesPerType[1].Add(path);

@@ -73,13 +73,13 @@ public class SapperEnemy : MonoBehaviour
 
 		switch(pathType)	
 		{
-			case 1:
+			case PathsTotalManager.BLOW_PATH:
 				blowPath=(BlowPathClass)enemiesController.paths[path];
 			break;
-			case 2:
+			case PathsTotalManager.TUNNEL_PATH:
 				tunnelPath=(TunnelPathClass)enemiesController.paths[path];
 			break;
-			case 3:
+			case PathsTotalManager.FOREST_PATH:
 				specialSegmentsPath=(SpecialSegmentsPathClass)enemiesController.paths[path];
 			break;
 		}
@@ -167,7 +167,7 @@ public class SapperEnemy : MonoBehaviour
 		
 	public void SapperBehavior() 
 	{
-		if(pathType == 1) //- BlowPathClass
+		if(pathType == PathsTotalManager.BLOW_PATH) //- BlowPathClass
 		{ 
 			if(!pathOpen)
 			{
@@ -283,11 +283,11 @@ public class SapperEnemy : MonoBehaviour
 				baseEnemy.xSpeed=  baseEnemy.speed * (baseEnemy.xPercent / 100);
 			}
 		}
-		else if(pathType == 2 || pathType == 3)
+		else if(pathType == PathsTotalManager.TUNNEL_PATH || pathType == PathsTotalManager.FOREST_PATH)
 		{						
 			if(!pathOpen)
 			{				
-				if(pathType == 2)					
+				if(pathType == PathsTotalManager.TUNNEL_PATH)					
 					indexStart=tunnelPath.tunnelsEntrances.IndexOf(baseEnemy.waypoint); 									
 				else				
 					indexStart=specialSegmentsPath.specialSegmentsEntrances.IndexOf(baseEnemy.waypoint);
@@ -304,7 +304,7 @@ public class SapperEnemy : MonoBehaviour
 						reachingWorker = false;
 						onSpecialPathSection=true;
 						
-						if(pathType==2)
+						if(pathType==PathsTotalManager.TUNNEL_PATH)
 						{
 							// In a tunnel the unit is hidden and marked undercover, and its
 							// collider is pushed to z 150, apparently away from targeting at the
@@ -391,7 +391,7 @@ public class SapperEnemy : MonoBehaviour
 							// The first unit at the entrance becomes the worker: it builds the
 							// tunnel access or starts dropping dirt, and moves at the reduced
 							// speedDigging.
-							if(pathType == 2)
+							if(pathType == PathsTotalManager.TUNNEL_PATH)
 								enemiesController.buildTunnelAccess(this.transform.position,tunnelPath.directions[baseEnemy.waypoint],true);							
 							else						
 								startDroppingPath=true;
@@ -495,7 +495,7 @@ public class SapperEnemy : MonoBehaviour
 				}
 				else //If Reached The Exit
 				{
-					if(pathType == 2)					
+					if(pathType == PathsTotalManager.TUNNEL_PATH)					
 						indexEnd=tunnelPath.tunnelsExits.IndexOf(baseEnemy.waypoint); 									
 					else				
 						indexEnd=specialSegmentsPath.specialSegmentsExits.IndexOf(baseEnemy.waypoint);
@@ -504,13 +504,13 @@ public class SapperEnemy : MonoBehaviour
 					{						
 						bool exitReached=false;					
 						
-						if(pathType == 2)
+						if(pathType == PathsTotalManager.TUNNEL_PATH)
 						{
 							// IndexOf already found this waypoint, so for a valid index this
 							// comparison is true.
 							exitReached=(baseEnemy.waypoint == tunnelPath.tunnelsExits[indexEnd]);																
 						}
-						if(pathType == 3)
+						if(pathType == PathsTotalManager.FOREST_PATH)
 						{						
 							exitReached=(baseEnemy.waypoint == specialSegmentsPath.specialSegmentsExits[indexEnd]);																	
 						}														
@@ -535,7 +535,7 @@ public class SapperEnemy : MonoBehaviour
 									enemiesController.OpenNewPath(path);
 									enemiesController.workingSappers.Remove(path);
 																		
-									if(pathType == 2)
+									if(pathType == PathsTotalManager.TUNNEL_PATH)
 									{	
 										baseEnemy.sprite.GetComponent<Renderer>().enabled=true;
 										baseEnemy.underCover=false;
@@ -579,7 +579,7 @@ public class SapperEnemy : MonoBehaviour
 			{
 				baseEnemy.speed=baseEnemy.originalSpeed;
 				
-				if(pathType == 2)
+				if(pathType == PathsTotalManager.TUNNEL_PATH)
 				{	
 					baseEnemy.sprite.GetComponent<Renderer>().enabled=true;
 					baseEnemy.underCover=false;

@@ -256,7 +256,7 @@ public class WavesTotalManager : MonoBehaviour {
                             // Special units keep their block only when the path has their type (6,
                             // 4 or 5). Otherwise they go to the first open path of that type, or
                             // are dropped if none exists.
-                            if (pathTypes[ret2.Key.Value] == 6)
+                            if (pathTypes[ret2.Key.Value] == PathsTotalManager.AIR_PATH)
                             {
                                 finalizedWave.Add(ret2);
                             }
@@ -275,7 +275,7 @@ public class WavesTotalManager : MonoBehaviour {
                         //Case Galadril
                         case 'W':
                             KeyValuePair<KeyValuePair<int, int>, string> ret3 = new KeyValuePair<KeyValuePair<int, int>, string>(roundBlock, enemy);
-                            if (pathTypes[ret3.Key.Value] == 4)
+                            if (pathTypes[ret3.Key.Value] == PathsTotalManager.WATER_PATH)
                             {
                                 finalizedWave.Add(ret3);
                             }
@@ -295,7 +295,7 @@ public class WavesTotalManager : MonoBehaviour {
                         //Case Mighty
                         case 'A':
                             KeyValuePair<KeyValuePair<int, int>, string> ret4 = new KeyValuePair<KeyValuePair<int, int>, string>(roundBlock, enemy);
-                            if (pathTypes[ret4.Key.Value] == 5)
+                            if (pathTypes[ret4.Key.Value] == PathsTotalManager.AMPH_PATH)
                             {
                                 finalizedWave.Add(ret4);
                             }
@@ -341,35 +341,35 @@ public class WavesTotalManager : MonoBehaviour {
                     //Grunt and Sapper in paths of type : 0-1-2-3
                     case 'G':
                     case 'S':
-                        if (pathTypes[i] == 0 || pathTypes[i] == 1 || pathTypes[i] == 2 || pathTypes[i] == 3)
+                        if (pathTypes[i] == PathsTotalManager.BASE_PATH || pathTypes[i] == PathsTotalManager.BLOW_PATH || pathTypes[i] == PathsTotalManager.TUNNEL_PATH || pathTypes[i] == PathsTotalManager.FOREST_PATH)
                         {
                             return i;
                         }
                         break;
 
                     case 'A':
-                        if (pathTypes[i] == 5)
+                        if (pathTypes[i] == PathsTotalManager.AMPH_PATH)
                         {
                             return i;
                         }
                         break;
 
                     case 'F':
-                        if (pathTypes[i] == 6)
+                        if (pathTypes[i] == PathsTotalManager.AIR_PATH)
                         {
                             return i;
                         }
                         break;
 
                     case 'M':
-                        if (pathTypes[i] == 0)
+                        if (pathTypes[i] == PathsTotalManager.BASE_PATH)
                         {
                             return i;
                         }
                         break;
 
                     case 'W':
-                        if (pathTypes[i] == 4)
+                        if (pathTypes[i] == PathsTotalManager.WATER_PATH)
                         {
                             return i;
                         }
@@ -392,7 +392,7 @@ public class WavesTotalManager : MonoBehaviour {
         {
             if (openPaths[i] == false)
             {
-                if (pathTypes[i] == 3 || pathTypes[i] == 4)
+                if (pathTypes[i] == PathsTotalManager.FOREST_PATH || pathTypes[i] == PathsTotalManager.WATER_PATH)
                 {
                     if (openingRounds[i] <= waveNumber)
                     {
