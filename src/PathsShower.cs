@@ -264,19 +264,19 @@ public class PathsShower : MonoBehaviour {
                         // Each dot is rotated to the current segment, from the previous waypoint
                         // to the one ahead.
                         if (pathTypes[path] == PathsTotalManager.AIR_PATH) {
-                            Vector3 belt = pathsToDisplay[path].Value[indices[path] - 1];
+                            Vector3 behind = pathsToDisplay[path].Value[indices[path] - 1];
                             Vector3 ahead = pathsToDisplay[path].Value[indices[path]];
-                            float angle = Mathf.Atan2(ahead.y - belt.y, ahead.x - belt.x) * Mathf.Rad2Deg;
+                            float angle = Mathf.Atan2(ahead.y - behind.y, ahead.x - behind.x) * Mathf.Rad2Deg;
                             DisplayElement(elementPositions[path], Color.blue, Quaternion.AngleAxis(angle - 90, new Vector3(0, 0, 1)), path);
                         } else if (pathTypes[path] == PathsTotalManager.BLOW_PATH || pathTypes[path] == PathsTotalManager.TUNNEL_PATH || pathTypes[path] == PathsTotalManager.FOREST_PATH) {
-                            Vector3 belt = pathsToDisplay[path].Value[indices[path] - 1];
+                            Vector3 behind = pathsToDisplay[path].Value[indices[path] - 1];
                             Vector3 ahead = pathsToDisplay[path].Value[indices[path]];
-                            float angle = Mathf.Atan2(ahead.y - belt.y, ahead.x - belt.x) * Mathf.Rad2Deg;
+                            float angle = Mathf.Atan2(ahead.y - behind.y, ahead.x - behind.x) * Mathf.Rad2Deg;
                             DisplayElement(elementPositions[path], Color.yellow, Quaternion.AngleAxis(angle - 90, new Vector3(0, 0, 1)), path);
                         } else {
-                            Vector3 belt = pathsToDisplay[path].Value[indices[path] - 1];
+                            Vector3 behind = pathsToDisplay[path].Value[indices[path] - 1];
                             Vector3 ahead = pathsToDisplay[path].Value[indices[path]];
-                            float angle = Mathf.Atan2(ahead.y - belt.y, ahead.x - belt.x) * Mathf.Rad2Deg;
+                            float angle = Mathf.Atan2(ahead.y - behind.y, ahead.x - behind.x) * Mathf.Rad2Deg;
                             DisplayElement(elementPositions[path], Color.red, Quaternion.AngleAxis(angle - 90, new Vector3(0, 0, 1)), path);
                         }
                         timers[path] = 0.04f;

@@ -507,9 +507,9 @@ public class WavesTotalManager : MonoBehaviour {
             string[] probArray = rndAndEnemies[1].Split(':');
             foreach (string numEnemies in probArray)
             {
-                string[] len = numEnemies.Split('-');
-                int number = int.Parse(len[0]);
-                string enemyName = len[1];
+                string[] parts = numEnemies.Split('-');
+                int number = int.Parse(parts[0]);
+                string enemyName = parts[1];
                 KeyValuePair<int, string> numAndEnemies = new KeyValuePair<int, string>(number, enemyName);
                 numEnemiesKVPList.Add(numAndEnemies);
             }
@@ -552,10 +552,10 @@ public class WavesTotalManager : MonoBehaviour {
         foreach (string block in blocks)
         {
             List<KeyValuePair<int, string>> probAndEnemies = new List<KeyValuePair<int, string>>();
-            string[] d = block.Split('+');
-            KeyValuePair<int, int> newBlock = new KeyValuePair<int, int>(int.Parse(d[0].Split(',')[0]), int.Parse(d[0].Split(',')[1]));
-            string[] c = d[1].Split(',');
-            foreach (string enemyAndProb in c )
+            string[] blockAndProbs = block.Split('+');
+            KeyValuePair<int, int> newBlock = new KeyValuePair<int, int>(int.Parse(blockAndProbs[0].Split(',')[0]), int.Parse(blockAndProbs[0].Split(',')[1]));
+            string[] enemiesAndProbs = blockAndProbs[1].Split(',');
+            foreach (string enemyAndProb in enemiesAndProbs )
             {
                 string[] temp = enemyAndProb.Split('|');
                 KeyValuePair<int, string> kvp = new KeyValuePair<int, string>(int.Parse(temp[1]),temp[0]);
