@@ -378,7 +378,7 @@ public class AStarManager : MonoBehaviour
 		int currX = current.X;
 		int currY = current.Y;
 
-		float gScoreAssigned;
+		float fScoreAssigned;
 
 		for(int ii = -1; ii <= 1; ii++)
         {
@@ -397,11 +397,11 @@ public class AStarManager : MonoBehaviour
 					//If terrain is walkable
 					if(walkableTerrains.Contains(neighborCell.value))
 					{
-						gScoreAssigned = DistanceNodes(neighborCell, arrivalPoint);
+						fScoreAssigned = DistanceNodes(neighborCell, arrivalPoint);
 						// Dictionary.Add throws if this cell is already a key, so a cell reached
 						// again from another node relies on the score dictionaries having been
 						// cleared between searches.
-						fScore.Add(neighborCell, gScoreAssigned);
+						fScore.Add(neighborCell, fScoreAssigned);
 
 						gScore.Add(neighborCell, DistanceNodes(neighborCell, current));
 
@@ -424,7 +424,7 @@ public class AStarManager : MonoBehaviour
 		int currX = current.X;
 		int currY = current.Y;
 
-		float gScoreAssigned;
+		float fScoreAssigned;
 
 		for(int ii = -1; ii <= 1; ii++)
         {
@@ -441,8 +441,8 @@ public class AStarManager : MonoBehaviour
 					//If terrain is walkable
 					if(walkableTerrains.Contains(neighborCell.value))
 					{
-						gScoreAssigned = DistanceNodes(neighborCell, arrivalPoint);
-						fScoreB.Add(neighborCell, gScoreAssigned);
+						fScoreAssigned = DistanceNodes(neighborCell, arrivalPoint);
+						fScoreB.Add(neighborCell, fScoreAssigned);
 
 						gScoreB.Add(neighborCell, DistanceNodes(neighborCell, current));
 

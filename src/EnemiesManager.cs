@@ -362,13 +362,13 @@ public class EnemiesManager : MonoBehaviour {
             if (roundPathsLengths.ContainsKey(currRound)) {
                 if (currSpawnIndex < roundPathsLengths[currRound].Max()) {
                     if (subTimer <= 0) {
-                        foreach (KeyValuePair<int, List<string>> index in wave[currRound]) {
-                            if (currSpawnIndex < index.Value.Count) {
-                                int pathNumber = index.Key;
-                                string unit = index.Value[currSpawnIndex];
+                        foreach (KeyValuePair<int, List<string>> subround in wave[currRound]) {
+                            if (currSpawnIndex < subround.Value.Count) {
+                                int pathNumber = subround.Key;
+                                string unit = subround.Value[currSpawnIndex];
                                 SpawnEnemy(unit, pathNumber);
                             }
-                            if (index.Equals(wave[currRound].Last())) {
+                            if (subround.Equals(wave[currRound].Last())) {
                                 subTimer = timerValue;
                                 currSpawnIndex++;
                             }
