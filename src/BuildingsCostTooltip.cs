@@ -22,7 +22,6 @@ public class BuildingsCostTooltip : MonoBehaviour
     public Image goldImg, woodImg, stoneImg, ironImg;
     public Image production, timer; // Production and timer bubbles
     private ResourceBuildingManager selected;
-    static Dictionary<string, int> dc, dd, de;
 
     private void Awake()
     {

@@ -35,9 +35,6 @@ public class CostsTooltip : MonoBehaviour {
 	private RenderMode GUIMode;
 	private Camera GUICamera;
 
-	private static Dictionary<string, int> dj;
-	private static Dictionary<string, int> dk;
-
 	// Use this for initialization
 	void Awake () {
 		GUICamera = GameObject.Find ("GUICamera").GetComponent<Camera> ();

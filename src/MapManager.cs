@@ -76,10 +76,6 @@ public class MapManager : MonoBehaviour {
 	public string ironCostLabel;
 	public string expLabel;
 	public string healthLabel;
-	private static Dictionary<string, int> hq;
-	private static Dictionary<string, int> hr;
-	private static Dictionary<string, int> hs;
-	private static Dictionary<string, int> ht;
 
 	public bool showHealthBars = true;
 

@@ -37,10 +37,6 @@ public class ResourcesBuildingPanelGUI : MonoBehaviour {
 	public ToolTip ttp;
 	public bool enPanelOpen = false;
 
-	static Dictionary<string, int> hk;
-	static Dictionary<string, int> hl;
-	static Dictionary<string, int> hm;
-
 	public void ClosePanel(){
 		GUIManager.GUIMain.mainMapController.soundController.buttonClick.Play();
 		GUIManager.GUIMain.ttp.HideTooltip();

@@ -65,8 +65,6 @@ public class SoundGUI : MonoBehaviour
             xMusic.enabled = true;
     }
 
-    static Dictionary<string, int> ej;
-
     // Update is called once per frame
     void Update()
     {

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 public class SpeedPanelGUI : MonoBehaviour{
 	private MapManager mainMapController;
 	private Image pause, sp1, sp2, sp3, sp4, sp5;
-	private static Dictionary<string,int> en;
 
 	void Start(){//Initialisation of GUI, add listeners for the events
 		mainMapController = GUIManager.GUIMain.mainMapController;
