@@ -305,11 +305,11 @@ public class GridManager : MonoBehaviour
             }
             else
             {
-                string[] foo1 = line.Split(',');
+                string[] cells = line.Split(',');
                 int[] temp = new int[width];
                 int j = 0;
-                foreach (string foo in foo1) {
-                    grid[i, j] = Int32.Parse(foo);
+                foreach (string cell in cells) {
+                    grid[i, j] = Int32.Parse(cell);
                     j++;
                 }
                 i++;
