@@ -90,11 +90,9 @@ public class WinPanel : MonoBehaviour
 		panelPosition.position = new Vector2(0.0f,0.0f);
 
 		float currentHealth = GUIManager.GUIMain.mainMapController.currentCastleHealth;
-		// Despite its name this holds the castle's maximum health, so three stars need no health
-		// lost at all.
-		float totalKills = GUIManager.GUIMain.mainMapController.castleHealth;
+		float maxHealth = GUIManager.GUIMain.mainMapController.castleHealth;
 
-		if (currentHealth == totalKills)
+		if (currentHealth == maxHealth)
 		{
 			st1.enabled = true;
 			st2.enabled = true;
@@ -125,7 +123,7 @@ public class WinPanel : MonoBehaviour
                 }
             }
 		}
-		else if (currentHealth >= (totalKills / 2))
+		else if (currentHealth >= (maxHealth / 2))
 		{
 			st1.enabled = true;
 			st2.enabled = true;
