@@ -67,9 +67,9 @@ public class ResourcesBuildingPanelGUI : MonoBehaviour {
 				workersImage = element.GetComponent<Image>();
 				// Assumes the child already carries an EventTrigger component; without one,
 				// GetComponent returns null and adding the entry throws.
-				EventTrigger evSkillsPanelTrigger = element.gameObject.GetComponent<EventTrigger>();
-				AddPointerEnterTrigger(evSkillsPanelTrigger, OnPointerEnter, EventTriggerType.PointerEnter);
-				AddEventTrigger(evSkillsPanelTrigger, OnPointerExit, EventTriggerType.PointerExit);
+				EventTrigger evWorkerTrigger = element.gameObject.GetComponent<EventTrigger>();
+				AddPointerEnterTrigger(evWorkerTrigger, OnPointerEnter, EventTriggerType.PointerEnter);
+				AddEventTrigger(evWorkerTrigger, OnPointerExit, EventTriggerType.PointerExit);
 				break;
 			case "WorkerVar":
 				workersVar = element.GetComponent<Text>();
