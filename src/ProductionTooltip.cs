@@ -212,7 +212,7 @@ public class ProductionTooltip : MonoBehaviour {
         float extX = GUICamera.ViewportToWorldPoint(viewport_pos).x + width / 2;
         // Viewport corners (0,0) and (1,1) in world space give the bottom-left and top-right
         // bounds used by the checks below.
-        Vector3 center = GUICamera.ViewportToWorldPoint(new Vector3(0, 0, 0));
+        Vector3 min_points = GUICamera.ViewportToWorldPoint(new Vector3(0, 0, 0));
         Vector3 max_points = GUICamera.ViewportToWorldPoint(new Vector3(1, 1, 0));
 
         // A right overflow slides the tooltip left by exactly the overflow, so its right edge
@@ -228,9 +228,9 @@ public class ProductionTooltip : MonoBehaviour {
         extX = GUICamera.ViewportToWorldPoint(viewport_pos).x - width / 2;
         // Runs after the right check, so a tooltip wider than the screen ends up aligned to the
         // left edge.
-        if (extX < center.x)
+        if (extX < min_points.x)
         { // one X
-            Vector3 diff_vector_to_move_x = new Vector3(center.x - extX, 0, 0);
+            Vector3 diff_vector_to_move_x = new Vector3(min_points.x - extX, 0, 0);
             Vector3 newpos_to_check = new Vector3(GUICamera.ViewportToWorldPoint(viewport_pos).x + diff_vector_to_move_x.x, viewport_pos.y, 0);
             viewport_pos.x = GUICamera.WorldToViewportPoint(newpos_to_check).x;
         }
@@ -249,7 +249,7 @@ public class ProductionTooltip : MonoBehaviour {
 
         extY = GUICamera.ViewportToWorldPoint(viewport_pos).y - height / 2;
         // Checked after the top edge, so when both apply the bottom correction wins.
-        if (extY < center.y)
+        if (extY < min_points.y)
         { //one Y
             Vector3 diff_vector_to_move_y = new Vector3(0, 35 + height / 2, 0);
             Vector3 newpos_to_check = new Vector3(viewport_pos.x, GUICamera.ViewportToWorldPoint(viewport_pos).y + diff_vector_to_move_y.y, 0);
