@@ -45,121 +45,121 @@ public class TowerStatsPanel : MonoBehaviour
                     break;
                 case "InfoButton":
                     infoButton = item.GetComponent<Button>();
-                    EventTrigger trig_f = item.gameObject.GetComponent<EventTrigger>();
-                    AddPointerEnterTrigger(trig_f, OnPointerEnter, EventTriggerType.PointerEnter);
+                    EventTrigger trigInfo = item.gameObject.GetComponent<EventTrigger>();
+                    AddPointerEnterTrigger(trigInfo, OnPointerEnter, EventTriggerType.PointerEnter);
 
-                    AddEventTrigger(trig_f, OnPointerExit, EventTriggerType.PointerExit);
+                    AddEventTrigger(trigInfo, OnPointerExit, EventTriggerType.PointerExit);
                     break;
                 case "CatIcon":
                     this.category = item.GetComponent<Image>();
-                    EventTrigger trig_g = item.gameObject.GetComponent<EventTrigger>();
-                    AddPointerEnterTrigger(trig_g, OnPointerEnter, EventTriggerType.PointerEnter);
+                    EventTrigger trigCategory = item.gameObject.GetComponent<EventTrigger>();
+                    AddPointerEnterTrigger(trigCategory, OnPointerEnter, EventTriggerType.PointerEnter);
 
-                    AddEventTrigger(trig_g, OnPointerExit, EventTriggerType.PointerExit);
+                    AddEventTrigger(trigCategory, OnPointerExit, EventTriggerType.PointerExit);
                     break;
                 case "TypeIcon":
                     this.type = item.GetComponent<Image>();
-                    EventTrigger trig_h = item.gameObject.GetComponent<EventTrigger>();
-                    AddPointerEnterTrigger(trig_h, OnPointerEnter, EventTriggerType.PointerEnter);
+                    EventTrigger trigType = item.gameObject.GetComponent<EventTrigger>();
+                    AddPointerEnterTrigger(trigType, OnPointerEnter, EventTriggerType.PointerEnter);
 
-                    AddEventTrigger(trig_h, OnPointerExit, EventTriggerType.PointerExit);
+                    AddEventTrigger(trigType, OnPointerExit, EventTriggerType.PointerExit);
                     break;
                 case "RankIcon":
                     this.rank = item.GetComponent<Image>();
-                    EventTrigger trig_i = item.gameObject.GetComponent<EventTrigger>();
-                    AddPointerEnterTrigger(trig_i, OnPointerEnter, EventTriggerType.PointerEnter);
+                    EventTrigger trigRank = item.gameObject.GetComponent<EventTrigger>();
+                    AddPointerEnterTrigger(trigRank, OnPointerEnter, EventTriggerType.PointerEnter);
 
-                    AddEventTrigger(trig_i, OnPointerExit, EventTriggerType.PointerExit);
+                    AddEventTrigger(trigRank, OnPointerExit, EventTriggerType.PointerExit);
                     break;
                 case "DamTypeIcon":
                     this.damageType = item.GetComponent<Image>();
-                    EventTrigger trig_p = item.gameObject.GetComponent<EventTrigger>();
-                    AddPointerEnterTrigger(trig_p, OnPointerEnter, EventTriggerType.PointerEnter);
+                    EventTrigger trigDamageType = item.gameObject.GetComponent<EventTrigger>();
+                    AddPointerEnterTrigger(trigDamageType, OnPointerEnter, EventTriggerType.PointerEnter);
 
-                    AddEventTrigger(trig_p, OnPointerExit, EventTriggerType.PointerExit);
+                    AddEventTrigger(trigDamageType, OnPointerExit, EventTriggerType.PointerExit);
                     break;
                 case "BleedIcon":
                     this.bleeding = item.GetComponent<Image>();
-                    EventTrigger trig_q = item.gameObject.GetComponent<EventTrigger>();
-                    AddPointerEnterTrigger(trig_q, OnPointerEnter, EventTriggerType.PointerEnter);
+                    EventTrigger trigBleed = item.gameObject.GetComponent<EventTrigger>();
+                    AddPointerEnterTrigger(trigBleed, OnPointerEnter, EventTriggerType.PointerEnter);
 
-                    AddEventTrigger(trig_q, OnPointerExit, EventTriggerType.PointerExit);
+                    AddEventTrigger(trigBleed, OnPointerExit, EventTriggerType.PointerExit);
                     break;
                 case "PenetrationIcon":
                     this.penetration = item.GetComponent<Image>();
-                    EventTrigger trig_r = item.gameObject.GetComponent<EventTrigger>();
-                    AddPointerEnterTrigger(trig_r, OnPointerEnter, EventTriggerType.PointerEnter);
+                    EventTrigger trigPenetration = item.gameObject.GetComponent<EventTrigger>();
+                    AddPointerEnterTrigger(trigPenetration, OnPointerEnter, EventTriggerType.PointerEnter);
 
-                    AddEventTrigger(trig_r, OnPointerExit, EventTriggerType.PointerExit);
+                    AddEventTrigger(trigPenetration, OnPointerExit, EventTriggerType.PointerExit);
                     break;
                 case "DamageIcon":
                     this.damage = item.GetComponent<Image>();
-                    EventTrigger trig_w = item.gameObject.GetComponent<EventTrigger>();
-                    AddPointerEnterTrigger(trig_w, OnPointerEnter, EventTriggerType.PointerEnter);
+                    EventTrigger trigDamage = item.gameObject.GetComponent<EventTrigger>();
+                    AddPointerEnterTrigger(trigDamage, OnPointerEnter, EventTriggerType.PointerEnter);
 
-                    AddEventTrigger(trig_w, OnPointerExit, EventTriggerType.PointerExit);
+                    AddEventTrigger(trigDamage, OnPointerExit, EventTriggerType.PointerExit);
                     break;
                 case "RangeIcon":
                     this.range = item.GetComponent<Image>();
-                    EventTrigger trig_x = item.gameObject.GetComponent<EventTrigger>();
-                    AddPointerEnterTrigger(trig_x, OnPointerEnter, EventTriggerType.PointerEnter);
+                    EventTrigger trigRange = item.gameObject.GetComponent<EventTrigger>();
+                    AddPointerEnterTrigger(trigRange, OnPointerEnter, EventTriggerType.PointerEnter);
 
-                    AddEventTrigger(trig_x, OnPointerExit, EventTriggerType.PointerExit);
+                    AddEventTrigger(trigRange, OnPointerExit, EventTriggerType.PointerExit);
                     break;
                 case "FireRateIcon":
                     this.firerate = item.GetComponent<Image>();
-                    EventTrigger trig_y = item.gameObject.GetComponent<EventTrigger>();
-                    AddPointerEnterTrigger(trig_y, OnPointerEnter, EventTriggerType.PointerEnter);
+                    EventTrigger trigFireRate = item.gameObject.GetComponent<EventTrigger>();
+                    AddPointerEnterTrigger(trigFireRate, OnPointerEnter, EventTriggerType.PointerEnter);
 
-                    AddEventTrigger(trig_y, OnPointerExit, EventTriggerType.PointerExit);
+                    AddEventTrigger(trigFireRate, OnPointerExit, EventTriggerType.PointerExit);
                     break;
                 case "Bar":
                     this.bar = item.GetComponent<Image>();
-                    EventTrigger trig_z = item.gameObject.GetComponent<EventTrigger>();
-                    AddPointerEnterTrigger(trig_z, OnPointerEnter, EventTriggerType.PointerEnter);
+                    EventTrigger trigBar = item.gameObject.GetComponent<EventTrigger>();
+                    AddPointerEnterTrigger(trigBar, OnPointerEnter, EventTriggerType.PointerEnter);
 
-                    AddEventTrigger(trig_z, OnPointerExit, EventTriggerType.PointerExit);
+                    AddEventTrigger(trigBar, OnPointerExit, EventTriggerType.PointerExit);
                     break;
                 case "1":
                     this.sk1 = item.GetComponent<Image>();
                     // Ability slots start with no sprite; UpdateAbilities fills them on open.
                     sk1.sprite = null;
-                    EventTrigger trig_as = item.gameObject.GetComponent<EventTrigger>();
-                    AddPointerEnterTrigger(trig_as, OnPointerEnter, EventTriggerType.PointerEnter);
+                    EventTrigger trigSk1 = item.gameObject.GetComponent<EventTrigger>();
+                    AddPointerEnterTrigger(trigSk1, OnPointerEnter, EventTriggerType.PointerEnter);
 
-                    AddEventTrigger(trig_as, OnPointerExit, EventTriggerType.PointerExit);
+                    AddEventTrigger(trigSk1, OnPointerExit, EventTriggerType.PointerExit);
                     break;
                 case "2":
                     this.sk2 = item.GetComponent<Image>();
                     sk2.sprite = null;
-                    EventTrigger trig_by = item.gameObject.GetComponent<EventTrigger>();
-                    AddPointerEnterTrigger(trig_by, OnPointerEnter, EventTriggerType.PointerEnter);
+                    EventTrigger trigSk2 = item.gameObject.GetComponent<EventTrigger>();
+                    AddPointerEnterTrigger(trigSk2, OnPointerEnter, EventTriggerType.PointerEnter);
 
-                    AddEventTrigger(trig_by, OnPointerExit, EventTriggerType.PointerExit);
+                    AddEventTrigger(trigSk2, OnPointerExit, EventTriggerType.PointerExit);
                     break;
                 case "3":
                     this.sk3 = item.GetComponent<Image>();
                     sk3.sprite = null;
-                    EventTrigger trig_do = item.gameObject.GetComponent<EventTrigger>();
-                    AddPointerEnterTrigger(trig_do, OnPointerEnter, EventTriggerType.PointerEnter);
+                    EventTrigger trigSk3 = item.gameObject.GetComponent<EventTrigger>();
+                    AddPointerEnterTrigger(trigSk3, OnPointerEnter, EventTriggerType.PointerEnter);
 
-                    AddEventTrigger(trig_do, OnPointerExit, EventTriggerType.PointerExit);
+                    AddEventTrigger(trigSk3, OnPointerExit, EventTriggerType.PointerExit);
                     break;
                 case "4":
                     this.sk4 = item.GetComponent<Image>();
                     sk4.sprite = null;
-                    EventTrigger trig_em = item.gameObject.GetComponent<EventTrigger>();
-                    AddPointerEnterTrigger(trig_em, OnPointerEnter, EventTriggerType.PointerEnter);
+                    EventTrigger trigSk4 = item.gameObject.GetComponent<EventTrigger>();
+                    AddPointerEnterTrigger(trigSk4, OnPointerEnter, EventTriggerType.PointerEnter);
 
-                    AddEventTrigger(trig_em, OnPointerExit, EventTriggerType.PointerExit);
+                    AddEventTrigger(trigSk4, OnPointerExit, EventTriggerType.PointerExit);
                     break;
                 case "5":
                     this.sk5 = item.GetComponent<Image>();
                     sk5.sprite = null;
-                    EventTrigger trig_ev = item.gameObject.GetComponent<EventTrigger>();
-                    AddPointerEnterTrigger(trig_ev, OnPointerEnter, EventTriggerType.PointerEnter);
+                    EventTrigger trigSk5 = item.gameObject.GetComponent<EventTrigger>();
+                    AddPointerEnterTrigger(trigSk5, OnPointerEnter, EventTriggerType.PointerEnter);
 
-                    AddEventTrigger(trig_ev, OnPointerExit, EventTriggerType.PointerExit);
+                    AddEventTrigger(trigSk5, OnPointerExit, EventTriggerType.PointerExit);
                     break;
                 case "LevelVar":
                     elements.Add(item.name, item.GetComponent<Text>());
