@@ -474,22 +474,22 @@ public class TowerTooltip : MonoBehaviour {
 
             // Clamps so the tooltip's left and right halves stay within the screen. This treats
             // the position as the centre of the rect.
-            Vector3 fade = Input.mousePosition - new Vector3(xShift, yShift, 0);
-            float widthFade = fade.x - width / 2;
-            if (widthFade <= 0)
-                fade.x += -widthFade;
-            widthFade = fade.x + width / 2;
-            if (widthFade > screenWidth)
-                fade.x -= (widthFade - screenWidth);
-            float heightFade = screenHeight - fade.y - height / 2;
+            Vector3 mousePos = Input.mousePosition - new Vector3(xShift, yShift, 0);
+            float dX = mousePos.x - width / 2;
+            if (dX <= 0)
+                mousePos.x += -dX;
+            dX = mousePos.x + width / 2;
+            if (dX > screenWidth)
+                mousePos.x -= (dX - screenWidth);
+            float dY = screenHeight - mousePos.y - height / 2;
             // When the top half would leave the screen, yShift goes from -80 to 105. Later frames
             // then place the tooltip 105 below the cursor.
-            if (heightFade <= 0 && !yShifted) {
+            if (dY <= 0 && !yShifted) {
                 yShift = -yShift + 25;
-                fade.y += yShift * 2;
+                mousePos.y += yShift * 2;
                 yShifted = true;
             }
-            transform.position = fade;
+            transform.position = mousePos;
             gameObject.SetActive(true);
             inside = true;
         }
@@ -497,21 +497,21 @@ public class TowerTooltip : MonoBehaviour {
             width = transform.GetComponent<RectTransform>().sizeDelta[0];
             height = transform.GetComponent<RectTransform>().sizeDelta[1];
 
-            Vector3 fade = Camera.main.ScreenToWorldPoint(Input.mousePosition) - new Vector3(xShift, yShift, 0);
-            float widthFade = fade.x - width / 2;
-            if (widthFade <= (-canvasWidth / 2))
-                fade.x += (-canvasWidth / 2) - widthFade;
-            widthFade = fade.x + width / 2;
-            if (widthFade > canvasWidth / 2)
-                fade.x -= (widthFade - (canvasWidth / 2));
-            float heightFade = fade.y + height / 2;
-            if (heightFade >= (canvasHeight / 2)) {
+            Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition) - new Vector3(xShift, yShift, 0);
+            float dX = mousePos.x - width / 2;
+            if (dX <= (-canvasWidth / 2))
+                mousePos.x += (-canvasWidth / 2) - dX;
+            dX = mousePos.x + width / 2;
+            if (dX > canvasWidth / 2)
+                mousePos.x -= (dX - (canvasWidth / 2));
+            float dY = mousePos.y + height / 2;
+            if (dY >= (canvasHeight / 2)) {
                 yShift = -yShift + 25;
-                fade.y += yShift * 2;
+                mousePos.y += yShift * 2;
                 yShifted = true;
             }
 
-            transform.position = new Vector3(fade.x, fade.y, 0);
+            transform.position = new Vector3(mousePos.x, mousePos.y, 0);
             gameObject.SetActive(true);
             inside = true;
         }
@@ -563,37 +563,37 @@ public class TowerTooltip : MonoBehaviour {
     void FixedUpdate() {
         if (inside) {
             if (GUIMode == RenderMode.ScreenSpaceOverlay) {
-                Vector3 fade = Input.mousePosition - new Vector3(xShift, yShift, 0);
-                float widthFade = fade.x - width / 2;
-                if (widthFade <= 0)
-                    fade.x += -widthFade;
-                widthFade = fade.x + width / 2;
-                if (widthFade > screenWidth)
-                    fade.x -= (widthFade - screenWidth);
-                float heightFade = screenHeight - fade.y - height / 2;
-                if (heightFade <= 0 && !yShifted) {
+                Vector3 mousePos = Input.mousePosition - new Vector3(xShift, yShift, 0);
+                float dX = mousePos.x - width / 2;
+                if (dX <= 0)
+                    mousePos.x += -dX;
+                dX = mousePos.x + width / 2;
+                if (dX > screenWidth)
+                    mousePos.x -= (dX - screenWidth);
+                float dY = screenHeight - mousePos.y - height / 2;
+                if (dY <= 0 && !yShifted) {
                     yShift = -yShift + 25;
-                    fade.y += yShift * 2;
+                    mousePos.y += yShift * 2;
                     yShifted = true;
                 }
-                transform.position = fade;
+                transform.position = mousePos;
             }
             else if (GUIMode == RenderMode.WorldSpace) {
-                Vector3 fade = Camera.main.ScreenToWorldPoint(Input.mousePosition) - new Vector3(xShift, yShift, 0);
-                float widthFade = fade.x - width / 2;
-                if (widthFade <= (-canvasWidth / 2))
-                    fade.x += (-canvasWidth / 2) - widthFade;
-                widthFade = fade.x + width / 2;
-                if (widthFade > canvasWidth / 2)
-                    fade.x -= (widthFade - canvasWidth / 2);
-                float heightFade = fade.y + height / 2;
-                if (heightFade >= canvasHeight / 2 && !yShifted) {
+                Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition) - new Vector3(xShift, yShift, 0);
+                float dX = mousePos.x - width / 2;
+                if (dX <= (-canvasWidth / 2))
+                    mousePos.x += (-canvasWidth / 2) - dX;
+                dX = mousePos.x + width / 2;
+                if (dX > canvasWidth / 2)
+                    mousePos.x -= (dX - canvasWidth / 2);
+                float dY = mousePos.y + height / 2;
+                if (dY >= canvasHeight / 2 && !yShifted) {
                     yShift = -yShift + 25;
-                    fade.y += yShift * 2;
+                    mousePos.y += yShift * 2;
                     yShifted = true;
                 }
 
-                transform.position = new Vector3(fade.x, fade.y, 0);
+                transform.position = new Vector3(mousePos.x, mousePos.y, 0);
 
             }
             else if (GUIMode == RenderMode.ScreenSpaceCamera) {
