@@ -131,10 +131,10 @@ public class SpecialAbility : MonoBehaviour {
 	}
 	
 	public bool isCritical() {
-		// The integer Random.Range excludes its upper bound, so b is 0..99. A chance of 25 hits on
-		// 25 of the 100 values, 100 or more always hits, and 0 or less never does.
-		int b = Random.Range(0,100);
-		if (b< this.criticalChance) {
+		// The integer Random.Range excludes its upper bound, so roll is 0..99. A chance of 25 hits
+		// on 25 of the 100 values, 100 or more always hits, and 0 or less never does.
+		int roll = Random.Range(0,100);
+		if (roll< this.criticalChance) {
 			return true;
 		}
 		return false;
@@ -743,13 +743,13 @@ public class SpecialAbility : MonoBehaviour {
 							// tarPos stays null if the enemy has no child named "Target"; when
 							// several match, the last one found wins.
 							SpriteRenderer tarPic = target.GetComponentInChildren<SpriteRenderer>();
-							Transform[] tStrText = target.GetComponentsInChildren<Transform>();
+							Transform[] tChildren = target.GetComponentsInChildren<Transform>();
 
-							foreach (Transform crTemplate in tStrText)
+							foreach (Transform child in tChildren)
 							{
-								if (crTemplate.name == "Target")
+								if (child.name == "Target")
 								{
-									tarPos = crTemplate;
+									tarPos = child;
 								}
 							}
 
@@ -839,25 +839,25 @@ public class SpecialAbility : MonoBehaviour {
 
 						if (target != null)
 						{
-							BaseEnemy enImage = target.GetComponentInChildren<BaseEnemy>();
+							BaseEnemy enScript = target.GetComponentInChildren<BaseEnemy>();
 							SpriteRenderer enPic = target.GetComponentInChildren<SpriteRenderer>();
 
-							Transform[] enStrText = target.GetComponentsInChildren<Transform>();
+							Transform[] enChildren = target.GetComponentsInChildren<Transform>();
 							Transform enTarget = null;
-							foreach (Transform crTemplate in enStrText)
+							foreach (Transform child in enChildren)
 							{
-								if (crTemplate.name == "Target")
+								if (child.name == "Target")
 								{
-									enTarget = crTemplate;
+									enTarget = child;
 								}
 							}
 							// The arrow leaves from a fixed offset from the tower's position, one
 							// unit nearer on z.
 							Vector3 towerPos = new Vector3(ownerTower.transform.position.x - 35, ownerTower.transform.position.y + 26, ownerTower.transform.position.z -1);
 							GameObject tmpArrow = Object.Instantiate(arrow, towerPos, Quaternion.identity);
-							Arrow arrowQuality = tmpArrow.GetComponent<Arrow>();
+							Arrow arrowScript = tmpArrow.GetComponent<Arrow>();
 							float penetrationMod = ownerTower.penetration * (1f + ownerTower.penetrationMod);
-							arrowQuality.ShootArrow(enTarget,ownerTower, enImage, 2.0f,120.0f, damageBarrage, damageTypeBarrage, penetrationMod,enPic);
+							arrowScript.ShootArrow(enTarget,ownerTower, enScript, 2.0f,120.0f, damageBarrage, damageTypeBarrage, penetrationMod,enPic);
 
 							Vector3 ArScale = tmpArrow.transform.localScale;
 							// The map's arrowSize is added to the arrow's vertical scale, not
