@@ -71,17 +71,17 @@ public class Fire : MonoBehaviour {
             if (timerColor >= 1f) {
                 upColor = false;
             }
-            var y = Mathf.Lerp(0f, 1f, timerColor);
-            var z = Mathf.Lerp(0f, 1f, timerColor);
-            targetSprite.color = new Color (1f, y, z, 1f);
+            var green = Mathf.Lerp(0f, 1f, timerColor);
+            var blue = Mathf.Lerp(0f, 1f, timerColor);
+            targetSprite.color = new Color (1f, green, blue, 1f);
         } else {
             timerColor -= Time.fixedDeltaTime*2;
             if (timerColor <= 0f) {
                 upColor = true;
             }
-            var y = Mathf.Lerp(1f, 0f, 1f-timerColor);
-            var z = Mathf.Lerp(1f, 0f, 1f-timerColor);
-            targetSprite.color = new Color (1f, y, z, 1f);
+            var green = Mathf.Lerp(1f, 0f, 1f-timerColor);
+            var blue = Mathf.Lerp(1f, 0f, 1f-timerColor);
+            targetSprite.color = new Color (1f, green, blue, 1f);
         }
     }
 
