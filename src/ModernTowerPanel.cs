@@ -900,12 +900,12 @@ public class ModernTowerPanel : MonoBehaviour
 		switch(cat)
 		{
 			case 'D':
-				int a = tower.damageUpgradeLevel;
-				int b = tower.maxDamageUpgradeLevel;
+				int currLevel = tower.damageUpgradeLevel;
+				int maxLevel = tower.maxDamageUpgradeLevel;
 
-				if(a > 0)
+				if(currLevel > 0)
 				{
-					damageUpgrades.sprite = Resources.Load<Sprite>("GUI/TowerMenu/"+"l"+a);
+					damageUpgrades.sprite = Resources.Load<Sprite>("GUI/TowerMenu/"+"l"+currLevel);
 					damageUpgrades.enabled = true;
 				}
 				else
@@ -917,12 +917,12 @@ public class ModernTowerPanel : MonoBehaviour
 				
 			case 'R':
                 
-				a = tower.rangeUpgradeLevel;
-				b = tower.maxRangeUpgradeLevel;
+				currLevel = tower.rangeUpgradeLevel;
+				maxLevel = tower.maxRangeUpgradeLevel;
 				
-				if(a > 0)
+				if(currLevel > 0)
 				{
-					rangeUpgrades.sprite = Resources.Load<Sprite>("GUI/TowerMenu/"+"l"+a);
+					rangeUpgrades.sprite = Resources.Load<Sprite>("GUI/TowerMenu/"+"l"+currLevel);
 					rangeUpgrades.enabled = true;
 				}
 				else
@@ -934,12 +934,12 @@ public class ModernTowerPanel : MonoBehaviour
 				
 			case 'F':
                 
-				a = tower.firerateUpgradeLevel;
-				b = tower.maxFirerateUpgradeLevel;
+				currLevel = tower.firerateUpgradeLevel;
+				maxLevel = tower.maxFirerateUpgradeLevel;
 				
-				if(a > 0)
+				if(currLevel > 0)
 				{
-					firerateUpgrades.sprite = Resources.Load<Sprite>("GUI/TowerMenu/"+"l"+a);
+					firerateUpgrades.sprite = Resources.Load<Sprite>("GUI/TowerMenu/"+"l"+currLevel);
 					firerateUpgrades.enabled = true;
 				}
 				else
