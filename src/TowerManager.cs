@@ -1331,10 +1331,8 @@ public class TowerManager : MonoBehaviour {
 		}
 	}
 
-	private void Shoot(GameObject enemy, Transform targetItem)
+	private void Shoot(GameObject enemy, Transform target)
 	{
-		Transform target = targetItem;
-		
 		if (reload == false)
 		{
 			if (category == "Archery")
@@ -1807,8 +1805,8 @@ public class TowerManager : MonoBehaviour {
 
 			Ability ab = mainMapController.specialAbilitiesDesc[ability][level];
 
-			GameObject SpecialPrefab_2 = Resources.Load("Buildings/SpecialAbilityObj") as GameObject;
-			GameObject AbilityInstance = Instantiate(SpecialPrefab_2, Vector3.zero, Quaternion.identity);
+			GameObject AbilityPrefab = Resources.Load("Buildings/SpecialAbilityObj") as GameObject;
+			GameObject AbilityInstance = Instantiate(AbilityPrefab, Vector3.zero, Quaternion.identity);
 			SpecialAbility newAbility = AbilityInstance.GetComponent<SpecialAbility>();
 			
 			newAbility.initAbility(ability, this, ab);
