@@ -28,8 +28,6 @@ public class HeroPanelGUI : MonoBehaviour {
 	private ToolTip ttp;
 
 	TavernGUI tg;
-	
-	static Dictionary<string, int> dt;
 
 	/// <summary>
 	/// Wires child widgets by their object names, so renaming a child in the scene silently drops
