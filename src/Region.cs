@@ -89,7 +89,7 @@ public class Region : MonoBehaviour {
           this.regionColor = child.GetComponent<SpriteRenderer>();
           // Coloro la regione
           switch (regionOwner) {
-            case 1:
+            case (int) Regions.Player:
               {
                 // Owner 1 gets cyan and a starting authority of 15; owner 2 and any other value
                 // get authority 0.
@@ -98,7 +98,7 @@ public class Region : MonoBehaviour {
                 authorityValue = 15;
               }
               break;
-            case 2:
+            case (int) Regions.Enemy:
               {
                 thisColor = new Color(0.4f, 0.0f, 0.2f, 0.6f);
                 regionColor.color = thisColor;
@@ -129,14 +129,14 @@ public class Region : MonoBehaviour {
           this.regionColor = child.GetComponent<SpriteRenderer>();
 
           switch (regionOwner) {
-            case 1:
+            case (int) Regions.Player:
               {
                 thisColor = new Color(0.2f, 0.86f, 0.86f, 0.6f);
                 regionColor.color = thisColor;
                 authorityValue = 15;
               }
               break;
-            case 2:
+            case (int) Regions.Enemy:
               {
                 thisColor = new Color(0.4f, 0.0f, 0.2f, 0.6f);
                 regionColor.color = thisColor;
@@ -233,7 +233,7 @@ public class Region : MonoBehaviour {
   public void NewTurn() {
 
     // REGION OWNED BY PLAYER 0
-    if (regionOwner == 1) {
+    if (regionOwner == (int) Regions.Player) {
 
       PlayerManager.playerControl.mainGold += ((int)(goldProduction * (1.0f + taxBonus)));
       PlayerManager.playerControl.mainWood += ((int)(woodProduction * (1.0f + TechnologyManager.techCtrl.woodAmountMod)));
@@ -243,12 +243,12 @@ public class Region : MonoBehaviour {
       TechnologyManager.techCtrl.researchPoints += (int)(researchPointsProduction * (1.0f));
 
     }
-    else if (regionOwner == 2) {
+    else if (regionOwner == (int) Regions.Enemy) {
 
       // REGION OWNED BY PLAYER 1
 
     }
-    else if (regionOwner == 0) {
+    else if (regionOwner == (int) Regions.Neutral) {
 
       // Region NOT Owned (i.e. Greyed)
 
