@@ -119,8 +119,7 @@ public class PlayerManager : MonoBehaviour {
             for (int i = 1; i < 4; i++)
             {
                 int[] newRow = new int[4];
-                string theNum = differentBlocks[i];
-                string[] nums = theNum.Split('-');
+                string[] nums = differentBlocks[i].Split('-');
                 newRow[0] = int.Parse(nums[0]);
                 newRow[1] = int.Parse(nums[1]);
                 newRow[2] = int.Parse(nums[2]);
