@@ -22,16 +22,16 @@ public class MapPlayerManager : MonoBehaviour {
         modifiers.Add("modUpgradesArtillery", 1.0f);
         modifiers.Add("modUpgradesMagic", 1.0f);
 
-        List<string> yKeys = new List<string>();
-        yKeys.Add("Archer");
-        yKeys.Add("Composite Bow");
-        yKeys.Add("Rangers");
-        yKeys.Add("Crossbow");
-        yKeys.Add("Repeating Crossbow");
-        yKeys.Add("Sniper");
+        List<string> unitNames = new List<string>();
+        unitNames.Add("Archer");
+        unitNames.Add("Composite Bow");
+        unitNames.Add("Rangers");
+        unitNames.Add("Crossbow");
+        unitNames.Add("Repeating Crossbow");
+        unitNames.Add("Sniper");
         // Each unit name gets ten keys such as "Archer_modCost"; Dictionary.Add throws on a
-        // duplicate name, so each entry in yKeys must be unique.
-        foreach (string i in yKeys)
+        // duplicate name, so each entry in unitNames must be unique.
+        foreach (string i in unitNames)
         {
             modifiers.Add(i + "_modCost", 1.0f);
             modifiers.Add(i + "_modGold", 1.0f);
