@@ -137,25 +137,25 @@ public class PathsShower : MonoBehaviour {
             foreach (RectTransform elem in childs) {
                 if(elem.name == "Marker") {
                     switch (pathTypes[path]) {
-                        case 0: //Base
+                        case PathsTotalManager.BASE_PATH:
                             elem.GetComponent<Image>().sprite = Resources.Load<Sprite>("GUI/Graphics/GroundPaths");
                             break;
-                        case 1: //Blow
+                        case PathsTotalManager.BLOW_PATH:
                             elem.GetComponent<Image>().sprite = Resources.Load<Sprite>("GUI/Graphics/EnemyTypesBubbles/SapperBubble");
                             break;
-                        case 2: //Tunnel
+                        case PathsTotalManager.TUNNEL_PATH:
                             elem.GetComponent<Image>().sprite = Resources.Load<Sprite>("GUI/Graphics/EnemyTypesBubbles/SapperBubble");
                             break;
-                        case 3: //Forest
+                        case PathsTotalManager.FOREST_PATH:
                             elem.GetComponent<Image>().sprite = Resources.Load<Sprite>("GUI/Graphics/EnemyTypesBubbles/SapperBubble");
                             break;
-                        case 4: //Water
+                        case PathsTotalManager.WATER_PATH:
                             elem.GetComponent<Image>().sprite = Resources.Load<Sprite>("GUI/Graphics/WaterPaths");
                             break;
-                        case 5: //Amphib
+                        case PathsTotalManager.AMPH_PATH:
                             elem.GetComponent<Image>().sprite = Resources.Load<Sprite>("GUI/Graphics/AmphibianPath");
                             break;
-                        case 6: //Air
+                        case PathsTotalManager.AIR_PATH:
                             elem.GetComponent<Image>().sprite = Resources.Load<Sprite>("GUI/Graphics/AirPaths");
                             break;
                         default:
@@ -167,25 +167,25 @@ public class PathsShower : MonoBehaviour {
                     elem.localRotation = Quaternion.AngleAxis(angle - 90, new Vector3(0, 0, 1));
                 } else if (elem.name == "Arrow") {
                     switch (pathTypes[path]) {
-                        case 0: //Base
+                        case PathsTotalManager.BASE_PATH:
                             elem.GetComponent<Image>().color = Color.red;
                             break;
-                        case 1: //Blow
+                        case PathsTotalManager.BLOW_PATH:
                             elem.GetComponent<Image>().color = Color.yellow;
                             break;
-                        case 2: //Tunnel
+                        case PathsTotalManager.TUNNEL_PATH:
                             elem.GetComponent<Image>().color = Color.yellow;
                             break;
-                        case 3: //Forest
+                        case PathsTotalManager.FOREST_PATH:
                             elem.GetComponent<Image>().color = Color.yellow;
                             break;
-                        case 4: //Water
+                        case PathsTotalManager.WATER_PATH:
                             elem.GetComponent<Image>().color = Color.red;
                             break;
-                        case 5: //Amphib
+                        case PathsTotalManager.AMPH_PATH:
                             elem.GetComponent<Image>().color = Color.red;
                             break;
-                        case 6: //Air
+                        case PathsTotalManager.AIR_PATH:
                             elem.GetComponent<Image>().color = Color.blue;
                             break;
                         default:
