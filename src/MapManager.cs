@@ -1771,23 +1771,23 @@ public class MapManager : MonoBehaviour {
 			case "I":
 				// %|I|true|0.12-0.15-0.15-0.15|12-12-16-20|0.1-0.2-0.3-0.4|true|120
 				// Poison Damage - Poison Duration - Slow% - Turn Mortal
-				string[] fireD = data [3].Split ('-');
-				string[] fireT = data [4].Split ('-');
-				string[] fireS = data [5].Split ('-');
+				string[] poisonD = data [3].Split ('-');
+				string[] poisonT = data [4].Split ('-');
+				string[] poisonS = data [5].Split ('-');
 
-				Ability fi1 = new Ability (float.Parse(fireD[0]), float.Parse(fireT[0]), float.Parse(fireS[0]), bool.Parse (data [2]));
-				Ability fi2 = new Ability (float.Parse(fireD[1]), float.Parse(fireT[1]), float.Parse(fireS[1]), bool.Parse (data [2]));
-				Ability fi3 = new Ability (float.Parse(fireD[2]), float.Parse(fireT[2]), float.Parse(fireS[2]), bool.Parse (data [2]));
+				Ability po1 = new Ability (float.Parse(poisonD[0]), float.Parse(poisonT[0]), float.Parse(poisonS[0]), bool.Parse (data [2]));
+				Ability po2 = new Ability (float.Parse(poisonD[1]), float.Parse(poisonT[1]), float.Parse(poisonS[1]), bool.Parse (data [2]));
+				Ability po3 = new Ability (float.Parse(poisonD[2]), float.Parse(poisonT[2]), float.Parse(poisonS[2]), bool.Parse (data [2]));
 
-				fi1.coolDown = bool.Parse (data [6]);
-				fi1.goldCost = int.Parse (data [7]);
-				fi2.coolDown = bool.Parse (data [6]);
-				fi2.goldCost = int.Parse (data [7]);
-				fi3.coolDown = bool.Parse (data [6]);
-				fi3.goldCost = int.Parse (data [7]);
-				abilities.Add (fi1);
-				abilities.Add (fi2);
-				abilities.Add (fi3);
+				po1.coolDown = bool.Parse (data [6]);
+				po1.goldCost = int.Parse (data [7]);
+				po2.coolDown = bool.Parse (data [6]);
+				po2.goldCost = int.Parse (data [7]);
+				po3.coolDown = bool.Parse (data [6]);
+				po3.goldCost = int.Parse (data [7]);
+				abilities.Add (po1);
+				abilities.Add (po2);
+				abilities.Add (po3);
 				specialAbilitiesDesc.Add ('I', abilities);
 				break;
 			case "J":
