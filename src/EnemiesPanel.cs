@@ -460,8 +460,8 @@ public class EnemiesPanel : MonoBehaviour {
     bool LoadDescriptions(string fileName) {
         TextAsset testFile = (TextAsset)Resources.Load("Units/"+fileName, typeof(TextAsset));
             string[] readedFile;
-            string dataAsJson = testFile.text;
-            readedFile = dataAsJson.Split(new char[] { '\n' });
+            string dataAsText = testFile.text;
+            readedFile = dataAsText.Split(new char[] { '\n' });
             foreach (string s in readedFile) {
                 if (s.Length > 0 && s[0] != '#') {
                     ReadDescriptions(s);
